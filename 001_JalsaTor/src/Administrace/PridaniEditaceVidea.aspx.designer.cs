@@ -1,0 +1,9 @@
+namespace JalsaTor.Administrace
+{
+    public partial class PridaniEditaceVidea
+    {
+        protected global::System.Web.UI.WebControls.Label lblNadpisStranky;
+        protected global::System.Web.UI.WebControls.SqlDataSource SqlDataSource1;
+        protected global::System.Web.UI.WebControls.FormView FormView1;
+    }
+}

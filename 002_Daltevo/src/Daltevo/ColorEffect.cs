@@ -1,0 +1,224 @@
+using System.ComponentModel;
+using System.Web.UI;
+using System.Runtime.Serialization;
+
+namespace Daltevo
+{        
+    /// <summary>
+    /// Provides support for transitioning between two color values.    
+    /// </summary>
+    [DataContract]
+    public class ColorEffect : BaseEffect, IStateManager
+    {        
+        /// <summary>
+        /// Tracking can be switched on before the state bag exists. This flag lets the bag start
+        /// tracking as soon as it is created.
+        /// </summary>
+        private bool isTrackingViewStateValue;
+        private StateBag viewStateValue;
+
+        #region Properties
+       
+        /// <summary>
+        /// Returns the effect name. Always returns "Color".
+        /// </summary>
+        public override string Name
+        {
+            get { return "Color"; }
+            // The setter does nothing. The name is always "Color".
+            internal set { }
+        }
+
+        /// <summary>
+        /// Determines how the effect will integrate with other effects that have been launched to execute on the same element.
+        /// </summary>
+        public override EffectRunMode RunMode
+        {
+            get { return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault); }
+            set { ViewState["RunMode"] = value; }
+        }
+
+        /// <summary>
+        /// Client script run when the effect is set up.
+        /// </summary>
+        [DefaultValue(null)]
+        [Browsable(false)]
+        public override string Setup
+        {
+            get { return (string)ViewState["Setup"] ?? null; }
+            set { ViewState["Setup"] = value; }
+        }
+
+        /// <summary>
+        /// Client script run when the effect has finished.
+        /// </summary>
+        [DefaultValue(null)]
+        [Browsable(false)]
+        public override string Finish
+        {
+            get { return (string)ViewState["Finish"] ?? null; }
+            set { ViewState["Finish"] = value; }
+        }
+
+        #region Color Configuration
+
+        /// <summary>
+        /// Value in milliseconds for the duration of the animation.
+        /// </summary>
+        [DataMember(Name = "duration")]
+        [DefaultValue(1000)]
+        public double Duration
+        {
+            // The fallback must be a double literal, because unboxing a boxed int as double
+            // throws.
+            get { return (double)(ViewState["Duration"] ?? 1000.00); }
+            set { ViewState["Duration"] = value; }
+        }
+
+
+        /// <summary>
+        /// Number of frames per second.
+        /// </summary>
+        [DataMember(Name = "fps")]
+        [DefaultValue(60)]
+        public int FPS
+        {
+            get { return (int)(ViewState["FPS"] ?? 60); }
+            set { ViewState["FPS"] = value; }
+        }
+
+        /// <summary>
+        /// Determines if the animation should toggle back and forth between start and end values.
+        /// </summary>
+        [DataMember(Name = "toggle")]
+        [DefaultValue(false)]
+        public bool Toggle
+        {
+            get { return (bool)(ViewState["Toggle"] ?? false); }
+            set { ViewState["Toggle"] = value; }
+        }
+
+        /// <summary>
+        /// Specifies the start color.
+        /// </summary>
+        [DataMember(Name = "startColor")]
+        [DefaultValue("")]
+        public string StartColor
+        {
+            // Unset colours read as an empty string rather than null. They serialise as "" in the
+            // JSON.
+            get { return (string)(ViewState["StartColor"] ?? string.Empty); }
+            set { ViewState["StartColor"] = value; }
+        }
+
+        /// <summary>
+        /// Specifies the end color.
+        /// </summary>
+        [DataMember(Name = "endColor")]        
+        [DefaultValue("")]
+        public string EndColor
+        {
+            get { return (string)(ViewState["EndColor"] ?? string.Empty); }
+            set { ViewState["EndColor"] = value; }
+        }
+
+        #region httpEffects.js Configuration
+
+        /// <summary>
+        /// Specifies the type of algorithm to use to transition between values.
+        /// </summary>
+        [DataMember(Name = "transition")]
+        [DefaultValue(TransitionName.linearTransition)]
+        public TransitionName Transition
+        {
+            // Unlike Move, this fallback matches the DefaultValue attribute.
+            get { return (TransitionName)(ViewState["Transition"] ?? TransitionName.linearTransition); }
+            set { ViewState["Transition"] = value; }
+        }
+
+        #endregion
+        #endregion
+
+        #endregion
+
+        #region View State
+
+        /// <summary>
+        /// Gets the state bag holding the effect's settings.
+        /// </summary>
+        private StateBag ViewState
+        {
+            get
+            {
+                // The bag is created on first access. Tracking is carried over if TrackViewState
+                // already ran.
+                if (viewStateValue == null)
+                {
+                    viewStateValue = new StateBag(false);
+
+                    if (isTrackingViewStateValue)
+                    {
+                        ((IStateManager)viewStateValue).TrackViewState();
+                    }
+                }
+
+                return viewStateValue;
+            }
+        }
+
+        bool IStateManager.IsTrackingViewState
+        {
+            get { return isTrackingViewStateValue; }
+        }
+
+        void IStateManager.LoadViewState(object savedState)
+        {
+            LoadViewState(savedState);
+        }
+
+        object IStateManager.SaveViewState()
+        {
+            return SaveViewState();
+        }
+
+        /// <summary>
+        /// Tracking is recorded even with no bag yet, so a bag created later still picks it up.
+        /// </summary>
+        void IStateManager.TrackViewState()
+        {
+            isTrackingViewStateValue = true;
+
+            if (viewStateValue != null)
+            {
+                ((IStateManager)viewStateValue).TrackViewState();
+            }
+        }
+
+        /// <summary>
+        /// Marks the whole state bag as dirty.
+        /// </summary>
+        public override void SetDirty()
+        {
+            if (viewStateValue != null)
+            {
+                viewStateValue.SetDirty(true);
+            }
+        }
+
+        internal void LoadViewState(object savedState)
+        {
+            // Expects the one-element array written by SaveViewState. A null state throws.
+            object[] state = (object[])savedState;
+
+            ((IStateManager)ViewState).LoadViewState(state[0]);
+        }
+
+        internal object SaveViewState()
+        {
+            // Element 0 stays null when no setting was ever touched.
+            return new object[] { viewStateValue != null ? ((IStateManager)viewStateValue).SaveViewState() : null };
+        }
+
+        #endregion
+    }
+}

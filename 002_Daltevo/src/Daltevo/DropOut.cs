@@ -1,0 +1,162 @@
+using System;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Web.UI;
+using System.Xml.Serialization;
+using System.Linq;
+using System.Web.UI.Design;
+using System.Runtime.Serialization;
+
+namespace Daltevo {
+    /// <summary>
+    /// The DropOut class inherits from BaseEffect class. The effect can run 
+    /// in Toggle state. This effect implements IStateManager interface to track 
+    /// its state; its property values are kept in View State.
+    /// </summary>
+    [DataContract]
+    public class DropOut : BaseEffect, IStateManager {
+
+        // Constructor.
+
+        public DropOut() {
+        }
+
+        #region Object and Data Management
+        private bool isTrackingViewStateValue;
+        private StateBag viewStateValue;
+        #endregion
+        #region Implementation of IStateManager
+        /// <summary>
+        /// The bag is created on first use. StateBag(false) makes keys case-sensitive. If tracking
+        /// began before the bag existed, it starts here, so later changes count as dirty.
+        /// </summary>
+        private StateBag ViewState {
+            get {
+                if (viewStateValue == null) {
+                    viewStateValue = new StateBag(false);
+                    if (isTrackingViewStateValue) {
+                        ((IStateManager)viewStateValue).TrackViewState();
+                    }
+                }
+                return viewStateValue;
+            }
+        }
+
+        bool IStateManager.IsTrackingViewState {
+            get {
+                return isTrackingViewStateValue;
+            }
+        }
+
+        void IStateManager.LoadViewState(object savedState) {
+            LoadViewState(savedState);
+        }
+
+        object IStateManager.SaveViewState() {
+            return SaveViewState();
+        }
+
+        void IStateManager.TrackViewState() {
+            // The flag is set even when no bag exists yet, so that lazy creation can pick it up.
+            isTrackingViewStateValue = true;
+            if (viewStateValue != null) {
+                ((IStateManager)viewStateValue).TrackViewState();
+            }
+        }
+        #endregion
+
+        public override void SetDirty() {
+            // SetDirty(true) marks every entry, so the next save emits all values. With no bag
+            // there is nothing to save.
+            if (this.viewStateValue != null) {
+                ((StateBag)this.viewStateValue).SetDirty(true);
+            }
+        }
+
+        internal void LoadViewState(object savedState) {
+            // This expects the one-element array produced by SaveViewState. A null savedState
+            // throws.
+            Object[] state = (Object[])savedState;
+            ((IStateManager)ViewState).LoadViewState(state[0]);
+        }
+
+        internal object SaveViewState() {
+            Object[] state = new Object[1];
+            // The slot stays null when no property was ever set or read.
+            state[0] = viewStateValue != null ? ((IStateManager)viewStateValue).SaveViewState() : null;
+            return (state);
+        }
+
+
+
+        /// <summary>
+        /// Use to set or to get Setup property of the effect in a View State.
+        /// </summary>
+        [Browsable(false)]
+        [DefaultValue(null)]
+        public override String Setup {
+            get {
+                return (String)(ViewState["Setup"] == null ? null : ViewState["Setup"]);
+            }
+            set {
+                ViewState["Setup"] = value;
+            }
+        }
+
+        /// <summary>
+        /// Use to set or to get Finish property of the effect in a View State.
+        /// </summary>
+        [Browsable(false)]
+        [DefaultValue(null)]
+        public override String Finish {
+            get {
+                return (String)(ViewState["Finish"] == null ? null : ViewState["Finish"]);
+            }
+            set {
+                ViewState["Finish"] = value;
+            }
+        }
+
+
+        /// <summary>
+        /// Use to set or to get the running mode property of the effect's View State.
+        /// </summary>
+        public override EffectRunMode RunMode {
+            get {
+                // An unset RunMode reads as UseDefault.
+                return (EffectRunMode)(ViewState["RunMode"] == null ? EffectRunMode.UseDefault : ViewState["RunMode"]);
+            }
+            set {
+                ViewState["RunMode"] = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets the name of the effect, which is always DropOut.
+        /// </summary>
+        public override string Name {
+            get {
+                return "DropOut";
+            }
+            // The setter discards its value, so Name always reads "DropOut".
+            internal set {
+            }
+        }
+
+        /// <summary>
+        /// Use to set or to get Toggle property of the effect in a View State.
+        /// </summary>
+        [DataMember(Name = "toggle")]
+        [DefaultValue(false)]
+        public bool Toggle {
+            get {
+                // An unset Toggle reads as false. It is the only member here serialized by the
+                // data contract, under the name "toggle".
+                return (Boolean)(ViewState["Toggle"] == null ? false : ViewState["Toggle"]);
+            }
+            set {
+                ViewState["Toggle"] = value;
+            }
+        }
+    }
+}

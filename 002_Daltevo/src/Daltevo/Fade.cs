@@ -1,0 +1,214 @@
+using System.Linq;
+using System.Web.UI;
+using System.ComponentModel;
+using System.Web.UI.WebControls;
+using System.Runtime.Serialization;
+
+
+namespace Daltevo {
+    [DataContract]
+    public class Fade : BaseEffect, IStateManager {
+        /// <summary>
+        /// Each property reads from a lazily created state bag, so nothing needs initialising here.
+        /// </summary>
+        public Fade() : base () {
+            
+        }
+
+        private bool isTrackingViewStateValue;
+        private StateBag viewStateValue;
+
+        
+        [DataMemberAttribute(Name = "duration")]
+        [DefaultValue(1000)]
+        public double Duration {
+            get {
+                // Unboxing needs the exact stored type. The fallback is written as 1000D so that
+                // both branches box a double, and the setter always stores a double.
+                return (double)(ViewState["Duration"] ?? 1000D);
+
+            }
+            set {
+                ViewState["Duration"] = value;
+            }
+        }
+
+
+        [DefaultValue(null)]
+        [Browsable(false)]
+        public override string Finish {
+            get {
+                return (string)(ViewState["Finish"] ?? null);
+            }
+            set {
+                ViewState["Finish"] = value;
+            }
+        }
+
+
+
+
+        [DefaultValue(60)]
+        [DataMemberAttribute(Name = "fps")]
+        public int FPS {
+            get {
+                // The setter stores an int, so the (int) unbox matches. With nothing stored, the
+                // default is 60.
+                return (int)(ViewState["FPS"] ?? 60);
+            }
+            set {
+                ViewState["FPS"] = value;
+            }
+        }
+
+
+
+
+        [DefaultValue(typeof(Unit), "0")]
+        [DataMemberAttribute(Name = "from")]
+        public Unit From {
+            get {
+                // Unit is a struct, so the fallback is boxed as a Unit and the cast unboxes either
+                // branch. The default is 0, and To defaults to 100.
+                return (Unit)(ViewState["From"] ?? new Unit(0));
+            }
+            set {
+                ViewState["From"] = value;
+            }
+        }
+
+
+        public override string Name {
+            get {
+                // Always returns "Fade", and the setter ignores anything assigned.
+                return "Fade";
+            }
+            internal set {
+
+            }
+        }
+
+
+
+        public override EffectRunMode RunMode {
+            get {
+                // With nothing stored, this reports EffectRunMode.UseDefault.
+                return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault);
+            }
+            set {
+                ViewState["RunMode"] = value;
+            }
+
+        }
+
+
+        [DefaultValue(null)]
+        [Browsable(false)]
+        public override string Setup {
+            get {
+                return (string)(ViewState["Setup"] ?? null);
+            }
+            set {
+                ViewState["Setup"] = value;
+            }
+        }
+
+
+
+
+        [DefaultValue(typeof(Unit), "100")]
+        [DataMemberAttribute(Name = "to")]
+        public Unit To {
+            get {
+                return (Unit)(ViewState["To"] ?? new Unit(100));
+            }
+            set {
+                ViewState["To"] = value;
+            }
+        }
+
+
+
+        [DefaultValue(false)]
+        [DataMemberAttribute(Name = "toggle")]
+        public bool Toggle {
+            get {
+                return (bool)(ViewState["Toggle"] ?? false);
+            }
+            set {
+                ViewState["Toggle"] = value;
+            }
+        }
+
+
+        [DefaultValue(TransitionName.fifthTransition)]
+        [DataMemberAttribute(Name = "transition")]
+        public TransitionName Transition {
+            get {
+                return (TransitionName)(ViewState["Transition"] ?? TransitionName.fifthTransition);
+            }
+            set {
+                ViewState["Transition"] = value;
+            }
+        }
+
+
+        bool IStateManager.IsTrackingViewState {
+            get { return isTrackingViewStateValue; }
+        }
+
+        /// <summary>
+        /// StateBag(false) keeps keys case-sensitive. A bag created after TrackViewState begins
+        /// tracking straight away, so later changes are still recorded.
+        /// </summary>
+        private StateBag ViewState {
+            get {
+                if (viewStateValue == null) {
+                    viewStateValue = new StateBag(false);
+                    if (isTrackingViewStateValue) ((IStateManager)viewStateValue).TrackViewState();
+                }
+                return viewStateValue;
+            }
+        }
+
+
+        void IStateManager.LoadViewState(object savedState) {
+            LoadViewState(savedState);
+        }
+
+        /// <summary>
+        /// Unlike CssClassName, this always returns the wrapped array and has no defaults shortcut.
+        /// </summary>
+        object IStateManager.SaveViewState() {
+            return SaveViewState();
+        }
+
+        void IStateManager.TrackViewState() {
+            isTrackingViewStateValue = true;
+            if (viewStateValue != null)
+                ((IStateManager)viewStateValue).TrackViewState();
+        }
+        
+        /// <summary>
+        /// This will make all valid state variables dirty meaning that during postback it will 
+        /// record all data and load it into the viewstate
+        /// </summary>
+        public override void SetDirty() {
+            // Marks every stored value dirty so that all of them are saved, including those set
+            // before tracking. Does nothing when no property has been touched.
+            if (viewStateValue != null) viewStateValue.SetDirty(true);
+        }
+
+        /// <summary>
+        /// Expects the one-element array produced by SaveViewState below.
+        /// </summary>
+        internal void LoadViewState(object savedState) {
+            object[] state = (object[])savedState;
+            ((IStateManager)ViewState).LoadViewState(state[0]);
+        }
+
+        internal object SaveViewState() {
+            return new object[] { (viewStateValue != null) ? ((IStateManager)viewStateValue).SaveViewState() : null };
+        }
+    }
+}

@@ -1,0 +1,287 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.Serialization;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+
+namespace Daltevo
+{
+  /// <summary>
+  /// Provide an API for the Grow effect. This class represents the properties of a grow effect.
+  /// </summary>
+  [DataContract]
+  public class Grow : BaseEffect, IStateManager
+  {
+    #region Fields (6)
+
+    /// <summary>
+    /// Set by TrackViewState; a StateBag created after that point starts tracking at once.
+    /// </summary>
+    private bool isTrackingViewStateValue;
+    /// <summary>
+    /// Created lazily by ViewState, so a Grow whose properties were never set saves a null entry.
+    /// </summary>
+    private StateBag viewStateValue;
+
+    #endregion Fields
+
+    #region Constructors (1)
+
+    /// <summary>
+    /// Instantiate a grow object
+    /// </summary>
+    public Grow()
+    {
+    }
+
+    // Grow()
+
+    #endregion Constructors
+
+    #region Properties (19)
+
+    /// <summary>
+    /// The duration of the effect.	
+    /// </summary>
+    [DataMember(Name = "duration"), DefaultValue(1000)]
+    public double Duration
+    {
+      // An absent key returns the default named in DefaultValue; the setter stores a boxed double,
+      // which the unboxing cast here relies on.
+      get { return (double)(ViewState["Duration"] ?? 1000.0); }
+      set { ViewState["Duration"] = value; }
+    }
+
+    // Duration
+
+    /// <summary>
+    /// Function that is called after the effect has completed.
+    /// </summary>
+    [DefaultValue(null), Browsable(false)]
+    public override string Finish
+    {
+      get { return (string)(ViewState["Finish"] ?? null); }
+      set { ViewState["Finish"] = value; }
+    }
+
+    // Finish
+
+    /// <summary>
+    /// The frame rate per second.
+    /// </summary>
+    [DataMember(Name = "fps"), DefaultValue(60)]
+    public int FPS
+    {
+      get { return (int)(ViewState["FPS"] ?? 60); }
+      set { ViewState["FPS"] = value; }
+    }
+
+    // FPS
+
+    /// <summary>
+    /// The value from which the grown object will grow.
+    /// </summary>
+    [DataMember(Name = "from"), DefaultValue(typeof(Unit), "0%")]
+    public Unit From
+    {
+      // Without stored values the effect runs from 0% to 100%.
+      get { return (Unit)(ViewState["From"] ?? new Unit(0, UnitType.Percentage)); }
+      set { ViewState["From"] = value; }
+    }
+
+    // From
+
+    /// <summary>
+    /// A Boolean indicating whether or not to grow from the center of the element.
+    /// </summary>
+    [DataMember(Name = "growCenter"), DefaultValue(true)]
+    public bool GrowCenter
+    {
+      get { return (bool)(ViewState["GrowCenter"] ?? true); }
+      set { ViewState["GrowCenter"] = value; }
+    }
+
+    // GrowCenter
+
+    /// <summary>
+    /// Reading the Name property returns "Grow"
+    /// </summary>
+    public override string Name
+    {
+      // Always "Grow"; the setter discards its value, so neither assignment nor deserialization
+      // changes the name.
+      get { return "Grow"; }
+      internal set { }
+    }
+
+    // Name
+
+    /// <summary>
+    /// The run mode of the effect in regards to perspective and CSS. Run mode can be any member of the RunMode enumeration. UseDefault means the Effect will use a SharedRunMode. Default value is RunMode.UseDefault.
+    /// </summary>
+    public override EffectRunMode RunMode
+    {
+      get { return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault); }
+      set { ViewState["RunMode"] = value; }
+    }
+
+    // RunMode
+
+    /// <summary>
+    /// Client function used to set up the effect.
+    /// </summary>
+    [DefaultValue(null), Browsable(false)]
+    public override string Setup
+    {
+      get { return (string)(ViewState["Setup"] ?? null); }
+      set { ViewState["Setup"] = value; }
+    }
+
+    // Setup
+
+    /// <summary>
+    /// The value to which the grown object will grow.
+    /// </summary>
+    [DataMember(Name = "to"), DefaultValue(typeof(Unit), "100%")]
+    public Unit To
+    {
+      get { return (Unit)(ViewState["To"] ?? new Unit(100, UnitType.Percentage)); }
+      set { ViewState["To"] = value; }
+    }
+
+    // To 
+
+    /// <summary>
+    /// A Boolean indicating whether or not to toggle the effect.
+    /// </summary>
+    [DataMember(Name = "toggle"), DefaultValue(false)]
+    public bool Toggle
+    {
+      get { return (bool)(ViewState["Toggle"] ?? false); }
+      set { ViewState["Toggle"] = value; }
+    }
+
+    // Toggle
+
+    /// <summary>
+    /// The transition that determines the behavior of the effect.
+    /// </summary>
+    [DataMember(Name = "transition"), DefaultValue(TransitionName.squareTransition)]
+    public TransitionName Transition
+    {
+      get { return (TransitionName)(ViewState["Transition"] ?? TransitionName.squareTransition); }
+      set { ViewState["Transition"] = value; }
+    }
+
+    // Transition
+
+    /// <summary>
+    /// A Boolean indicating whether or not to apply a css box after the effect.
+    /// </summary>
+    [DataMember(Name = "useCssBox"), DefaultValue(false)]
+    public bool UseCssBox
+    {
+      get { return (bool)(ViewState["UseCssBox"] ?? false); }
+      set { ViewState["UseCssBox"] = value; }
+    }
+
+    bool IStateManager.IsTrackingViewState
+    {
+      get { return isTrackingViewStateValue; }
+    }
+
+    // IStateManager.IsTrackingViewState
+
+    private StateBag ViewState
+    {
+      get
+      {
+        if (viewStateValue == null)
+        {
+          // With false, keys are case-sensitive, so "Duration" and "duration" are different
+          // entries.
+          viewStateValue = new StateBag(false);
+          // Catches up with tracking that began before the bag existed; otherwise later changes
+          // would not be marked dirty and would be lost on postback.
+          if (isTrackingViewStateValue)
+          {
+            ((IStateManager)viewStateValue).TrackViewState();
+          }
+        }
+        return viewStateValue;
+      }
+    }
+
+    // ViewState
+
+    #endregion Properties
+
+    #region IStateManager methods (5)
+
+    void IStateManager.LoadViewState(object savedState)
+    {
+      LoadViewState(savedState);
+    }
+
+    object IStateManager.SaveViewState()
+    {
+      return SaveViewState();
+    }
+
+    void IStateManager.TrackViewState()
+    {
+      isTrackingViewStateValue = true;
+
+      // If no bag exists yet, the ViewState getter applies tracking when it creates one.
+      if (viewStateValue != null)
+      {
+        ((IStateManager)viewStateValue).TrackViewState();
+      }
+    }
+
+    #endregion IStateManager methods
+
+    #region Methods (3)
+
+    /// <summary>
+    /// Set the ViewState to dirty so the SaveState method is called
+    /// </summary>
+    public override void SetDirty()
+    {
+      // With no bag there are no stored values to mark, and the getters return defaults.
+      if (viewStateValue != null)
+      {
+        viewStateValue.SetDirty(true);
+      }
+    }
+
+    // SetDirty()
+
+    internal void LoadViewState(object savedState)
+    {
+      // Expects the one-element array from SaveViewState; element 0 holds the bag's state and may
+      // be null.
+      object[] myStates = (object[])savedState;
+
+      ((IStateManager)ViewState).LoadViewState(myStates[0]);
+    }
+
+    // LoadViewState(object)
+
+    internal object SaveViewState()
+    {
+      // Always one element, which LoadViewState reads at index 0.
+      return new object[]
+      {
+        viewStateValue != null ? ((IStateManager)viewStateValue).SaveViewState() : null
+      };
+    }
+
+    // SaveViewState()
+
+    #endregion Methods
+
+  } // Grow
+}

@@ -1,0 +1,185 @@
+namespace Daltevo {
+    using System;
+    using System.ComponentModel;
+    using System.Runtime.Serialization;
+    using System.Web.UI;
+    using System.Web.UI.WebControls;
+
+    [DataContract]
+    public class Squish : BaseEffect, IStateManager {
+        private bool isTrackingViewStateValue;
+        private StateBag viewStateValue;
+
+        public Squish() {
+        }
+
+        /// <summary>
+        /// The value is in milliseconds: 0x3e8 is 1000, matching the getter's fallback.
+        /// </summary>
+        [DataMember(Name="duration"), DefaultValue(0x3e8)]
+        public double Duration {
+            get {
+                return Convert.ToDouble(ViewState["Duration"] ?? 1000d);
+            }
+            set {
+                ViewState["Duration"] = value;
+            }
+        }
+
+        [Browsable(false), DefaultValue((string)null)]
+        public override string Finish {
+            get {
+                return (string)(ViewState["Finish"] ?? null);
+            }
+            set {
+                ViewState["Finish"] = value;
+            }
+        }
+
+        [DataMember(Name="fps"), DefaultValue(60)]
+        public int FPS {
+            get {
+                return Convert.ToInt32(ViewState["FPS"] ?? 60);
+            }
+            set {
+                ViewState["FPS"] = value;
+            }
+        }
+
+        [DefaultValue(typeof(Unit), "0%"), DataMember(Name="from")]
+        public Unit From {
+            get {
+                return ((Unit)(ViewState["From"] ?? new Unit(0.0, UnitType.Percentage)));
+            }
+            set {
+                ViewState["From"] = value;
+            }
+        }
+
+        /// <summary>
+        /// The name is fixed; the internal setter ignores its value.
+        /// </summary>
+        public override string Name {
+            get {
+                return "Squish"; 
+            }
+            internal set {
+            }
+        }
+
+        public override EffectRunMode RunMode {
+            get {
+                return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault);
+            }
+            set {
+                ViewState["RunMode"] = value;
+            }
+        }
+
+        [Browsable(false), DefaultValue((string)null)]
+        public override string Setup {
+            get {
+                return (string)(ViewState["Setup"] ?? null);
+            }
+            set {
+                ViewState["Setup"] = value;
+            }
+        }
+
+        [DefaultValue(typeof(Unit), "100%"), DataMember(Name="to")]
+        public Unit To {
+            get {
+                return ((Unit)(ViewState["To"] ?? new Unit(100.0, UnitType.Percentage)));
+            }
+            set {
+                ViewState["To"] = value;
+            }
+        }
+
+        [DefaultValue(false), DataMember(Name="toggle")]
+        public bool Toggle {
+            get {
+                return Convert.ToBoolean(ViewState["Toggle"] ?? false);
+            }
+            set {
+                ViewState["Toggle"] = value;
+            }
+        }
+
+        [DataMember(Name="transition"), DefaultValue(TransitionName.squareTransition)]
+        public TransitionName Transition {
+            get {
+                return (TransitionName)(ViewState["Transition"] ?? TransitionName.squareTransition);
+            }
+            set {
+                ViewState["Transition"] = value;
+            }
+        }
+
+        [DefaultValue(false), DataMember(Name="useCssBox")]
+        public bool UseCssBox {
+            get {
+                return Convert.ToBoolean(ViewState["UseCssBox"] ?? false);
+            }
+            set {
+                ViewState["UseCssBox"] = value;
+            }
+        }
+
+        bool IStateManager.IsTrackingViewState {
+            get {
+                return this.isTrackingViewStateValue;
+            }
+        }
+
+        private StateBag ViewState {
+            get {
+                if (this.viewStateValue == null) {
+                    // The bag is created lazily; if tracking started first, it must begin tracking
+                    // now or later changes would not be saved.
+                    this.viewStateValue = new StateBag(false);
+                    if (this.isTrackingViewStateValue) {
+                        ((IStateManager)this.viewStateValue).TrackViewState();
+                    }
+                }
+                return this.viewStateValue;
+            }
+        }
+
+        void IStateManager.LoadViewState(object savedState) {
+            this.LoadViewState(savedState);
+        }
+
+        object IStateManager.SaveViewState() {
+            return this.SaveViewState();
+        }
+
+        void IStateManager.TrackViewState() {
+            // The flag is set even before the bag exists, so a bag created later still starts
+            // tracking.
+            this.isTrackingViewStateValue = true;
+            if (this.viewStateValue != null) {
+                ((IStateManager)this.viewStateValue).TrackViewState();
+            }
+        }
+
+        public override void SetDirty() {
+            // With no bag there is no state to mark.
+            if (this.viewStateValue != null) {
+                this.viewStateValue.SetDirty(true);
+            }
+        }
+
+        internal void LoadViewState(object savedState) {
+            // The state is an array with one element holding the bag's own state, as SaveViewState
+            // returns.
+            object[] objArray = (object[])savedState;
+            ((IStateManager)this.ViewState).LoadViewState(objArray[0]);
+        }
+
+        internal object SaveViewState() {
+            // With no bag yet, a null is saved, which LoadViewState passes to the bag unchanged.
+            return new object[] { (this.viewStateValue != null) ? ((IStateManager)this.viewStateValue).SaveViewState() : null };
+        }
+    }
+}

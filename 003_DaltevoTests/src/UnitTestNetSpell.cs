@@ -1,0 +1,206 @@
+using System.IO;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace Daltevo.Tests
+{
+    [TestClass]
+    public class UnitTestNetSpell
+    {
+        [TestMethod]
+        public void NetSpell_GetSuggestions_ListOfSuggestions()
+        {
+            // The manifest name is the default namespace plus folder plus file name. If the file
+            // is renamed or moved, GetManifestResourceStream returns null.
+            string resource = "Daltevo.Tests.Resources.en-US.dic";
+            Stream d = Helper.GetResourceByName(this.GetType(), resource);            
+            string editorId = "editor1";
+            string customDictionaryPath = "editor1";
+
+            // editorId becomes the prefix of the ids and class names in the marked-up result.
+            var nsd = new NetSpellDictionary(
+                string.Empty,
+                editorId,
+                customDictionaryPath);
+
+            string targetWord = "prblem";            
+            // The dictionary stream is passed on each call, not at construction.
+            var suggestions = nsd.GetSuggestions(d, targetWord);
+            string output = "problem"; 
+            Assert.AreEqual(string.Join(",", suggestions.ToArray()), output);
+
+        }
+
+        [TestMethod]
+        public void NetSpell_SpellCheck_MisspelledJson()
+        {
+            string resource = "Daltevo.Tests.Resources.en-US.dic";
+            Stream d = Helper.GetResourceByName(this.GetType(), resource);            
+            string testHtml = "<div>Hello, wht is yur <span>prblem</span></div>";            
+            string editorId = "editor1";
+            string customDictionaryPath = "editor1";
+
+            var nsd = new NetSpellDictionary(
+                string.Empty,
+                editorId,
+                customDictionaryPath);
+
+            // The assertions run inside the handler, so they are checked only when
+            // SpellCheckComplete is raised.
+            nsd.SpellCheckComplete += new SpellCheckCompleteEventHandler(nsd_SpellCheckComplete1);            
+
+            nsd.SpellCheck(d, testHtml);
+        }
+
+        [TestMethod]
+        public void NetSpell_SpellCheck_GetRawMisspellResults()
+        {
+            string resource = "Daltevo.Tests.Resources.en-US.dic";
+            Stream d = Helper.GetResourceByName(this.GetType(), resource);
+            string testHtml = "<div>Hello!, wht is yur <span>prblem?</span></div>";
+            string editorId = "editor1";
+            string customDictionaryPath = "editor1";
+
+            var nsd = new NetSpellDictionary(
+                string.Empty,
+                editorId,
+                customDictionaryPath);
+
+            // With HtmlEnableResults false, the result is the misspelled words joined by commas in
+            // document order, not marked-up HTML.
+            nsd.HtmlEnableResults = false;
+
+            nsd.SpellCheckComplete += new SpellCheckCompleteEventHandler(
+                nsd_SpellCheckComplete5);
+
+            nsd.SpellCheck(d, testHtml);
+        }
+
+        [TestMethod]
+        public void NetSpell_SpellCheckWithPunctuations_MisspelledJson()
+        {
+            string resource = "Daltevo.Tests.Resources.en-US.dic";
+            Stream d = Helper.GetResourceByName(this.GetType(), resource);
+            string testHtml = "<div>Hello!, wht is yur <span>prblem?</span></div>";
+            string editorId = "editor1";
+            string customDictionaryPath = "editor1";
+
+            var nsd = new NetSpellDictionary(
+                string.Empty,
+                editorId,
+                customDictionaryPath);
+
+            nsd.SpellCheckComplete += new SpellCheckCompleteEventHandler(nsd_SpellCheckComplete4);
+
+            nsd.SpellCheck(d, testHtml);
+        }
+
+        [TestMethod]
+        public void NetSpell_SpellCheckWithHtmlEntity_MisspelledJson()
+        {
+            string resource = "Daltevo.Tests.Resources.en-US.dic";
+            Stream d = Helper.GetResourceByName(this.GetType(), resource);
+            // "&nbsp;" is followed by a space here, so "seriosly" stands as a separate word and
+            // gets marked.
+            string testHtml = "<div>Hello, wht is yur <span>prblem</span>&nbsp; seriosly man</div>";
+            string editorId = "editor1";
+            string customDictionaryPath = "editor1";
+
+            var nsd = new NetSpellDictionary(
+                string.Empty,
+                editorId,
+                customDictionaryPath);
+
+            nsd.SpellCheckComplete += new SpellCheckCompleteEventHandler(nsd_SpellCheckComplete3);
+
+            nsd.SpellCheck(d, testHtml);
+        }
+
+        [TestMethod]
+        public void NetSpell_SpellCheckWithHtmlEntityAttachedToWord_MisspelledJson()
+        {
+            string resource = "Daltevo.Tests.Resources.en-US.dic";
+            Stream d = Helper.GetResourceByName(this.GetType(), resource);
+            // Once tags are set aside, "prblem&nbsp;seriosly" has no space, so the expected result
+            // marks neither word.
+            string testHtml = "<div>Hello, wht is yur <span>prblem</span>&nbsp;seriosly man</div>";
+            string editorId = "editor1";
+            string customDictionaryPath = "editor1";
+
+            var nsd = new NetSpellDictionary(
+                string.Empty,
+                editorId,
+                customDictionaryPath);
+
+            nsd.SpellCheckComplete += new SpellCheckCompleteEventHandler(nsd_SpellCheckComplete2);            
+
+            nsd.SpellCheck(d, testHtml);
+        }
+
+
+        #region helpers
+
+        void nsd_SpellCheckComplete1(object sender, SpellCheckCompleteEventArgs e)
+        {
+            string actual = e.Result;
+
+            // Each misspelled word is wrapped in a b element with id
+            // "<editorId>_<n>_misspellword", with n counting from 1, and class
+            // "<editorId>-misspelledword". The HTML is followed by the separator, "null", the
+            // separator again and a number.
+            string expected = @"<div>Hello, <b id=""editor1_1_misspellword"" class=""editor1-misspelledword"">wht</b>" +
+                @" is <b id=""editor1_2_misspellword"" class=""editor1-misspelledword"">yur</b> <span>" +
+                @"<b id=""editor1_3_misspellword"" class=""editor1-misspelledword"">prblem</b></span></div>" +
+                "$spell$checker$complete$sep$" + "null" + "$spell$checker$complete$sep$" + 3;
+
+            Assert.AreEqual(actual, expected);
+        }
+
+        void nsd_SpellCheckComplete2(object sender, SpellCheckCompleteEventArgs e)
+        {
+            string actual = e.Result;
+
+            string expected = @"<div>Hello, <b id=""editor1_1_misspellword"" class=""editor1-misspelledword"">wht</b>" +
+                @" is <b id=""editor1_2_misspellword"" class=""editor1-misspelledword"">yur</b> <span>prblem</span>&nbsp;seriosly man</div>" +
+                "$spell$checker$complete$sep$" + "null" + "$spell$checker$complete$sep$" + 3;
+
+            Assert.AreEqual(actual, expected);
+        }
+
+        void nsd_SpellCheckComplete3(object sender, SpellCheckCompleteEventArgs e)
+        {
+            string actual = e.Result;
+
+            string expected = @"<div>Hello, <b id=""editor1_1_misspellword"" class=""editor1-misspelledword"">wht</b>" +
+                @" is <b id=""editor1_2_misspellword"" class=""editor1-misspelledword"">yur</b> <span>prblem</span>" +
+                @"&nbsp; <b id=""editor1_3_misspellword"" class=""editor1-misspelledword"">seriosly</b> man</div>" +
+                "$spell$checker$complete$sep$" + "null" + "$spell$checker$complete$sep$" + 4;
+            
+            Assert.AreEqual(actual, expected);
+        }
+
+        void nsd_SpellCheckComplete4(object sender, SpellCheckCompleteEventArgs e)
+        {
+            string actual = e.Result;
+
+            // Punctuation next to a word stays outside the marker, so "?" follows the closing b
+            // and "Hello!," is left as it is.
+            string expected = @"<div>Hello!, <b id=""editor1_1_misspellword"" class=""editor1-misspelledword"">wht</b>" +
+                @" is <b id=""editor1_2_misspellword"" class=""editor1-misspelledword"">yur</b> <span>" +
+                @"<b id=""editor1_3_misspellword"" class=""editor1-misspelledword"">prblem</b>?</span></div>" +
+                "$spell$checker$complete$sep$" + "null" + "$spell$checker$complete$sep$" + 3;
+
+            Assert.AreEqual(actual, expected);
+        }
+
+        void nsd_SpellCheckComplete5(object sender, SpellCheckCompleteEventArgs e)
+        {
+            string actual = e.Result;
+
+            string expected = "wht,yur,prblem";
+
+            Assert.AreEqual(actual, expected);
+        }
+
+        #endregion
+    }
+}
