@@ -734,7 +734,7 @@ namespace Daltevo
 			// defaults, so explicit settings on it take priority.
 			this.EmbeddedUpdatePanelProgress.AttachToUpdatePanelEventHandlers = false;
 
-			if(this.Skin != Skins.Default && this.EmbeddedUpdatePanelProgress.Skin == Skins.Default)
+			if(this.Skin != SkinNames.Classic && this.EmbeddedUpdatePanelProgress.Skin == SkinNames.Classic)
 			{
 				this.EmbeddedUpdatePanelProgress.Skin = this.Skin;
 			}

@@ -407,11 +407,11 @@ namespace Daltevo
         }
 
         /// <summary>
-        /// CssClassName is the only type the editor offers when a new item is added.
+        /// MediaItemThumbnail is the only type the editor offers when a new item is added.
         /// </summary>
         protected override Type[] CreateNewItemTypes()
         {
-            return new[] { typeof(CssClassName) };
+            return new[] { typeof(MediaItemThumbnail) };
         }
     }
 }

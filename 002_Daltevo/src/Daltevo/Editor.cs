@@ -3186,7 +3186,7 @@ namespace Daltevo
             EmbeddedColorPicker.ID = "colorpicker";
             EmbeddedColorPicker.UpdatePanelProgressId = EmbeddedUpdatePanelProgress.ClientID;
             EmbeddedColorPicker.ManuallyInitialize = true;
-            if ( Skin != ControlSkin.None && EmbeddedColorPicker.Skin == ControlSkin.None )
+            if ( Skin != SkinNames.Classic && EmbeddedColorPicker.Skin == SkinNames.Classic )
                 EmbeddedColorPicker.Skin = Skin;
 
             if ( !string.IsNullOrEmpty( CustomSkinFolder ) && string.IsNullOrEmpty( EmbeddedColorPicker.CustomSkinFolder ) )
@@ -3244,7 +3244,7 @@ namespace Daltevo
             EmbeddedImagePicker.ID = "imagepicker";
             EmbeddedImagePicker.UpdatePanelProgressId = EmbeddedUpdatePanelProgress.ClientID;
             EmbeddedImagePicker.ManuallyInitialize = true;
-            if ( Skin != ControlSkin.None && EmbeddedImagePicker.Skin == ControlSkin.None )
+            if ( Skin != SkinNames.Classic && EmbeddedImagePicker.Skin == SkinNames.Classic )
                 EmbeddedImagePicker.Skin = Skin;
 
             if ( !string.IsNullOrEmpty( CustomSkinFolder ) && string.IsNullOrEmpty( EmbeddedImagePicker.CustomSkinFolder ) )
@@ -3668,7 +3668,7 @@ namespace Daltevo
             EmbeddedUpdatePanelProgress.AttachToUpdatePanelEventHandlers = false;
             EmbeddedUpdatePanelProgress.EnableDesignView = false;
 
-            if ( Skin != ControlSkin.None && EmbeddedUpdatePanelProgress.Skin == ControlSkin.None )
+            if ( Skin != SkinNames.Classic && EmbeddedUpdatePanelProgress.Skin == SkinNames.Classic )
                 EmbeddedUpdatePanelProgress.Skin = Skin;
 
             if ( !string.IsNullOrEmpty( CustomSkinFolder ) && string.IsNullOrEmpty( EmbeddedUpdatePanelProgress.CustomSkinFolder ) )

@@ -191,7 +191,7 @@ namespace Daltevo {
             this.comboBoxCss.FormattingEnabled = true;
             this.comboBoxCss.Location = new Point(12, 138);
             this.comboBoxCss.Name = "comboBoxCss";
-            this.comboBoxCss.Size = new Size(121, 21);
+            this.comboBoxCss.Size = new System.Drawing.Size(121, 21);
             this.comboBoxCss.TabIndex = 0;
             this.comboBoxCss.SelectedIndexChanged += new EventHandler(this.comboBoxCss_SelectedIndexChanged);
             // 
@@ -201,7 +201,7 @@ namespace Daltevo {
             this.textBoxCss.Multiline = true;
             this.textBoxCss.Name = "textBoxCss";
             this.textBoxCss.ScrollBars = ScrollBars.Both;
-            this.textBoxCss.Size = new Size(366, 184);
+            this.textBoxCss.Size = new System.Drawing.Size(366, 184);
             this.textBoxCss.TabIndex = 1;
             // 
             // buttonCancel
@@ -209,7 +209,7 @@ namespace Daltevo {
             this.buttonCancel.DialogResult = DialogResult.Cancel;
             this.buttonCancel.Location = new Point(300, 375);
             this.buttonCancel.Name = "buttonCancel";
-            this.buttonCancel.Size = new Size(75, 23);
+            this.buttonCancel.Size = new System.Drawing.Size(75, 23);
             this.buttonCancel.TabIndex = 2;
             this.buttonCancel.Text = "Cancel";
             this.buttonCancel.UseVisualStyleBackColor = true;
@@ -219,7 +219,7 @@ namespace Daltevo {
             // 
             this.buttonCopy.Location = new Point(161, 375);
             this.buttonCopy.Name = "buttonCopy";
-            this.buttonCopy.Size = new Size(114, 23);
+            this.buttonCopy.Size = new System.Drawing.Size(114, 23);
             this.buttonCopy.TabIndex = 3;
             this.buttonCopy.Text = "Copy to clipboard";
             this.buttonCopy.UseVisualStyleBackColor = true;
@@ -233,7 +233,7 @@ namespace Daltevo {
             this.textBox1.Location = new Point(12, 12);
             this.textBox1.Multiline = true;
             this.textBox1.Name = "textBox1";
-            this.textBox1.Size = new Size(363, 99);
+            this.textBox1.Size = new System.Drawing.Size(363, 99);
             this.textBox1.TabIndex = 5;
             this.textBox1.Text = resources.GetString("textBox1.Text");
             // 
@@ -242,7 +242,7 @@ namespace Daltevo {
             this.checkBox1.AutoSize = true;
             this.checkBox1.Location = new Point(152, 138);
             this.checkBox1.Name = "checkBox1";
-            this.checkBox1.Size = new Size(195, 17);
+            this.checkBox1.Size = new System.Drawing.Size(195, 17);
             this.checkBox1.TabIndex = 6;
             this.checkBox1.Text = "Remove whitespace and comments";
             this.checkBox1.UseVisualStyleBackColor = true;
@@ -254,7 +254,7 @@ namespace Daltevo {
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.CancelButton = this.buttonCancel;
-            this.ClientSize = new Size(391, 410);
+            this.ClientSize = new System.Drawing.Size(391, 410);
             this.Controls.Add(this.checkBox1);
             this.Controls.Add(this.textBox1);
             this.Controls.Add(this.buttonCopy);

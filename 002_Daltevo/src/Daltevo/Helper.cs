@@ -562,6 +562,15 @@ namespace Daltevo
         }
 
         /// <summary>
+        /// Registers the external style sheet references: the shared CSS query string first, then
+        /// optionally the treeview CSS query string.
+        /// </summary>
+        public static void RegisterSharedExternalStyleSheetReferences(Page p, string[] cssQueryStrings)
+        {
+            RegisterSharedExternalStyleSheetReferences(p, cssQueryStrings[0], cssQueryStrings.Length > 1 ? cssQueryStrings[1] : null);
+        }
+
+        /// <summary>
         /// Registers the external style sheet reference.
         /// </summary>
         /// <param name="p">The page to register the links.</param>

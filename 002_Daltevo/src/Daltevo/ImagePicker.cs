@@ -1222,7 +1222,7 @@ namespace Daltevo
             // The frame's skin settings are overwritten only when the picker differs from the
             // defaults. Unlike the progress control, any value set on the frame itself gets
             // replaced.
-            if (Skin != default(SkinType))
+            if (Skin != default(SkinNames))
             {
                 EmbeddedMediaFrame.Skin = Skin;
             }
@@ -1257,7 +1257,7 @@ namespace Daltevo
             EmbeddedUpdatePanelProgress.AttachToUpdatePanelEventHandlers = false;
             // Each skin setting is copied only when the embedded control still has its default, so
             // values set on EmbeddedUpdatePanelProgress itself win.
-            if (Skin != default(SkinType) && EmbeddedUpdatePanelProgress.Skin == default(SkinType))
+            if (Skin != default(SkinNames) && EmbeddedUpdatePanelProgress.Skin == default(SkinNames))
             {
                 EmbeddedUpdatePanelProgress.Skin = Skin;
             }

@@ -1607,7 +1607,7 @@ namespace Daltevo
         {
             this.EmbeddedUpdatePanelProgress.AttachToUpdatePanelEventHandlers = false;
 
-            if (Skin != SelectableSkins.None && this.EmbeddedUpdatePanelProgress.Skin == SelectableSkins.None)
+            if (Skin != SkinNames.Classic && this.EmbeddedUpdatePanelProgress.Skin == SkinNames.Classic)
             {
                 this.EmbeddedUpdatePanelProgress.Skin = this.Skin;
             }

@@ -27,7 +27,7 @@ namespace Daltevo
 
         protected override Type[] CreateNewItemTypes()
         {
-            return new Type[] { typeof(CssClassName) };
+            return new Type[] { typeof(MediaItem) };
         }
     }
 }

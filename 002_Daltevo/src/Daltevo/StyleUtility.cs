@@ -776,7 +776,7 @@ namespace Daltevo
 
             // This parse, and the direction and toolbar parses below it, throw on a value that is
             // not a member name. They are not guarded like "cc" or "fcss".
-            IconType im = (IconType)Enum.Parse(typeof(IconType), nvc["im"] ?? IconType.ImageSprites.ToString());
+            IconType im = (IconType)Enum.Parse(typeof(IconType), nvc["im"] ?? IconType.ImageSprite.ToString());
             ed.IconsMode = im;
 
             Dir dir = (Dir)Enum.Parse(typeof(Dir), nvc["dir"] ?? Dir.LTR.ToString());

@@ -10,7 +10,7 @@ namespace Daltevo
     /// Represents a collection of TabItem.
     /// </summary>
     [CollectionDataContract]
-    [Editor(typeof(ToolBarCollectionEditor), typeof(UITypeEditor))]
+    [Editor(typeof(TabCollectionEditor), typeof(UITypeEditor))]
     [KnownType(typeof(TabItem))]
     public class TabCollection : StateManagedCollection
     {
