@@ -93,16 +93,24 @@ namespace SqlServerStandIn
                     if (msg == null) break;
                     if ((status & 0x08) != 0 && tx != null) { tx.Rollback(); tx = null; }
                     var w = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
-                    if (type == 0x12) PreLogin(w);
-                    else if (type == 0x10) Login(msg, w);
-                    else if (type == 0x01) Execute(Encoding.Unicode.GetString(msg, Skip(msg), msg.Length - Skip(msg)), new Dictionary<string, object>(), w);
-                    else if (type == 0x03) Rpc(msg, w);
-                    else if (type == 0x0E) Transaction(msg, w);
-                    else if (type == 0x06) Done(w, 0x20, 0, 0);
+                    try
+                    {
+                        if (type == 0x12) PreLogin(w);
+                        else if (type == 0x10) Login(msg, w);
+                        else if (type == 0x01) Execute(Encoding.Unicode.GetString(msg, Skip(msg), msg.Length - Skip(msg)), new Dictionary<string, object>(), w);
+                        else if (type == 0x03) Rpc(msg, w);
+                        else if (type == 0x0E) Transaction(msg, w);
+                        else if (type == 0x06) Done(w, 0x20, 0, 0);
+                    }
+                    catch (Exception e) when (!(e is IOException))
+                    {
+                        w = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
+                        Error(w, 50000, 16, e.Message);
+                    }
                     Send(((MemoryStream)w.BaseStream).ToArray());
                 }
             }
-            catch (IOException) { }
+            catch (Exception) { }
             finally
             {
                 if (db != null) db.Dispose();

@@ -1,6 +1,7 @@
 -- The tables that Mono's SQLite membership, role and profile providers (System.Web.Security.SqliteMembershipProvider,
 -- SqliteRoleProvider, System.Web.Profile.SqliteProfileProvider) query; they do not create them. The start
 -- (SqlServerStandIn.exe --init) makes aspnetdb.sqlite from this file. Keys (pId) are Guids.
+-- PasswordAnswer turns NULL into '': the provider reads it without a NULL check (GetPassword, ResetPassword).
 CREATE TABLE Users (
     pId uniqueidentifier NOT NULL PRIMARY KEY,
     Username varchar(255) NOT NULL,
@@ -9,7 +10,7 @@ CREATE TABLE Users (
     Comment varchar(255),
     Password varchar(255) NOT NULL,
     PasswordQuestion varchar(255),
-    PasswordAnswer varchar(255),
+    PasswordAnswer varchar(255) NOT NULL ON CONFLICT REPLACE DEFAULT '',
     IsApproved boolean,
     LastActivityDate datetime,
     LastLoginDate datetime,
@@ -50,3 +51,9 @@ CREATE TABLE ProfileData (
     ValueString text,
     ValueBinary blob
 );
+-- DeleteUser removes only the Users row; as with SQL Server's provider, the user's roles and profile go with it.
+CREATE TRIGGER UsersDeleted AFTER DELETE ON Users BEGIN
+    DELETE FROM UsersInRoles WHERE Username = OLD.Username AND ApplicationName = OLD.ApplicationName;
+    DELETE FROM ProfileData WHERE Profile IN (SELECT pId FROM Profiles WHERE Username = OLD.Username AND ApplicationName = OLD.ApplicationName);
+    DELETE FROM Profiles WHERE Username = OLD.Username AND ApplicationName = OLD.ApplicationName;
+END;
