@@ -33,7 +33,7 @@ namespace Daltevo
         private Sylara.CodeHilighter.Engine.SyntaxHighlighting.IParser htmlparser = null;
         private bool _showLanguageName;
         private string _sourceCode;
-        private string _language = "#C";
+        private string _language = "C#";
 
         /// <summary>
         /// Defaults to a new HtmlParser, with line numbering off and no source code.
