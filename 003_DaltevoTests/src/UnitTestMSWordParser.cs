@@ -1,5 +1,4 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Sylara.CodeHilighter.BusinessLogic.Parsers;
 
 namespace Daltevo.Tests
 {   

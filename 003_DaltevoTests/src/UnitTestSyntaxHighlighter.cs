@@ -1,7 +1,4 @@
 using Microsoft.VisualStudio.TestTools.UnitTesting;
-using Sylara.CodeHilighter.Dto;
-using Sylara.CodeHilighter.Dto.SyntaxHighlighting;
-using Sylara.CodeHilighter.BusinessLogic.Highlighters;
 using Sylara.CodeHilighter.Engine.SyntaxHighlighting;
 
 namespace Daltevo.Tests
