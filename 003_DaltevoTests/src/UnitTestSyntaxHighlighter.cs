@@ -96,5 +96,27 @@ namespace Daltevo.Tests
             string expected = "<divclass=\"linecontent\"><pre>&lt;<spanstyle=\"color:Brown\">style</span><spanstyle=\"color:Brown\">type</span>=&quot;<spanstyle=\"color:Brown\">text</span>/<spanstyle=\"color:Brown\">css</span>&quot;&gt;.<spanstyle=\"color:Brown\">syntaxhighlighter</span>{<spanstyle=\"color:Red\">float</span>:<spanstyle=\"color:Blue\">left</span>;<spanstyle=\"color:Red\">background</span>:<spanstyle=\"color:Blue\">pink</span>;}&lt;/<spanstyle=\"color:Brown\">style</span>&gt;</pre></div>";
             Assert.AreEqual(actual, expected);
         }
+
+        [TestMethod]
+        public void GetParsedSourceCode_CSharp_CommentsAndStringsHideKeywords()
+        {
+            // Keywords inside comments and strings keep the comment or string colour; \" does not
+            // end a string, but a backslash does not escape in a verbatim string.
+            string input = "// if\nreturn \"a\\\"if\" + @\"c:\\\";";
+            string actual = Helper.TrimAllWhiteSpace(new SyntaxHighlighter("C#", new HtmlParser(), false, input).GetParsedSourceCode());
+
+            string expected = "<divclass=\"linecontent\"><pre><spanstyle=\"color:Green\">//if</span><spanstyle=\"color:Blue\">return</span><spanstyle=\"color:DarkRed\">&quot;a\\&quot;if&quot;</span>+<spanstyle=\"color:DarkRed\">@&quot;c:\\&quot;</span>;</pre></div>";
+            Assert.AreEqual(expected, actual);
+        }
+
+        [TestMethod]
+        public void GetParsedSourceCode_ASPX_ServerBlocksAndComments()
+        {
+            string input = "<%@ Page %><!-- <b> --><%= x %>";
+            string actual = Helper.TrimAllWhiteSpace(new SyntaxHighlighter("ASPX", new HtmlParser(), false, input).GetParsedSourceCode());
+
+            string expected = "<divclass=\"linecontent\"><pre><spanstyle=\"color:Maroon\">&lt;%@Page%&gt;</span><spanstyle=\"color:Green\">&lt;!--&lt;b&gt;--&gt;</span><spanstyle=\"color:Maroon\">&lt;%=x%&gt;</span></pre></div>";
+            Assert.AreEqual(expected, actual);
+        }
     }
 }
