@@ -200,5 +200,19 @@ namespace Daltevo.Tests
             var output = p.ParseHtml(sourceData);
             Assert.AreEqual( output.Source, expectedOutput);
         }
+
+        [TestMethod]
+        public void ParseHTML_EmptyElements_CloseAtOnce()
+        {
+            var p = new HtmlDtdParser(DtdSchema.HTML4Loose);
+            p.PrettyHtml = false;
+            // br and img are EMPTY in the DTD, so the text after them stays outside them. The
+            // reference in the attribute is read as "&" and written back escaped.
+            var sourceData = @"<html><body><p>a<br>b<img src=""x.gif?a=1&amp;b=2"" alt="""">c</p></body></html>";
+            string expectedOutput = @"<html><body><p>a<br />b<img src=""x.gif?a=1&amp;b=2"" alt="""" />c</p></body></html>";
+
+            var output = p.ParseHtml(sourceData);
+            Assert.AreEqual(expectedOutput, output.Source);
+        }
     }
 }
