@@ -136,6 +136,26 @@ namespace Daltevo.Tests
             nsd.SpellCheck(d, testHtml);
         }
 
+        [TestMethod]
+        public void NetSpell_SpellCheck_DoubledIgnoredAndBlockSeparatedWords()
+        {
+            string resource = "Daltevo.Tests.Resources.en-US.dic";
+            Stream d = Helper.GetResourceByName(this.GetType(), resource);
+            // "is is" is a doubled word, which does not stop the check; "yur" is ignored; a
+            // possessive of a known word is known; "</p><p>" ends a word as a space does.
+            string testHtml = "<p>Hello, what is is yur problem's</p><p>wht</p>";
+
+            var nsd = new NetSpellDictionary(string.Empty, "editor1", "editor1");
+            nsd.HtmlEnableResults = false;
+            nsd.IgnoredWords = "yur";
+            string actual = null;
+            nsd.SpellCheckComplete += (sender, e) => actual = e.Result;
+
+            nsd.SpellCheck(d, testHtml);
+
+            Assert.AreEqual("wht", actual);
+        }
+
 
         #region helpers
 
