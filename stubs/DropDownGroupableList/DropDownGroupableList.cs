@@ -81,14 +81,16 @@ namespace Koutny.Web.UI.WebControls
 
         private static void RenderOption(HtmlTextWriter writer, OptionListItem item, OptionListItem selected)
         {
-            writer.AddAttribute(HtmlTextWriterAttribute.Value, item.Value);
+            writer.WriteBeginTag("option");
+            writer.WriteAttribute("value", item.Value, true);
             if (item == selected)
             {
-                writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
+                writer.WriteAttribute("selected", "selected");
             }
-            writer.RenderBeginTag(HtmlTextWriterTag.Option);
+            writer.Write(HtmlTextWriter.TagRightChar);
             writer.WriteEncodedText(item.Text);
-            writer.RenderEndTag();
+            writer.WriteEndTag("option");
+            writer.WriteLine();
         }
 
         protected override object SaveViewState()
