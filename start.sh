@@ -13,6 +13,9 @@
 #                 connection string App_Data/ConnectionStrings.config
 #   RUN_DIR       folder for the generated nginx config, sockets, pid files and logs
 #                 (default .run/<PORT> in the repository)
+#   BUILD         0 skips the build check (the site's tests build before they start it)
+#   JALSATOR_ADMIN_PASSWORD, JALSATOR_ADMIN_EMAIL  the account "administrator" made on the first
+#                 run (default JalsaTor#1, administrator@localhost); see stubs/SqlServerStandIn
 # One site root serves one instance at a time: App_Data and the galleries are shared.
 set -euo pipefail
 
@@ -21,6 +24,7 @@ SITE=$ROOT/001_JalsaTor/src
 PORT=${PORT:-8080}
 STANDIN_PORT=${STANDIN_PORT:-14330}
 RUN=${RUN_DIR:-$ROOT/.run/$PORT}
+STANDIN=$ROOT/stubs/SqlServerStandIn/bin/SqlServerStandIn.exe
 
 # FastCGI applications: "virtual path:physical folder", comma-separated; the Daltevo example
 # can be added here as ",/daltevo:$ROOT/002_Daltevo/example".
@@ -58,8 +62,10 @@ stop_all() {
 }
 
 build_if_needed() {
-    local stamp=$SITE/bin/JalsaTor.dll
-    if [ -f "$stamp" ] && [ -z "$(find "$ROOT/001_JalsaTor" "$ROOT/002_Daltevo" "$ROOT/stubs" \
+    local stamp=$ROOT/.run/build.stamp
+    [ "${BUILD:-1}" = 0 ] && return 0
+    if [ -f "$stamp" ] && [ -f "$SITE/bin/JalsaTor.dll" ] && [ -f "$STANDIN" ] && \
+        [ -z "$(find "$ROOT/001_JalsaTor" "$ROOT/002_Daltevo" "$ROOT/stubs" \
             \( -name bin -o -name obj -o -name tests \) -prune -o \
             \( -name '*.cs' -o -name '*.csproj' -o -name '*.resx' -o -path '*/Resources/*' \) \
             -newer "$stamp" -print -quit)" ]; then
@@ -67,6 +73,9 @@ build_if_needed() {
     fi
     log "building JalsaTor.sln"
     dotnet build "$ROOT/JalsaTor.sln" -nologo -v q
+    [ -f "$STANDIN" ] || dotnet build "$ROOT/stubs/SqlServerStandIn/SqlServerStandIn.csproj" -nologo -v q
+    mkdir -p "$ROOT/.run"
+    touch "$stamp"
 }
 
 prepare_site() {
@@ -78,15 +87,16 @@ prepare_site() {
        connectionString="Data Source=127.0.0.1,$STANDIN_PORT;Initial Catalog=JalsaTor;User ID=jalsator;Password=jalsator" />
 </connectionStrings>
 EOF
-    # First run: the stand-in's init creates App_Data/JalsaTor and App_Data/aspnetdb.sqlite when
-    # they are missing (with the roles and the account "administrator").
-    # HOOK: the stand-in's init command goes here once it exists.
+    # First run: creates App_Data/JalsaTor.sqlite and App_Data/aspnetdb.sqlite when they are
+    # missing, with the roles and the account "administrator".
+    (cd "$SITE" && MONO_IOMAP=all mono "$STANDIN" --init "$SITE")
 }
 
 start_standin() {
-    # HOOK: the SQL Server stand-in (stubs/SqlServerStandIn) is started here on $STANDIN_PORT,
-    # with its pid written to $RUN/standin.pid.
-    :
+    (cd "$SITE" && exec setsid mono "$STANDIN" --port "$STANDIN_PORT" --data "$SITE/App_Data" \
+        > "$RUN/standin.log" 2>&1 < /dev/null) &
+    echo $! > "$RUN/standin.pid"
+    wait_for "the SQL Server stand-in" 30 port_open "$STANDIN_PORT"
 }
 
 start_fastcgi() {
@@ -158,10 +168,12 @@ case "${1:-}" in
         ;;
 esac
 
-if port_open "$PORT"; then
-    log "port $PORT is already in use"
-    exit 1
-fi
+for p in "$PORT" "$STANDIN_PORT"; do
+    if port_open "$p"; then
+        log "port $p is already in use"
+        exit 1
+    fi
+done
 mkdir -p "$RUN"
 stop_all
 build_if_needed
