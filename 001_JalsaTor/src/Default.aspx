@@ -73,7 +73,7 @@
                 nebo <asp:HyperLink runat="server" NavigateUrl="~/Registrace.aspx">zaregistrujte</asp:HyperLink>.</p>
         </AnonymousTemplate>
         <LoggedInTemplate>
-            <asp:FormView ID="FormView1" runat="server" DataSourceID="SqlDataSource3" DefaultMode="Insert" OnItemInserting="FormView1_ItemInserting">
+            <asp:FormView ID="FormView1" runat="server" DataSourceID="SqlDataSource3" DefaultMode="Insert" OnItemInserting="FormView1_ItemInserting" RenderOuterTable="false">
                 <InsertItemTemplate>
                     <asp:TextBox ID="txtObsah" runat="server" TextMode="MultiLine" Rows="4" Columns="60" Text='<%# Bind("Obsah") %>' /><br />
                     <asp:Button ID="InsertButton" runat="server" CommandName="Insert" Text="Odeslat příspěvek" />
@@ -112,23 +112,19 @@
                         <ItemTemplate>
                             <div style='<%# (bool)Eval("Reakce") ? "margin-left: 30px;" : "" %>'>
                                 <asp:HiddenField ID="hfPrispevekID" runat="server" Value='<%# Eval("PrispevekID") %>' />
-                                <b><%# System.Web.Security.Membership.GetUser(Eval("AutorID")) %></b>
+                                <b><%# System.Web.Security.Membership.GetUser(new Guid(Eval("AutorID").ToString())) %></b>
                                 <small><%# Eval("Datum", "{0:d. M. yyyy H:mm}") %></small>
-                                <%-- Reagovat smí přihlášení (na příspěvek, ne na reakci), mazat jen administrátor. --%>
-                                <asp:LoginView ID="LoginView2" runat="server">
-                                    <RoleGroups>
-                                        <asp:RoleGroup Roles="administrator">
-                                            <ContentTemplate>
-                                                <asp:HyperLink ID="lnkReaguj" runat="server" Text="reagovat" OnPreRender="lnkReaguj_PreRender" Visible='<%# !(bool)Eval("Reakce") %>' />
-                                                <asp:ImageButton ID="imgbtnSmazatPrispevek" runat="server" CommandName="Delete" OnPreRender="imgbtnSmazatPrispevek_OnPreRender"
-                                                    ImageUrl="~/Grafika/Ikony/smazat.gif" AlternateText="smazat" ToolTip="smazat příspěvek" Width="12" Height="12" BorderWidth="1" BorderColor="#B00000" />
-                                            </ContentTemplate>
-                                        </asp:RoleGroup>
-                                    </RoleGroups>
-                                    <LoggedInTemplate>
-                                        <asp:HyperLink ID="lnkReaguj" runat="server" Text="reagovat" OnPreRender="lnkReaguj_PreRender" Visible='<%# !(bool)Eval("Reakce") %>' />
-                                    </LoggedInTemplate>
-                                </asp:LoginView>
+                                <%-- Reagovat smí přihlášení (na příspěvek, ne na reakci), mazat jen administrátor.
+                                     CommandArgument je navázán i zde: ImageButton pod Mono nevyvolá PreRender. --%>
+                                <asp:PlaceHolder ID="phPrihlasen" runat="server" Visible='<%# Request.IsAuthenticated %>'>
+                                    <asp:PlaceHolder ID="phReagovat" runat="server" Visible='<%# !(bool)Eval("Reakce") %>'>
+                                        <asp:HyperLink ID="lnkReaguj" runat="server" Text="reagovat" OnPreRender="lnkReaguj_PreRender" />
+                                    </asp:PlaceHolder>
+                                    <asp:PlaceHolder ID="phSmazat" runat="server" Visible='<%# Page.User.IsInRole("administrator") %>'>
+                                        <asp:ImageButton ID="imgbtnSmazatPrispevek" runat="server" CommandName="Delete" CommandArgument='<%# Eval("PrispevekID") %>' OnPreRender="imgbtnSmazatPrispevek_OnPreRender"
+                                            ImageUrl="~/Grafika/Ikony/smazat.gif" AlternateText="smazat" ToolTip="smazat příspěvek" Width="12" Height="12" BorderWidth="1" BorderColor="#B00000" />
+                                    </asp:PlaceHolder>
+                                </asp:PlaceHolder>
                                 <div style="white-space: pre-wrap;"><%# Server.HtmlEncode(Eval("Obsah").ToString()) %></div>
                             </div>
                         </ItemTemplate>

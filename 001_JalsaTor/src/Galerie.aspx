@@ -4,7 +4,7 @@
     <script type="text/javascript" src="Skripty/jquery.min.js"></script>
     <script type="text/javascript" src="Skripty/jquery.colorbox-min.js"></script>
     <script type="text/javascript">
-        $(function () { $("a[rel^='ColorBox_Galerie']").colorbox(); });
+        $(function () { $("a[rel^='ColorBox_Galerie']").colorbox({ current: "{current} / {total}" }); });
     </script>
 
     <%-- Bez ?fid= fotografie nejnovější fotogalerie a seznam ostatních (s ?fid= je Page_Load nahradí). --%>

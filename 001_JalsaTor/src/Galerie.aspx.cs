@@ -50,7 +50,7 @@ namespace JalsaTor
                     {
                         // Takes the 11 characters after "v=" as the video id; a link without "v="
                         // starts from position 1 instead.
-                        YouTubePlayer.Attributes["src"] = "http://www.youtube.com/embed/" + VypisLinkVidea()[0].Substring(VypisLinkVidea()[0].IndexOf("v=") + 2, 11) + "?rel=0&amp;wmode=Opaque";
+                        YouTubePlayer.Attributes["src"] = "http://www.youtube.com/embed/" + VypisLinkVidea()[0].Substring(VypisLinkVidea()[0].IndexOf("v=") + 2, 11) + "?rel=0&wmode=Opaque";
                         // The stored format "True" shows a shorter player, 314 pixels high.
                         if (VypisLinkVidea()[1] == "True")
                         {
