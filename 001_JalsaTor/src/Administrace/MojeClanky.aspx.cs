@@ -21,7 +21,7 @@ namespace JalsaTor.Administrace
             {
                 // GetUser() returns null when nobody is signed in, so this line requires an
                 // authenticated author.
-                SqlDataSource2.SelectParameters.Add("AutorID", System.Data.DbType.Double, Membership.GetUser().ProviderUserKey.ToString());
+                SqlDataSource2.SelectParameters.Add("AutorID", System.Data.DbType.String, Membership.GetUser().ProviderUserKey.ToString());
             }
         }
         protected void GridView1_RowDataBound(object sender, GridViewRowEventArgs e)
