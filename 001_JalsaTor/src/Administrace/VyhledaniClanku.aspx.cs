@@ -43,6 +43,10 @@ namespace JalsaTor.Administrace
 
         protected void GridView1_RowDeleted(object sender, GridViewDeletedEventArgs e)
         {
+            if (e.Exception == null)
+            {
+                SmazPrislusneKomentare(e.Keys[0].ToString());
+            }
             GridView1.DataBind();
             GridView2.DataBind();
         }
