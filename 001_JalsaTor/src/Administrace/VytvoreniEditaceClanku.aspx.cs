@@ -31,6 +31,9 @@ namespace JalsaTor.Administrace
                 // Když query string obsahuje vlastnost Id:
                 if (!String.IsNullOrEmpty(Request.QueryString["id"])) // Když se zobrazují editační pole pro stránku
                 {
+                    // Records the query-string value now, as .NET does when it selects; Mono would see it
+                    // change only at LoadComplete and rebind FormView1, dropping what is set in it below.
+                    SqlDataSource1.SelectParameters.UpdateValues(Context, SqlDataSource1);
                     FormView1.DefaultMode = FormViewMode.Edit;
                     // Index 3 assumes the dropdown declares at least four items in a fixed order;
                     // reordering the markup changes which option is disabled for existing
@@ -56,6 +59,7 @@ namespace JalsaTor.Administrace
                     // to rows of that type.
                     QueryStringParameter QSP = (QueryStringParameter)SqlDataSource1.SelectParameters["ClanekID"];
                     QSP.QueryStringField = "sid";
+                    SqlDataSource1.SelectParameters.UpdateValues(Context, SqlDataSource1);
                     FormView1.DefaultMode = FormViewMode.Edit;
                     SqlDataSource1.SelectCommand = "SELECT * FROM [Clanky] WHERE ([ClanekID] = @ClanekID) AND ([Typ] = 4)";
                     lblNadpisStranky.Text = "...upravit statickou stránku";
@@ -226,7 +230,7 @@ namespace JalsaTor.Administrace
             {
                 // Uploads go to one shared folder under the original file name, so a picture with
                 // the same name replaces the earlier file.
-                string strCesta = Request.PhysicalApplicationPath + "GalerieProClanky\\";
+                string strCesta = Request.PhysicalApplicationPath + "GalerieProClanky/";
                 HttpPostedFile obrazek = e.PostedImageFile;
                 string strNazevObrazek = Path.GetFileName(obrazek.FileName);
                 // Files whose extension no installed image decoder reports are dropped without a
