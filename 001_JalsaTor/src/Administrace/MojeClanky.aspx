@@ -7,6 +7,10 @@
     <asp:SqlDataSource ID="SqlDataSource2" runat="server" ConnectionString="<%$ ConnectionStrings:JalsaTor %>"
         SelectCommand="SELECT [ClanekID], [Nadpis], [Typ], [Schvaleno], [DatumCas] FROM [Clanky] WHERE ([AutorID] = @AutorID) AND ([Typ] <> 4) ORDER BY [DatumCas] DESC"
         DeleteCommand="DELETE FROM [Clanky] WHERE [ClanekID] = @ClanekID">
+        <%-- Empty, but present: Mono restores the added parameter from view state only into an
+             existing collection. --%>
+        <SelectParameters>
+        </SelectParameters>
         <DeleteParameters>
             <asp:Parameter Name="ClanekID" Type="Int32" />
         </DeleteParameters>

@@ -4,12 +4,11 @@
     <p>Novou statickou stránku vytvoříte jako <asp:HyperLink runat="server" NavigateUrl="~/Administrace/VytvoreniEditaceClanku.aspx">nový článek</asp:HyperLink> typu „statická stránka“.</p>
 
     <asp:SqlDataSource ID="SqlDataSource1" runat="server" ConnectionString="<%$ ConnectionStrings:JalsaTor %>"
-        SelectCommand="SELECT [ClanekID], [Nadpis], [DatumCas] FROM [Clanky] WHERE ([Typ] = 4) ORDER BY [Nadpis]" />
+        SelectCommand="SELECT [ClanekID], [Nadpis] FROM [Clanky] WHERE ([Typ] = 4) ORDER BY [Nadpis]" />
     <asp:GridView ID="GridView1" runat="server" DataSourceID="SqlDataSource1" DataKeyNames="ClanekID" AutoGenerateColumns="False"
         EmptyDataText="Žádná statická stránka neexistuje.">
         <Columns>
             <asp:BoundField HeaderText="Stránka" DataField="Nadpis" />
-            <asp:BoundField HeaderText="Naposledy upraveno" DataField="DatumCas" DataFormatString="{0:d. M. yyyy H:mm}" />
             <asp:HyperLinkField Text="upravit" DataNavigateUrlFields="ClanekID" DataNavigateUrlFormatString="~/Administrace/VytvoreniEditaceClanku.aspx?sid={0}" />
         </Columns>
     </asp:GridView>
