@@ -83,7 +83,7 @@ namespace JalsaTor.Administrace
              * 4. Vytvoření cesty pro návrat a zobrazení odeslaného obrázku */
             try
             {
-                string PluginFolder = Request.PhysicalApplicationPath + @"GalerieProClanky\DatabazeAut\";
+                string PluginFolder = Request.PhysicalApplicationPath + "GalerieProClanky/DatabazeAut/";
 
                 //get the filename
                 HttpPostedFile postedFile = e.PostedImageFile;

@@ -101,7 +101,7 @@ namespace JalsaTor.Administrace
         {
             try
             {
-                string path = Request.PhysicalApplicationPath + "GalerieProClanky\\DatabazeJezdcuSpolujezdcu\\";
+                string path = Request.PhysicalApplicationPath + "GalerieProClanky/DatabazeJezdcuSpolujezdcu/";
 
                 System.Web.HttpPostedFile postedImageFile = e.PostedImageFile;
                 // Only the file name is kept, so a client path cannot change the target folder; a
