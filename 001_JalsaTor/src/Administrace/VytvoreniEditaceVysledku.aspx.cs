@@ -18,20 +18,23 @@ namespace JalsaTor.Administrace
         protected FormView FormView1;
 
         /// <summary>
-        /// The mode is set on every request, before the FormView binds, so postbacks keep the same
-        /// mode as the first load.
+        /// The mode is set before the FormView binds, and only when it differs from the one the
+        /// control state brought back: under Mono setting DefaultMode makes the FormView bind again,
+        /// which after a refused save would drop the filled lists and the validators' messages.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
 
             if (!String.IsNullOrEmpty(Request.QueryString["id"]))
             {
-                FormView1.DefaultMode = FormViewMode.Edit;
+                if (FormView1.DefaultMode != FormViewMode.Edit)
+                    FormView1.DefaultMode = FormViewMode.Edit;
                 lblNadpisStranky.Text = "...upravení výsledku";
             }
             else
             {
-                FormView1.DefaultMode = FormViewMode.Insert;
+                if (FormView1.DefaultMode != FormViewMode.Insert)
+                    FormView1.DefaultMode = FormViewMode.Insert;
             }
 
 
