@@ -40,6 +40,10 @@ namespace JalsaTor.Administrace
 
             if (!IsPostBack)
             {
+                // Under Mono the id parameter is otherwise stored only at LoadComplete, which counts
+                // as a change and binds the FormView again, emptying the lists filled below.
+                SqlDataSource1.SelectParameters.UpdateValues(Context, SqlDataSource1);
+
                 // Always true here, since both branches above set Insert or Edit.
                 if (FormView1.DefaultMode == FormViewMode.Insert || FormView1.DefaultMode == FormViewMode.Edit)
                 {
@@ -586,7 +590,7 @@ namespace JalsaTor.Administrace
 
         /// <summary>
         /// Rejects a second result for the same race and driver. In edit mode the check is skipped
-        /// when the selected race matches one of the hidden fields.
+        /// when both the race and the driver are the ones the result already had.
         /// </summary>
         protected void cvVysledekExistuje_ServerValidate(object source, ServerValidateEventArgs args)
         {
@@ -597,7 +601,7 @@ namespace JalsaTor.Administrace
                 HiddenField hfZavodID = (HiddenField)FormView1.FindControl("hfZavodID");
                 HiddenField hfJezdecID = (HiddenField)FormView1.FindControl("hfJezdecID");
 
-                if (((ddlZavod.SelectedValue != hfZavodID.Value) && (ddlZavod.SelectedValue != hfJezdecID.Value)) && ZjistiJestliJizExistuje(ddlZavod.SelectedValue, ddlJezdec.SelectedValue))
+                if (((ddlZavod.SelectedValue != hfZavodID.Value) || (ddlJezdec.SelectedValue != hfJezdecID.Value)) && ZjistiJestliJizExistuje(ddlZavod.SelectedValue, ddlJezdec.SelectedValue))
                 {
                     args.IsValid = false;
                     System.Web.UI.WebControls.CustomValidator cvVysledekExistuje = (System.Web.UI.WebControls.CustomValidator)FormView1.FindControl("cvVysledekExistuje");
