@@ -109,9 +109,9 @@ namespace JalsaTor.Administrace
                 //zjisteni jestli je vysledek z deaktivovaneho auta a kontrola, jestli se auto muze zapsat do editace
                 bool PesOdebranoAuto = false;
                 string Auto = DataBinder.Eval(FormView1.DataItem, "AutoID").ToString();
-                // The loop starts at 1, skipping the first item; it only proves membership before
-                // SelectedValue is set, which would fail on a value missing from the list.
-                for (int i = 1; i <= ddlAuto.Items.Count - 1; i++)
+                // The loop only proves membership before SelectedValue is set, which would fail on a
+                // value missing from the list.
+                for (int i = 0; i <= ddlAuto.Items.Count - 1; i++)
                 {
                     if (ddlAuto.Items[i].Value == Auto)
                     {
@@ -133,7 +133,7 @@ namespace JalsaTor.Administrace
                 //zjisteni jestli je vysledek z deaktivovaneho jezdce a kontrola, jestli se jezdec muze zapsat do editace
                 bool PesOdebranyJezdec = false;
                 string Jezdec = DataBinder.Eval(FormView1.DataItem, "JezdecID").ToString();
-                for (int i = 1; i <= ddlJezdec.Items.Count - 1; i++)
+                for (int i = 0; i <= ddlJezdec.Items.Count - 1; i++)
                 {
                     if (ddlJezdec.Items[i].Value == Jezdec)
                     {
@@ -153,8 +153,7 @@ namespace JalsaTor.Administrace
                 //zjisteni jestli je vysledek z deaktivovaneho spolujezdce a kontrola, jestli se spolujezdec muze zapsat do editace
                 bool PesOdebranySpolujezdec = false;
                 string Spolujezdec = DataBinder.Eval(FormView1.DataItem, "SpolujezdecID").ToString();
-                // Unlike drivers and cars, this scan starts at index 0, so the first item is also
-                // checked.
+                // The first item is "0", no co-driver.
                 for (int i = 0; i <= ddlSpolujezdec.Items.Count - 1; i++)
                 {
                     if (ddlSpolujezdec.Items[i].Value == Spolujezdec)
