@@ -88,6 +88,9 @@ namespace JalsaTor.Administrace
                 //get the filename
                 HttpPostedFile postedFile = e.PostedImageFile;
                 string filename = Path.GetFileName(postedFile.FileName);
+                // Only an extension that an installed image decoder names is taken, as on the drivers' page
+                if (!Array.Exists(ImageCodecInfo.GetImageDecoders(), d => Array.IndexOf((d.FilenameExtension ?? "").ToLowerInvariant().Split(';'), "*" + Path.GetExtension(filename).ToLowerInvariant()) != -1))
+                    return;
 
                 PluginFolder = PluginFolder + filename;
 
