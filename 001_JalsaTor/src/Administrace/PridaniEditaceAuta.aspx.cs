@@ -83,11 +83,14 @@ namespace JalsaTor.Administrace
              * 4. Vytvoření cesty pro návrat a zobrazení odeslaného obrázku */
             try
             {
-                string PluginFolder = Request.PhysicalApplicationPath + @"GalerieProClanky\DatabazeAut\";
+                string PluginFolder = Request.PhysicalApplicationPath + "GalerieProClanky/DatabazeAut/";
 
                 //get the filename
                 HttpPostedFile postedFile = e.PostedImageFile;
                 string filename = Path.GetFileName(postedFile.FileName);
+                // Only an extension that an installed image decoder names is taken, as on the drivers' page
+                if (!Array.Exists(ImageCodecInfo.GetImageDecoders(), d => Array.IndexOf((d.FilenameExtension ?? "").ToLowerInvariant().Split(';'), "*" + Path.GetExtension(filename).ToLowerInvariant()) != -1))
+                    return;
 
                 PluginFolder = PluginFolder + filename;
 

@@ -18,25 +18,32 @@ namespace JalsaTor.Administrace
         protected FormView FormView1;
 
         /// <summary>
-        /// The mode is set on every request, before the FormView binds, so postbacks keep the same
-        /// mode as the first load.
+        /// The mode is set before the FormView binds, and only when it differs from the one the
+        /// control state brought back: under Mono setting DefaultMode makes the FormView bind again,
+        /// which after a refused save would drop the filled lists and the validators' messages.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
 
             if (!String.IsNullOrEmpty(Request.QueryString["id"]))
             {
-                FormView1.DefaultMode = FormViewMode.Edit;
+                if (FormView1.DefaultMode != FormViewMode.Edit)
+                    FormView1.DefaultMode = FormViewMode.Edit;
                 lblNadpisStranky.Text = "...upravení výsledku";
             }
             else
             {
-                FormView1.DefaultMode = FormViewMode.Insert;
+                if (FormView1.DefaultMode != FormViewMode.Insert)
+                    FormView1.DefaultMode = FormViewMode.Insert;
             }
 
 
             if (!IsPostBack)
             {
+                // Under Mono the id parameter is otherwise stored only at LoadComplete, which counts
+                // as a change and binds the FormView again, emptying the lists filled below.
+                SqlDataSource1.SelectParameters.UpdateValues(Context, SqlDataSource1);
+
                 // Always true here, since both branches above set Insert or Edit.
                 if (FormView1.DefaultMode == FormViewMode.Insert || FormView1.DefaultMode == FormViewMode.Edit)
                 {
@@ -102,9 +109,9 @@ namespace JalsaTor.Administrace
                 //zjisteni jestli je vysledek z deaktivovaneho auta a kontrola, jestli se auto muze zapsat do editace
                 bool PesOdebranoAuto = false;
                 string Auto = DataBinder.Eval(FormView1.DataItem, "AutoID").ToString();
-                // The loop starts at 1, skipping the first item; it only proves membership before
-                // SelectedValue is set, which would fail on a value missing from the list.
-                for (int i = 1; i <= ddlAuto.Items.Count - 1; i++)
+                // The loop only proves membership before SelectedValue is set, which would fail on a
+                // value missing from the list.
+                for (int i = 0; i <= ddlAuto.Items.Count - 1; i++)
                 {
                     if (ddlAuto.Items[i].Value == Auto)
                     {
@@ -126,7 +133,7 @@ namespace JalsaTor.Administrace
                 //zjisteni jestli je vysledek z deaktivovaneho jezdce a kontrola, jestli se jezdec muze zapsat do editace
                 bool PesOdebranyJezdec = false;
                 string Jezdec = DataBinder.Eval(FormView1.DataItem, "JezdecID").ToString();
-                for (int i = 1; i <= ddlJezdec.Items.Count - 1; i++)
+                for (int i = 0; i <= ddlJezdec.Items.Count - 1; i++)
                 {
                     if (ddlJezdec.Items[i].Value == Jezdec)
                     {
@@ -146,8 +153,7 @@ namespace JalsaTor.Administrace
                 //zjisteni jestli je vysledek z deaktivovaneho spolujezdce a kontrola, jestli se spolujezdec muze zapsat do editace
                 bool PesOdebranySpolujezdec = false;
                 string Spolujezdec = DataBinder.Eval(FormView1.DataItem, "SpolujezdecID").ToString();
-                // Unlike drivers and cars, this scan starts at index 0, so the first item is also
-                // checked.
+                // The first item is "0", no co-driver.
                 for (int i = 0; i <= ddlSpolujezdec.Items.Count - 1; i++)
                 {
                     if (ddlSpolujezdec.Items[i].Value == Spolujezdec)
@@ -583,7 +589,7 @@ namespace JalsaTor.Administrace
 
         /// <summary>
         /// Rejects a second result for the same race and driver. In edit mode the check is skipped
-        /// when the selected race matches one of the hidden fields.
+        /// when both the race and the driver are the ones the result already had.
         /// </summary>
         protected void cvVysledekExistuje_ServerValidate(object source, ServerValidateEventArgs args)
         {
@@ -594,7 +600,7 @@ namespace JalsaTor.Administrace
                 HiddenField hfZavodID = (HiddenField)FormView1.FindControl("hfZavodID");
                 HiddenField hfJezdecID = (HiddenField)FormView1.FindControl("hfJezdecID");
 
-                if (((ddlZavod.SelectedValue != hfZavodID.Value) && (ddlZavod.SelectedValue != hfJezdecID.Value)) && ZjistiJestliJizExistuje(ddlZavod.SelectedValue, ddlJezdec.SelectedValue))
+                if (((ddlZavod.SelectedValue != hfZavodID.Value) || (ddlJezdec.SelectedValue != hfJezdecID.Value)) && ZjistiJestliJizExistuje(ddlZavod.SelectedValue, ddlJezdec.SelectedValue))
                 {
                     args.IsValid = false;
                     System.Web.UI.WebControls.CustomValidator cvVysledekExistuje = (System.Web.UI.WebControls.CustomValidator)FormView1.FindControl("cvVysledekExistuje");
