@@ -177,6 +177,7 @@ if (!Daltevo.MediaFrame) {
             f.style.display = '';
             this._visible = true;
             if (!this._popup) return;
+            if (f.parentNode !== document.body) document.body.appendChild(f);
             if (!this._shade) {
                 this._shade = C.el('div', C.cls(this._className, 'shader'), document.body);
                 this._shade.style.cssText = 'position:fixed;left:0;top:0;width:100%;height:100%;z-index:10000;background:' +

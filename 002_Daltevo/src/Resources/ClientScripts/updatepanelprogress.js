@@ -114,6 +114,7 @@ if (!Daltevo.UpdatePanelProgress) {
             el.style.zIndex = z;
             el.style.visibility = '';
             el.style.display = 'block';
+            if (!el.getClientRects().length && el.parentNode !== document.body) document.body.appendChild(el);
         },
 
         _removeShade: function () {
