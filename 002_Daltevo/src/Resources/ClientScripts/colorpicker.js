@@ -64,9 +64,10 @@ if (!Daltevo.ColorPicker) {
             if (pal) {
                 var v = ['00', '33', '66', '99', 'cc', 'ff'], html = '';
                 for (var row = 0; row < 12; row++) {
+                    html += '<div style="overflow:hidden">';
                     for (var col = 0; col < 18; col++)
                         html += cell('#' + v[Math.floor(row / 6) * 3 + Math.floor(col / 6)] + v[row % 6] + v[col % 6]);
-                    html += '<br/>';
+                    html += '</div>';
                 }
                 pal.innerHTML = html;
                 C.on(pal, 'click', function (e) {
@@ -86,7 +87,7 @@ if (!Daltevo.ColorPicker) {
 
             function cell(c) {
                 return '<span class="' + C.cls(cn, 'colorcell') + '" data-color="' + c + '" title="' + c +
-                    '" style="display:inline-block;width:12px;height:12px;cursor:pointer;background:' + c + '"></span>';
+                    '" style="float:left;width:12px;height:12px;cursor:pointer;background:' + c + '"></span>';
             }
         },
 

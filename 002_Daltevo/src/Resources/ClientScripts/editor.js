@@ -7,7 +7,7 @@
 // container. This script adds the design view (an editable iframe), the preview, the toolbar
 // buttons and tabs, and writes the edited HTML back into the textarea before every post.
 // Dialogs come from the callbacks of the "callbacks" property (commandName -> commandArgument).
-// Classes (prefix = className + "-"): toolbarbutton, <command>, activebutton, toolBarhoverbutton,
+// Classes (prefix = className + "-"): toolbarbutton, <command>, activebutton, toolbarhoverbutton,
 // toolbarbuttonseparator, toolbarsetleftedge, toolbarsetoptions, tabbutton, tabhoverbutton,
 // tabbuttonseparator, tableftedge, designframe, preview, dropdownstyle, dropdown<kind>,
 // dropdownheaderstyle, dropdownspellsuggestion(-menu), misspelledword (set by the server).
@@ -241,8 +241,8 @@ if (!Daltevo.Editor) {
                     }
                     a._item = it;
                     me._buttons.push(a);
-                    C.on(a, 'mouseover', function () { if (it.enabled !== false) a.className += ' ' + me._c('toolBarhoverbutton').split(' ').pop(); });
-                    C.on(a, 'mouseout', function () { a.className = a.className.replace(new RegExp('\\s*' + me._c('toolBarhoverbutton').split(' ').pop(), 'g'), ''); });
+                    C.on(a, 'mouseover', function () { if (it.enabled !== false) a.className += ' ' + me._c('toolbarhoverbutton').split(' ').pop(); });
+                    C.on(a, 'mouseout', function () { a.className = a.className.replace(new RegExp('\\s*' + me._c('toolbarhoverbutton').split(' ').pop(), 'g'), ''); });
                     C.on(a, 'mousedown', function (e) { e.preventDefault(); });
                     C.on(a, 'click', function (e) {
                         e.preventDefault();
@@ -382,10 +382,13 @@ if (!Daltevo.Editor) {
                 'left:' + (r.left + window.pageXOffset) + 'px;top:' + (r.bottom + window.pageYOffset) + 'px';
             if (header) C.el('div', this._c('dropdownheaderstyle'), d, C.encode(header));
             items.forEach(function (it) {
-                var a = C.el('a', me._c(it.cls || ('dropdown' + kind + '-item')), d, it.html || C.encode(it.label));
+                var a = C.el('a', me._c(it.cls || ('dropdown' + kind + '-item')), d, it.html || C.encode(it.label)),
+                    hover = me._c(it.cls ? it.cls + '-hover' : 'dropdown' + kind + '-hover').split(' ').pop();
                 a.href = 'javascript:void(0);';
                 a.style.display = 'block';
                 if (it.title) a.title = it.title;
+                C.on(a, 'mouseover', function () { a.className += ' ' + hover; });
+                C.on(a, 'mouseout', function () { a.className = a.className.replace(' ' + hover, ''); });
                 C.on(a, 'mousedown', function (e) { e.preventDefault(); });
                 C.on(a, 'click', function (e) {
                     e.preventDefault();
@@ -483,7 +486,8 @@ if (!Daltevo.Editor) {
                 edge.style.cssText = 'float:left;background:url("' + this._tabLeftBorderImage + '") no-repeat left center';
             }
             (this._tabCollection || []).forEach(function (t) {
-                var a = C.el('a', me._c('tabbutton') + ' ' + me._c(t.command).split(' ').pop(), box, '&nbsp;');
+                var a = C.el('a', me._c('tabbutton') + ' ' + me._c(t.command).split(' ').pop(), box);
+                a.textContent = t.title || t.command;
                 a.href = 'javascript:void(0);';
                 a.title = t.title || t.command;
                 a.setAttribute('data-command', t.command);

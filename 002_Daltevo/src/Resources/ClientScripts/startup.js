@@ -141,6 +141,7 @@ if (!Daltevo.Common) (function () {
             if (sub && (t === exp || (span && span.className === 'clickablenonlink'))) {
                 var hide = !/\bnodehide\b/.test(sub.className);
                 sub.className = hide ? 'nodehide' : '';
+                sub.style.display = hide ? 'none' : '';
                 if (exp) exp.className = hide ? 'nodeexpand' : 'nodecollapse';
                 e.preventDefault();
                 return;
