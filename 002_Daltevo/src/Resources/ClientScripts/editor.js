@@ -7,8 +7,8 @@
 // container. This script adds the design view (an editable iframe), the preview, the toolbar
 // buttons and tabs, and writes the edited HTML back into the textarea before every post.
 // Dialogs come from the callbacks of the "callbacks" property (commandName -> commandArgument).
-// Classes (prefix = className + "-"): toolbarbutton, <command>, activebutton, toolbarhoverbutton,
-// toolbarbuttonseparator, toolbarsetleftedge, toolbarsetoptions, tabbutton, tabhoverbutton,
+// Classes (prefix = className + "-"): toolbarbutton (plus the bare command name), activebutton, toolbarhoverbutton,
+// toolbarbuttonseparator, toolbarsetleftedge, toolbarsetoptions, tabbutton (plus the command), tabhoverbutton,
 // tabbuttonseparator, tableftedge, designframe, preview, dropdownstyle, dropdown<kind>,
 // dropdownheaderstyle, dropdownspellsuggestion(-menu), misspelledword (set by the server).
 Type.registerNamespace('Daltevo');
@@ -225,7 +225,7 @@ if (!Daltevo.Editor) {
                     edge.style.cssText = 'float:left;background:url("' + set.leftBorderImage + '") no-repeat left center';
                 }
                 (set.items || []).forEach(function (it) {
-                    var a = C.el('a', me._c('toolbarbutton') + ' ' + me._c(it.name).split(' ').pop(), li, '&nbsp;');
+                    var a = C.el('a', me._c('toolbarbutton') + ' ' + it.name, li, '&nbsp;');
                     a.href = 'javascript:void(0);';
                     a.title = it.title || it.name;
                     a.setAttribute('data-command', it.name);
@@ -486,7 +486,7 @@ if (!Daltevo.Editor) {
                 edge.style.cssText = 'float:left;background:url("' + this._tabLeftBorderImage + '") no-repeat left center';
             }
             (this._tabCollection || []).forEach(function (t) {
-                var a = C.el('a', me._c('tabbutton') + ' ' + me._c(t.command).split(' ').pop(), box);
+                var a = C.el('a', me._c('tabbutton') + ' ' + t.command, box);
                 a.textContent = t.title || t.command;
                 a.href = 'javascript:void(0);';
                 a.title = t.title || t.command;
@@ -607,7 +607,7 @@ if (!Daltevo.Editor) {
                 var url = find('url'), type = find('type'), target = find('target'), text = find('text');
                 var setUrl = function (u) {
                     var m = /^(https?:\/\/|mailto:|ftp:\/\/)/i.exec(u || '');
-                    if (type) type.value = m ? m[1].toLowerCase() : '';
+                    if (type && u) type.value = m ? m[1].toLowerCase() : '';
                     if (url) url.value = m ? u.substr(m[1].length) : (u || '');
                 };
                 setUrl(preset != null ? preset : (a ? a.getAttribute('href') : ''));

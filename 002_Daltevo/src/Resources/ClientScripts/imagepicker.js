@@ -54,6 +54,12 @@ if (!Daltevo.ImagePicker) {
             this._designer();
         },
 
+        // The thumbnail handler loads the picture by URL, so a path gets the page's authority.
+        _absolute: function (url) {
+            if (/^[a-z]+:/i.test(url)) return url;
+            return url.charAt(0) === '/' && this._authority ? this._authority + url : Daltevo.Common.absolute(url);
+        },
+
         _id: function (s) {
             return this.get_element().id + '_' + s;
         },
@@ -137,7 +143,7 @@ if (!Daltevo.ImagePicker) {
                         C.show(pv, true);
                         pv.onload = function () { me._raise('thumbnailLoaded', { url: value }); };
                         pv.onerror = function () { if (me._loadFailureUrl && pv.src.indexOf(me._loadFailureUrl) < 0) pv.src = me._loadFailureUrl; };
-                        pv.src = me._httpHandlerUrl ? me._httpHandlerUrl + encodeURIComponent(value) : value;
+                        pv.src = me._httpHandlerUrl ? me._httpHandlerUrl + encodeURIComponent(me._absolute(value)) : value;
                     }
                 });
                 C.on(pv, 'click', function () {

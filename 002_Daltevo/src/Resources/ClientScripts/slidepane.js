@@ -8,7 +8,7 @@ if (!Daltevo.SlidePane) {
         Daltevo.SlidePane.initializeBase(this, [element]);
         this._expanded = true;
         this._enableEffects = true;
-        this._toggleButtonOrientation = 0;
+        this._orientation = 0;
         this._toggleButtonFloat = 0;
     };
 
@@ -31,7 +31,7 @@ if (!Daltevo.SlidePane) {
         },
 
         _vertical: function () {
-            var o = this._toggleButtonOrientation;
+            var o = this._orientation;
             return o === 1 || o === 'Vertical' || /\bvertical\b/.test(this._button ? this._button.className : '');
         },
 
@@ -54,7 +54,7 @@ if (!Daltevo.SlidePane) {
 
     Daltevo.SlidePane.registerClass('Daltevo.SlidePane', Sys.UI.Control);
     Daltevo.Common.define(Daltevo.SlidePane,
-        'className expanded toggleButtonOrientation toggleButtonFloat enableEffects',
+        'className expanded orientation toggleButtonFloat enableEffects',
         'beginWebRequest endWebRequest onSlideToggle');
 }
 

@@ -128,7 +128,13 @@ if (!Daltevo.UpdatePanelProgress) {
             this._raise('beginWebRequest', args);
             window.clearTimeout(this._timer);
             this._timer = window.setTimeout(function () {
-                me.showProgress(me._loadingMessage, function () { prm.abortPostBack(); });
+                me.showProgress(me._loadingMessage, function () {
+                    // The framework's debug script gives the aborted request Function.emptyMethod,
+                    // which throws on the event argument that browsers now pass: a plain no-op here.
+                    var empty = Function.emptyMethod;
+                    Function.emptyMethod = function () { };
+                    try { prm.abortPostBack(); } finally { Function.emptyMethod = empty; }
+                });
             }, this._displayAfter || 0);
         },
 
