@@ -210,7 +210,9 @@ namespace Daltevo
         internal void LoadViewState(object savedState)
         {
             object[] state = (object[])savedState;
-            ((IStateManager)ViewState).LoadViewState(state[0]);
+            // A default item saves null (see IStateManager.SaveViewState).
+            if (state != null)
+                ((IStateManager)ViewState).LoadViewState(state[0]);
         }
 
         /// <summary>

@@ -214,10 +214,11 @@ namespace Daltevo
 		/// </summary>
 		internal void LoadViewState(Object savedState)
 		{
-			// Expects the one-element array built by SaveViewState; a null state throws on the
-			// index.
+			// Expects the one-element array built by SaveViewState, or the null saved for a default
+			// item, which leaves the values as they are.
 			Object[] myState = (Object[])savedState;
-			((IStateManager)ViewState).LoadViewState(myState[0]);
+			if (myState != null)
+				((IStateManager)ViewState).LoadViewState(myState[0]);
 		}
 
 		/// <summary>
