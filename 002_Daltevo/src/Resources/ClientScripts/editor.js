@@ -310,7 +310,7 @@ if (!Daltevo.Editor) {
                 case 'fontsize': return this._fontSize(button);
                 case 'formatblock': return this._formatBlock(button);
                 case 'csslist': return this._cssList(button);
-                case 'spell': return this._spellDictionaries(button);
+                case 'spell': return this._dictionaryEnabled === false ? null : this._spellDictionaries(button);
                 case 'forecolor':
                 case 'hilitecolor':
                     var cp = this._colorPickerId ? $find(this._colorPickerId) : null;
