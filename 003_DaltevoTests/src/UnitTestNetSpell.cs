@@ -156,6 +156,20 @@ namespace Daltevo.Tests
             Assert.AreEqual("wht", actual);
         }
 
+        [TestMethod]
+        public void NetSpell_EditorDictionary_SuggestsFromShippedWords()
+        {
+            // "en-US" is the Value of the default item in Dictionary.defaults.xml; the Editor finds
+            // "<Value>.dic" among Daltevo's embedded resources.
+            Stream d = new Editor().GetDictionaryFile(
+                new DictionaryItem("English (United States)", "en-US", string.Empty, true));
+
+            var nsd = new NetSpellDictionary(string.Empty, "editor1", "editor1");
+            var suggestions = nsd.GetSuggestions(d, "recieve");
+
+            Assert.AreEqual("receive,relieve", string.Join(",", suggestions.ToArray()));
+        }
+
 
         #region helpers
 
