@@ -1,8 +1,8 @@
 <%@ Page Title="Partneři" Language="C#" MasterPageFile="~/HlavniVcetneMenu.Master" AutoEventWireup="true" CodeBehind="Partneri.aspx.cs" Inherits="JalsaTor.Partneri" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
-    <%-- Statická stránka (Typ 4) s nadpisem "Partneři", upravovaná ve Správě statických stránek. --%>
+    <%-- Statická stránka (Typ 4) s nadpisem "Partneři", upravovaná ve Správě statických stránek (naposledy uložená). --%>
     <asp:SqlDataSource ID="SqlDataSource1" runat="server" ConnectionString="<%$ ConnectionStrings:JalsaTor %>"
-        SelectCommand="SELECT Nadpis, TextZacatek, TextPokracovani FROM Clanky WHERE (Typ = 4) AND (Nadpis = @Nadpis)">
+        SelectCommand="SELECT Nadpis, TextZacatek, TextPokracovani FROM Clanky WHERE (Typ = 4) AND (Nadpis = @Nadpis) ORDER BY DatumCas DESC">
         <SelectParameters>
             <asp:Parameter Name="Nadpis" Type="String" DefaultValue="Partneři" />
         </SelectParameters>
