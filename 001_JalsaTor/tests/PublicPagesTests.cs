@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Text.RegularExpressions;
+using Microsoft.VisualStudio.TestTools.UnitTesting;
+
+namespace JalsaTor.Tests
+{
+    [TestClass]
+    public class PublicPagesTests
+    {
+        /// <summary>Runs one statement on the site's database with values @p0, @p1, … and returns ExecuteScalar.</summary>
+        internal static object Sql(string sql, params object[] values)
+        {
+            using (SqlConnection db = Site.OpenDatabase())
+            {
+                var command = new SqlCommand(sql, db);
+                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+                return command.ExecuteScalar();
+            }
+        }
+
+        private static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        [TestMethod]
+        public void Default_ListsApprovedArticleAndStrikesPastRace()
+        {
+            string title = Unique("Clanek"), race = Unique("Zavod");
+            Sql("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare, DatumCas) VALUES (@p0, '<p>x</p>', 3, 'True', 'False', @p1)", title, DateTime.Now);
+            Sql("INSERT INTO Zavod (Nazev, DatumOd, DatumDo, Typ, Enabled) VALUES (@p0, @p1, @p1, 1, 'True')", race, new DateTime(DateTime.Now.Year, 1, 1));
+            try
+            {
+                int id = Convert.ToInt32(Sql("SELECT ClanekID FROM Clanky WHERE Nadpis = @p0", title));
+                string html = new Browser().Get("Default.aspx").Html;
+
+                StringAssert.Contains(html, "href=\"Clanek.aspx?id=" + id + "\"");
+                StringAssert.Contains(html, "text-decoration:line-through;\">" + race + "</span>");
+            }
+            finally
+            {
+                Sql("DELETE FROM Clanky WHERE Nadpis = @p0", title);
+                Sql("DELETE FROM Zavod WHERE Nazev = @p0", race);
+            }
+        }
+
+        [TestMethod]
+        public void Default_GuestbookReplyAppearsUnderItsPostAndAdministratorDeletesIt()
+        {
+            string post = Unique("Prispevek"), reply = Unique("Reakce");
+            var browser = new Browser();
+            browser.LogIn(Site.AdminName, Site.AdminPassword);
+            try
+            {
+                WebPage page = browser.Submit(browser.Get("Default.aspx"), "$InsertButton", new Dictionary<string, string> { { "$txtObsah", post } });
+                object postId = Sql("SELECT PrispevekID FROM KomentarKniha WHERE Obsah = @p0", post);
+                page = browser.Submit(page, "$InsertButton", new Dictionary<string, string> { { "$txtObsah", "[Reakce na: " + postId + "] " + reply } });
+
+                // The reply stands in its post's thread (one grid cell), after the post.
+                StringAssert.Matches(page.Html, new Regex(post + "</div>(?:(?!</td>).)*>" + reply + "</div>", RegexOptions.Singleline));
+
+                object replyId = Sql("SELECT PrispevekID FROM KomentarKniha WHERE Obsah = @p0 AND Reakce = 'True' AND ReakceNaID = @p1", reply, postId);
+                string item = Regex.Match(page.Html, "name=\"([^\"]*\\$)hfPrispevekID\" value=\"" + replyId + "\"").Groups[1].Value;
+                page = browser.Submit(page, null, new Dictionary<string, string> { { "__EVENTTARGET", item + "imgbtnSmazatPrispevek" } });
+
+                Assert.IsFalse(page.Html.Contains(reply), "The deleted reply is still shown");
+                StringAssert.Contains(page.Html, post);
+            }
+            finally
+            {
+                Sql("DELETE FROM KomentarKniha WHERE Obsah = @p0 OR Obsah = @p1", post, reply);
+            }
+        }
+
+        [TestMethod]
+        public void Clanek_CommentAppearsAndClosedArticleShowsNotice()
+        {
+            string open = Unique("Otevreny"), closed = Unique("Zavreny"), comment = Unique("Komentar");
+            Sql("INSERT INTO Clanky (Nadpis, Typ, Schvaleno, Komentare) VALUES (@p0, 3, 'True', 'False')", open);
+            Sql("INSERT INTO Clanky (Nadpis, Typ, Schvaleno, Komentare) VALUES (@p0, 3, 'True', 'True')", closed);
+            var browser = new Browser();
+            browser.LogIn(Site.AdminName, Site.AdminPassword);
+            try
+            {
+                object openId = Sql("SELECT ClanekID FROM Clanky WHERE Nadpis = @p0", open);
+                WebPage page = browser.Submit(browser.Get("Clanek.aspx?id=" + openId), "$InsertButton", new Dictionary<string, string> { { "$txtObsah", comment } });
+
+                StringAssert.Contains(page.Html, ">" + comment + "</div>");
+                Assert.AreEqual(openId, Sql("SELECT ClanekID FROM KomentarKniha WHERE Obsah = @p0 AND KomentarNeboKniha = 'False'", comment));
+
+                string html = browser.Get("Clanek.aspx?id=" + Sql("SELECT ClanekID FROM Clanky WHERE Nadpis = @p0", closed)).Html;
+                StringAssert.Contains(html, "Komentáře k tomuto článku jsou zakázány.");
+                Assert.IsFalse(html.Contains("$txtObsah"), "A closed article offers the comment form");
+            }
+            finally
+            {
+                Sql("DELETE FROM KomentarKniha WHERE Obsah = @p0", comment);
+                Sql("DELETE FROM Clanky WHERE Nadpis = @p0 OR Nadpis = @p1", open, closed);
+            }
+        }
+
+        [TestMethod]
+        public void Galerie_ShowsPhotosWithCrewInLightboxAndVideo()
+        {
+            string driver = Unique("Ridic"), codriver = Unique("Navigator"), folder = Unique("Slozka"), video = Unique("Video");
+            Sql("INSERT INTO JezdecSpolujezdec (Jmeno, Prijmeni, Role, DatumNarozeni, Enabled) VALUES ('Jan', @p0, 0, @p2, 'True'), ('Petr', @p1, 1, @p2, 'True')", driver, codriver, new DateTime(1980, 1, 1));
+            Sql("INSERT INTO Galerie (Vytvoreno, Typ, JmenoGalerie, PripojenyZavodID, Slozka, Format) VALUES (@p0, 'False', @p1, NULL, @p1, 'False'), (@p0, 'True', @p2, NULL, 'http://www.youtube.com/watch?v=abcdefghijk', 'False')", DateTime.Now, folder, video);
+            object photos = Sql("SELECT GalerieID FROM Galerie WHERE JmenoGalerie = @p0", folder), videoId = Sql("SELECT GalerieID FROM Galerie WHERE JmenoGalerie = @p0", video);
+            Sql("INSERT INTO Fotografie (GalerieID, PrirazenyJezdecID, PrirazenySpolujezdecID, Komentar, JmenoSouboru) SELECT @p0, (SELECT JezdecSpolujezdecID FROM JezdecSpolujezdec WHERE Prijmeni = @p1), (SELECT JezdecSpolujezdecID FROM JezdecSpolujezdec WHERE Prijmeni = @p2), '', 'a.jpg'", photos, driver, codriver);
+            Sql("INSERT INTO Fotografie (GalerieID, PrirazenyJezdecID, PrirazenySpolujezdecID, Komentar, JmenoSouboru) VALUES (@p0, NULL, NULL, '', 'b.jpg')", photos);
+            try
+            {
+                string html = new Browser().Get("Galerie.aspx?fid=" + photos).Html;
+
+                StringAssert.Contains(html, "title=\"Akce: " + folder + ", Posádka: " + driver + " Jan - " + codriver + " Petr\" rel=\"ColorBox_Galerie_ID" + photos + "\" href=\"Galerie/" + folder + "/a.jpg\"");
+                StringAssert.Contains(html, "title=\"Akce: " + folder + "\" rel=\"ColorBox_Galerie_ID" + photos + "\" href=\"Galerie/" + folder + "/b.jpg\"");
+                StringAssert.Contains(new Browser().Get("Galerie.aspx?vid=" + videoId).Html, "src=\"http://www.youtube.com/embed/abcdefghijk?rel=0&amp;wmode=Opaque\"");
+            }
+            finally
+            {
+                Sql("DELETE FROM Fotografie WHERE GalerieID = @p0", photos);
+                Sql("DELETE FROM Galerie WHERE GalerieID = @p0 OR GalerieID = @p1", photos, videoId);
+                Sql("DELETE FROM JezdecSpolujezdec WHERE Prijmeni = @p0 OR Prijmeni = @p1", driver, codriver);
+            }
+        }
+
+        [TestMethod]
+        public void Posadky_ShowsDriverWithRoleRaceCountAndCoDriver()
+        {
+            string driver = Unique("Ridic"), codriver = Unique("Navigator"), race = Unique("Zavod");
+            Sql("INSERT INTO JezdecSpolujezdec (Jmeno, Prijmeni, Role, DatumNarozeni, Enabled) VALUES ('Jan', @p0, 0, @p2, 'True'), ('Petr', @p1, 1, @p2, 'True')", driver, codriver, new DateTime(1980, 1, 1));
+            Sql("INSERT INTO Zavod (Nazev, DatumOd, DatumDo, Typ, Enabled) VALUES (@p0, @p1, @p1, 1, 'True')", race, new DateTime(2020, 5, 1));
+            Sql("INSERT INTO Vysledek (ZavodID, JezdecID, SpolujezdecID, Dokonceno) SELECT (SELECT ZavodID FROM Zavod WHERE Nazev = @p0), (SELECT JezdecSpolujezdecID FROM JezdecSpolujezdec WHERE Prijmeni = @p1), (SELECT JezdecSpolujezdecID FROM JezdecSpolujezdec WHERE Prijmeni = @p2), 'True'", race, driver, codriver);
+            try
+            {
+                string html = new Browser().Get("Posadky.aspx").Html;
+
+                StringAssert.Matches(html, new Regex("Jan " + driver + " \\(<span[^>]*>jezdec</span>\\)(?:(?!class=\"posadka\").)*lblPocetZavodu\">1 \\(\\d+% z celkových \\d+\\)(?:(?!class=\"posadka\").)*lblSpolujezdci\">Petr " + codriver + "</span>", RegexOptions.Singleline));
+            }
+            finally
+            {
+                Sql("DELETE FROM Vysledek WHERE ZavodID = (SELECT ZavodID FROM Zavod WHERE Nazev = @p0)", race);
+                Sql("DELETE FROM Zavod WHERE Nazev = @p0", race);
+                Sql("DELETE FROM JezdecSpolujezdec WHERE Prijmeni = @p0 OR Prijmeni = @p1", driver, codriver);
+            }
+        }
+
+        [TestMethod]
+        public void Technika_ListsEnabledCarsOnly()
+        {
+            string car = Unique("Auto"), retired = Unique("Vyrazene");
+            Sql("INSERT INTO Auto (Znacka, Model, Info, Enabled) VALUES (@p0, 'R5', '<p>info</p>', 'True'), (@p1, 'R5', '', 'False')", car, retired);
+            try
+            {
+                string html = new Browser().Get("Technika.aspx").Html;
+
+                StringAssert.Contains(html, "<h3>" + car + " R5</h3>");
+                Assert.IsFalse(html.Contains(retired), "A deactivated car is listed");
+            }
+            finally
+            {
+                Sql("DELETE FROM Auto WHERE Znacka = @p0 OR Znacka = @p1", car, retired);
+            }
+        }
+
+        [TestMethod]
+        public void Partneri_ShowsThePartnersStaticPage()
+        {
+            string text = Unique("Partner");
+            Sql("INSERT INTO Clanky (Nadpis, TextPokracovani, Typ, Schvaleno, Komentare, DatumCas) VALUES ('Partneři', @p0, 4, 'True', 'False', @p1)", "<p>" + text + "</p>", DateTime.Now);
+            try
+            {
+                StringAssert.Contains(new Browser().Get("Partneri.aspx").Html, "<p>" + text + "</p>");
+            }
+            finally
+            {
+                Sql("DELETE FROM Clanky WHERE TextPokracovani = @p0", "<p>" + text + "</p>");
+            }
+        }
+    }
+}
