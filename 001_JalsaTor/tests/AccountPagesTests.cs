@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace JalsaTor.Tests
@@ -91,6 +93,32 @@ namespace JalsaTor.Tests
         }
 
         [TestMethod]
+        public void ObnovaHesla_MailsNewPasswordThatLogsIn()
+        {
+            string user = NewUserName();
+            SignUp(new Browser(), user, "Jan", "Test");
+            string mail = Path.Combine(SiteRoot(), "App_Data", "Posta");
+            try
+            {
+                DateTime before = DateTime.Now.AddSeconds(-1);
+                var browser = new Browser();
+                StringAssert.Contains(browser.Submit(browser.Get("ObnovaHesla.aspx"), "$SubmitButton",
+                    new Dictionary<string, string> { { "$UserName", user } }).Html, "Nové heslo vám bylo odesláno");
+
+                string message = Directory.GetFiles(mail).Where(f => File.GetLastWriteTime(f) >= before)
+                    .Select(File.ReadAllText).SingleOrDefault(m => m.Contains(user + "@localhost"));
+                Assert.IsNotNull(message, "No mail to " + user + " in " + mail);
+                // The default body: "User Name: <name>" and "Password: <new password>".
+                string newPassword = message.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("Password:")).Substring(9).Trim();
+                new Browser().LogIn(user, newPassword);
+            }
+            finally
+            {
+                DeleteUser(user);
+            }
+        }
+
+        [TestMethod]
         public void ZmenaHesla_NewPasswordLogsIn()
         {
             string user = NewUserName();
@@ -111,6 +139,13 @@ namespace JalsaTor.Tests
             {
                 DeleteUser(user);
             }
+        }
+
+        private static string SiteRoot()
+        {
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "start.sh"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+            return Path.Combine(root, "001_JalsaTor", "src");
         }
     }
 }
