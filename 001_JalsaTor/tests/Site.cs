@@ -11,14 +11,15 @@ namespace JalsaTor.Tests
 {
     /// <summary>
     /// Starts the site once per test run through the start command (start.sh --background) on
-    /// the test ports, and stops it after the last test. Ports: JALSATOR_TEST_PORT (default 8089)
-    /// and JALSATOR_TEST_STANDIN_PORT (default 14349).
+    /// the test ports, and stops it after the last test. Ports: JALSATOR_TEST_PORT (default 8089),
+    /// JALSATOR_TEST_STANDIN_PORT (default 14349) and JALSATOR_TEST_SMTP_PORT (default 2549).
     /// </summary>
     [TestClass]
     public static class Site
     {
         public static readonly string Port = Environment.GetEnvironmentVariable("JALSATOR_TEST_PORT") ?? "8089";
         public static readonly string StandInPort = Environment.GetEnvironmentVariable("JALSATOR_TEST_STANDIN_PORT") ?? "14349";
+        public static readonly string SmtpPort = Environment.GetEnvironmentVariable("JALSATOR_TEST_SMTP_PORT") ?? "2549";
 
         /// <summary>The account that the first run makes, with its password setting.</summary>
         public const string AdminName = "administrator";
@@ -85,6 +86,7 @@ namespace JalsaTor.Tests
             };
             info.EnvironmentVariables["PORT"] = Port;
             info.EnvironmentVariables["STANDIN_PORT"] = StandInPort;
+            info.EnvironmentVariables["SMTP_PORT"] = SmtpPort;
             // The test project builds the site first.
             info.EnvironmentVariables["BUILD"] = "0";
             var text = new StringBuilder();
