@@ -279,8 +279,7 @@ namespace JalsaTor.Administrace
             DirectoryInfo di = new DirectoryInfo(strCestaObrazkuServer);
             if (di.Exists)
             {
-                Daltevo.Editor edWYSIWYG = (Daltevo.Editor)FormView1.FindControl("edtrTextPokracovani");
-                Daltevo.ImagePicker ip = edWYSIWYG.EmbeddedImagePicker;
+                Daltevo.ImagePicker ip = (Daltevo.ImagePicker)sender;
                 
                 ip.ImageGalleryNode.Text = "My Album";
                 FileInfo[] soubory = di.GetFiles();
