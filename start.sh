@@ -115,7 +115,7 @@ start_smtp() {
 }
 
 start_fastcgi() {
-    (cd "$SITE" && MONO_IOMAP=all exec setsid fastcgi-mono-server4 \
+    (cd "$SITE" && MONO_IOMAP=all TMPDIR="$RUN/tmp" exec setsid fastcgi-mono-server4 \
         /applications="$APPLICATIONS" /socket="unix:$RUN/fastcgi.sock" \
         /logfile="$RUN/fastcgi-mono.log" /loglevels=Standard \
         > "$RUN/fastcgi.log" 2>&1 < /dev/null) &
@@ -189,7 +189,7 @@ for p in "$PORT" "$STANDIN_PORT" "$SMTP_PORT"; do
         exit 1
     fi
 done
-mkdir -p "$RUN"
+mkdir -p "$RUN/tmp"
 stop_all
 build_if_needed
 prepare_site

@@ -159,11 +159,11 @@ namespace JalsaTor.Tests
             {
                 MatchCollection options = Regex.Matches(select.Groups[2].Value, "<option\\s[^>]*>", RegexOptions.IgnoreCase);
                 Match chosen = options.Cast<Match>().FirstOrDefault(o => Attribute(o.Value, "selected") != null) ?? options.Cast<Match>().FirstOrDefault();
-                if (chosen != null) fields.Add(new KeyValuePair<string, string>(Attribute("<" + select.Groups[1].Value, "name"), Attribute(chosen.Value, "value")));
+                if (chosen != null) fields.Add(new KeyValuePair<string, string>(Attribute("< " + select.Groups[1].Value, "name"), Attribute(chosen.Value, "value")));
             }
             foreach (Match area in Regex.Matches(html, "<textarea\\s([^>]*)>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
             {
-                fields.Add(new KeyValuePair<string, string>(Attribute("<" + area.Groups[1].Value, "name"), HttpUtility.HtmlDecode(area.Groups[2].Value)));
+                fields.Add(new KeyValuePair<string, string>(Attribute("< " + area.Groups[1].Value, "name"), HttpUtility.HtmlDecode(area.Groups[2].Value)));
             }
             return fields;
         }
