@@ -53,6 +53,10 @@ namespace Daltevo
         /// callbacks it stays empty, so the reply carries an empty payload.
         /// </summary>
         private string _webResponseData               = string.Empty;
+        /// <summary>
+        /// Set by LoadViewState when the posted state differs from Expanded.
+        /// </summary>
+        private bool _toggled;
        
 
         /// <summary>
@@ -561,6 +565,15 @@ namespace Daltevo
             // _body.
             CreateSlidePane();
             CreatePaneTemplate();
+
+            // The client writes the pane's state here when it is toggled; LoadViewState reads it
+            // back as "<UniqueID>$expanded".
+            if (!DesignMode)
+            {
+                HiddenField expanded = new HiddenField();
+                expanded.ID = "expanded";
+                Controls.Add(expanded);
+            }
         }
 #endregion
 
@@ -635,6 +648,16 @@ namespace Daltevo
                 object[] o = (object[])state;
                 base.LoadViewState(o[0]);
             }
+
+            // A toggle on the client comes back as the posted state, which the pane keeps. It is
+            // read here, before the post data builds the child controls from Expanded; OnLoad
+            // raises Toggled.
+            string expanded = Context.Request.Form[UniqueID + "$expanded"];
+            if (!string.IsNullOrEmpty(expanded) && bool.Parse(expanded) != Expanded)
+            {
+                Expanded = !Expanded;
+                _toggled = true;
+            }
         }
 #endregion
 
@@ -676,6 +699,11 @@ namespace Daltevo
 
                 //handle callbacks
                 RaiseCallbackEvent();
+
+                if (_toggled)
+                {
+                    OnToggled(new ColorSelectionEventArgs(Expanded.ToString()));
+                }
             }
         }
 #endregion

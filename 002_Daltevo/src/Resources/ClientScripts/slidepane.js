@@ -1,6 +1,7 @@
 // Daltevo.SlidePane: the toggle button (<id>_togglebutton) slides the body (<id>_body) in and out:
 // its height with a horizontal toggle button (under the body), its width with a vertical one
-// (beside it). The button's class switches between "expanded" and "collapsed".
+// (beside it). The button's class switches between "expanded" and "collapsed"; the new state goes
+// into the hidden field <id>_expanded, which the server reads on post-back (Toggled).
 Type.registerNamespace('Daltevo');
 
 if (!Daltevo.SlidePane) {
@@ -18,6 +19,7 @@ if (!Daltevo.SlidePane) {
             var me = this, id = this.get_element().id;
             this._body = $get(id + '_body');
             this._button = $get(id + '_togglebutton');
+            this._field = $get(id + '_expanded');
             Daltevo.Common.on(this._button, 'click', this._click = function (e) {
                 e.preventDefault();
                 me.toggle();
@@ -39,6 +41,7 @@ if (!Daltevo.SlidePane) {
             var me = this, show = !this._expanded, b = this._button, E = window.SpryEffectsWrapper && SpryEffectsWrapper.Engine;
             if (!this._body) return;
             this._expanded = show;
+            if (this._field) this._field.value = show;
             if (b) b.className = b.className.replace(/\s*\b(expanded|collapsed)\b/g, '') +
                 (/\bcollapsed\b/.test(b.className) ? ' expanded' : ' collapsed');
             if (this._fx) this._fx.cancel();
