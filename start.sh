@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Starts the JalsaTor web site on http://127.0.0.1:$PORT/ : builds it if needed, makes the folders
+# Starts the JalsaTor web site on http://127.0.0.1:$PORT/ (and the Daltevo library's example page
+# on http://127.0.0.1:$PORT/daltevo/): builds it if needed, makes the folders
 # the site writes, runs the first-run init, starts the SQL Server stand-in, Mono's FastCGI host
 # (fastcgi-mono-server4, MONO_IOMAP=all) and nginx in front of it, all on 127.0.0.1.
 #
@@ -26,9 +27,10 @@ STANDIN_PORT=${STANDIN_PORT:-14330}
 RUN=${RUN_DIR:-$ROOT/.run/$PORT}
 STANDIN=$ROOT/stubs/SqlServerStandIn/bin/SqlServerStandIn.exe
 
-# FastCGI applications: "virtual path:physical folder", comma-separated; the Daltevo example
-# can be added here as ",/daltevo:$ROOT/002_Daltevo/example".
-APPLICATIONS="/:$SITE"
+# FastCGI applications: "virtual path:physical folder", comma-separated: the site, and the
+# Daltevo library's example page (002_Daltevo/example) under /daltevo/.
+EXAMPLE=$ROOT/002_Daltevo/example
+APPLICATIONS="/:$SITE,/daltevo:$EXAMPLE"
 
 log() { echo "start.sh: $*" >&2; }
 
@@ -64,7 +66,7 @@ stop_all() {
 build_if_needed() {
     local stamp=$ROOT/.run/build.stamp
     [ "${BUILD:-1}" = 0 ] && return 0
-    if [ -f "$stamp" ] && [ -f "$SITE/bin/JalsaTor.dll" ] && [ -f "$STANDIN" ] && \
+    if [ -f "$stamp" ] && [ -f "$SITE/bin/JalsaTor.dll" ] && [ -f "$EXAMPLE/bin/Daltevo.dll" ] && [ -f "$STANDIN" ] && \
         [ -z "$(find "$ROOT/001_JalsaTor" "$ROOT/002_Daltevo" "$ROOT/stubs" \
             \( -name bin -o -name obj -o -name tests \) -prune -o \
             \( -name '*.cs' -o -name '*.csproj' -o -name '*.resx' -o -path '*/Resources/*' \) \
@@ -133,8 +135,13 @@ http {
         location = / {
             return 302 /Default.aspx;
         }
-        # As under IIS, bin/ and App_Data/ are not served.
-        location ~* ^/(bin|App_Data)(/|$) {
+        # The Daltevo example, the FastCGI application /daltevo (Mono's own redirect of /daltevo
+        # would lose the port).
+        location ~ ^/daltevo/?\$ {
+            return 302 /daltevo/Default.aspx;
+        }
+        # As under IIS, bin/ and App_Data/ are not served (the site's and the example's).
+        location ~* ^/(daltevo/)?(bin|App_Data)(/|$) {
             return 404;
         }
         # Everything else goes to Mono, which also serves the static files and keeps web.config
@@ -183,6 +190,7 @@ start_standin
 start_fastcgi
 start_nginx
 echo "JalsaTor: http://127.0.0.1:$PORT/Default.aspx"
+echo "Daltevo example: http://127.0.0.1:$PORT/daltevo/Default.aspx"
 
 if [ "${1:-}" = --background ]; then
     trap - EXIT
