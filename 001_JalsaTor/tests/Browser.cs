@@ -27,6 +27,9 @@ namespace JalsaTor.Tests
     {
         private readonly CookieContainer cookies = new CookieContainer();
 
+        /// <summary>Sent as User-Agent when set (the Daltevo controls render their parts only for an up-level browser).</summary>
+        public string UserAgent;
+
         public WebPage Get(string path)
         {
             return Send(new Uri(new Uri(Site.BaseUrl), path), null, null);
@@ -104,6 +107,7 @@ namespace JalsaTor.Tests
             var request = (HttpWebRequest)WebRequest.Create(url);
             request.CookieContainer = cookies;
             request.AllowAutoRedirect = false;
+            request.UserAgent = UserAgent;
             request.Timeout = 120000;
             if (body != null)
             {
