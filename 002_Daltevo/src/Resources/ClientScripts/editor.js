@@ -615,7 +615,10 @@ if (!Daltevo.Editor) {
                 if (text) text.value = a ? a.textContent : (me._range ? me._range.toString() : '');
                 C.show(find('browse'), me._enableFileUpload !== false);
                 C.show(find('browseserver'), !!me._enableFileBrowser);
-                var value = function () { return (type ? type.value : '') + (url ? url.value.trim() : ''); };
+                var value = function () {
+                    var u = url ? url.value.trim() : '';
+                    return (type && !/^(https?:\/\/|mailto:|ftp:\/\/)/i.test(u) ? type.value : '') + u;
+                };
                 C.on(find('browse'), 'click', function () {
                     me._uploadDialog(function (u) { me._hyperlinkDialog(u); }, function () { me._hyperlinkDialog(value()); });
                 });
