@@ -11,6 +11,8 @@
 #   PORT          web port (default 8080)
 #   STANDIN_PORT  port of the SQL Server stand-in (default 14330); written into the site's
 #                 connection string App_Data/ConnectionStrings.config
+#   MAIL_PORT     port of the SMTP stand-in that writes the site's mail to App_Data/Posta
+#                 (default 2525); written into App_Data/Smtp.config
 #   RUN_DIR       folder for the generated nginx config, sockets, pid files and logs
 #                 (default .run/<PORT> in the repository)
 #   BUILD         0 skips the build check (the site's tests build before they start it)
@@ -23,8 +25,10 @@ ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 SITE=$ROOT/001_JalsaTor/src
 PORT=${PORT:-8080}
 STANDIN_PORT=${STANDIN_PORT:-14330}
+MAIL_PORT=${MAIL_PORT:-2525}
 RUN=${RUN_DIR:-$ROOT/.run/$PORT}
 STANDIN=$ROOT/stubs/SqlServerStandIn/bin/SqlServerStandIn.exe
+SMTP=$ROOT/stubs/SmtpPickupStandIn/bin/SmtpPickupStandIn.exe
 
 # FastCGI applications: "virtual path:physical folder", comma-separated; the Daltevo example
 # can be added here as ",/daltevo:$ROOT/002_Daltevo/example".
@@ -47,7 +51,7 @@ port_open() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 
 stop_all() {
     local name pid
-    for name in nginx fastcgi standin; do
+    for name in nginx fastcgi smtp standin; do
         if [ -f "$RUN/$name.pid" ]; then
             pid=$(cat "$RUN/$name.pid")
             if kill -0 "$pid" 2>/dev/null; then
@@ -64,7 +68,7 @@ stop_all() {
 build_if_needed() {
     local stamp=$ROOT/.run/build.stamp
     [ "${BUILD:-1}" = 0 ] && return 0
-    if [ -f "$stamp" ] && [ -f "$SITE/bin/JalsaTor.dll" ] && [ -f "$STANDIN" ] && \
+    if [ -f "$stamp" ] && [ -f "$SITE/bin/JalsaTor.dll" ] && [ -f "$STANDIN" ] && [ -f "$SMTP" ] && \
         [ -z "$(find "$ROOT/001_JalsaTor" "$ROOT/002_Daltevo" "$ROOT/stubs" \
             \( -name bin -o -name obj -o -name tests \) -prune -o \
             \( -name '*.cs' -o -name '*.csproj' -o -name '*.resx' -o -path '*/Resources/*' \) \
@@ -74,6 +78,7 @@ build_if_needed() {
     log "building JalsaTor.sln"
     dotnet build "$ROOT/JalsaTor.sln" -nologo -v q
     [ -f "$STANDIN" ] || dotnet build "$ROOT/stubs/SqlServerStandIn/SqlServerStandIn.csproj" -nologo -v q
+    [ -f "$SMTP" ] || dotnet build "$ROOT/stubs/SmtpPickupStandIn/SmtpPickupStandIn.csproj" -nologo -v q
     mkdir -p "$ROOT/.run"
     touch "$stamp"
 }
@@ -87,6 +92,11 @@ prepare_site() {
        connectionString="Data Source=127.0.0.1,$STANDIN_PORT;Initial Catalog=JalsaTor;User ID=jalsator;Password=jalsator" />
 </connectionStrings>
 EOF
+    cat > "$SITE/App_Data/Smtp.config" <<EOF
+<smtp deliveryMethod="Network" from="wrmotorsport@localhost">
+  <network host="127.0.0.1" port="$MAIL_PORT" />
+</smtp>
+EOF
     # First run: creates App_Data/JalsaTor.sqlite and App_Data/aspnetdb.sqlite when they are
     # missing, with the roles and the account "administrator".
     (cd "$SITE" && MONO_IOMAP=all mono "$STANDIN" --init "$SITE")
@@ -97,6 +107,13 @@ start_standin() {
         > "$RUN/standin.log" 2>&1 < /dev/null) &
     echo $! > "$RUN/standin.pid"
     wait_for "the SQL Server stand-in" 30 port_open "$STANDIN_PORT"
+}
+
+start_smtp() {
+    (exec setsid mono "$SMTP" --port "$MAIL_PORT" --folder "$SITE/App_Data/Posta" \
+        > "$RUN/smtp.log" 2>&1 < /dev/null) &
+    echo $! > "$RUN/smtp.pid"
+    wait_for "the SMTP stand-in" 30 port_open "$MAIL_PORT"
 }
 
 start_fastcgi() {
@@ -168,7 +185,7 @@ case "${1:-}" in
         ;;
 esac
 
-for p in "$PORT" "$STANDIN_PORT"; do
+for p in "$PORT" "$STANDIN_PORT" "$MAIL_PORT"; do
     if port_open "$p"; then
         log "port $p is already in use"
         exit 1
@@ -180,6 +197,7 @@ build_if_needed
 prepare_site
 trap 'stop_all' EXIT
 start_standin
+start_smtp
 start_fastcgi
 start_nginx
 echo "JalsaTor: http://127.0.0.1:$PORT/Default.aspx"

@@ -11,14 +11,24 @@ namespace JalsaTor.Tests
 {
     /// <summary>
     /// Starts the site once per test run through the start command (start.sh --background) on
-    /// the test ports, and stops it after the last test. Ports: JALSATOR_TEST_PORT (default 8089)
-    /// and JALSATOR_TEST_STANDIN_PORT (default 14349).
+    /// the test ports, and stops it after the last test. Ports: JALSATOR_TEST_PORT (default 8089),
+    /// JALSATOR_TEST_STANDIN_PORT (default 14349) and JALSATOR_TEST_MAIL_PORT (default 14348).
     /// </summary>
     [TestClass]
     public static class Site
     {
         public static readonly string Port = Environment.GetEnvironmentVariable("JALSATOR_TEST_PORT") ?? "8089";
         public static readonly string StandInPort = Environment.GetEnvironmentVariable("JALSATOR_TEST_STANDIN_PORT") ?? "14349";
+        public static readonly string MailPort = Environment.GetEnvironmentVariable("JALSATOR_TEST_MAIL_PORT") ?? "14348";
+
+        /// <summary>The repository (where start.sh is).</summary>
+        public static readonly string Root = FindRoot();
+
+        /// <summary>The site root, 001_JalsaTor/src.</summary>
+        public static readonly string SiteRoot = Path.Combine(Root, "001_JalsaTor", "src");
+
+        /// <summary>Where the site's mail lands, one .eml file per message.</summary>
+        public static readonly string MailFolder = Path.Combine(SiteRoot, "App_Data", "Posta");
 
         /// <summary>The account that the first run makes, with its password setting.</summary>
         public const string AdminName = "administrator";
@@ -70,14 +80,19 @@ namespace JalsaTor.Tests
             RunStartCommand("stop", 60, out _);
         }
 
-        private static int RunStartCommand(string argument, int seconds, out string output)
+        private static string FindRoot()
         {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "start.sh")))
             {
                 root = Path.GetDirectoryName(root.TrimEnd('/'));
             }
-            var info = new ProcessStartInfo("bash", "\"" + Path.Combine(root, "start.sh") + "\" " + argument)
+            return root;
+        }
+
+        private static int RunStartCommand(string argument, int seconds, out string output)
+        {
+            var info = new ProcessStartInfo("bash", "\"" + Path.Combine(Root, "start.sh") + "\" " + argument)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
@@ -85,6 +100,7 @@ namespace JalsaTor.Tests
             };
             info.EnvironmentVariables["PORT"] = Port;
             info.EnvironmentVariables["STANDIN_PORT"] = StandInPort;
+            info.EnvironmentVariables["MAIL_PORT"] = MailPort;
             // The test project builds the site first.
             info.EnvironmentVariables["BUILD"] = "0";
             var text = new StringBuilder();
