@@ -33,7 +33,7 @@ namespace Daltevo
         private Sylara.CodeHilighter.Engine.SyntaxHighlighting.IParser htmlparser = null;
         private bool _showLanguageName;
         private string _sourceCode;
-        private string _language = "#C";
+        private string _language = "C#";
 
         /// <summary>
         /// Defaults to a new HtmlParser, with line numbering off and no source code.
@@ -407,11 +407,11 @@ namespace Daltevo
         }
 
         /// <summary>
-        /// CssClassName is the only type the editor offers when a new item is added.
+        /// MediaItemThumbnail is the only type the editor offers when a new item is added.
         /// </summary>
         protected override Type[] CreateNewItemTypes()
         {
-            return new[] { typeof(CssClassName) };
+            return new[] { typeof(MediaItemThumbnail) };
         }
     }
 }
