@@ -54,7 +54,8 @@ stop_all() {
     for name in nginx fastcgi smtp standin; do
         if [ -f "$RUN/$name.pid" ]; then
             pid=$(cat "$RUN/$name.pid")
-            if kill -0 "$pid" 2>/dev/null; then
+            # Only a process of this start (its command line names this repository or RUN_DIR).
+            if kill -0 "$pid" 2>/dev/null && tr '\0' ' ' < "/proc/$pid/cmdline" | grep -qF -e "$ROOT" -e "$RUN"; then
                 kill "$pid" 2>/dev/null || true
                 for _ in $(seq 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.1; done
                 kill -0 "$pid" 2>/dev/null && kill -9 "$pid" 2>/dev/null || true
