@@ -11,8 +11,7 @@
 #   PORT          web port (default 8080)
 #   STANDIN_PORT  port of the SQL Server stand-in (default 14330); written into the site's
 #                 connection string App_Data/ConnectionStrings.config
-#   MAIL_PORT     port of the SMTP stand-in that writes the site's mail to App_Data/Posta
-#                 (default 2525); written into App_Data/Smtp.config
+#   SMTP_PORT     port of the mail stand-in (default 2525), which writes mail into App_Data/Posta
 #   RUN_DIR       folder for the generated nginx config, sockets, pid files and logs
 #                 (default .run/<PORT> in the repository)
 #   BUILD         0 skips the build check (the site's tests build before they start it)
@@ -25,10 +24,10 @@ ROOT=$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)
 SITE=$ROOT/001_JalsaTor/src
 PORT=${PORT:-8080}
 STANDIN_PORT=${STANDIN_PORT:-14330}
-MAIL_PORT=${MAIL_PORT:-2525}
 RUN=${RUN_DIR:-$ROOT/.run/$PORT}
+SMTP_PORT=${SMTP_PORT:-2525}
 STANDIN=$ROOT/stubs/SqlServerStandIn/bin/SqlServerStandIn.exe
-SMTP=$ROOT/stubs/SmtpPickupStandIn/bin/SmtpPickupStandIn.exe
+SMTP=$ROOT/stubs/SmtpStandIn/bin/SmtpStandIn.exe
 
 # FastCGI applications: "virtual path:physical folder", comma-separated; the Daltevo example
 # can be added here as ",/daltevo:$ROOT/002_Daltevo/example".
@@ -51,7 +50,7 @@ port_open() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 
 stop_all() {
     local name pid
-    for name in nginx fastcgi smtp standin; do
+    for name in nginx fastcgi standin smtp; do
         if [ -f "$RUN/$name.pid" ]; then
             pid=$(cat "$RUN/$name.pid")
             # Only a process of this start (its command line names this repository or RUN_DIR).
@@ -79,7 +78,6 @@ build_if_needed() {
     log "building JalsaTor.sln"
     dotnet build "$ROOT/JalsaTor.sln" -nologo -v q
     [ -f "$STANDIN" ] || dotnet build "$ROOT/stubs/SqlServerStandIn/SqlServerStandIn.csproj" -nologo -v q
-    [ -f "$SMTP" ] || dotnet build "$ROOT/stubs/SmtpPickupStandIn/SmtpPickupStandIn.csproj" -nologo -v q
     mkdir -p "$ROOT/.run"
     touch "$stamp"
 }
@@ -95,7 +93,7 @@ prepare_site() {
 EOF
     cat > "$SITE/App_Data/Smtp.config" <<EOF
 <smtp deliveryMethod="Network" from="wrmotorsport@localhost">
-  <network host="127.0.0.1" port="$MAIL_PORT" />
+  <network host="127.0.0.1" port="$SMTP_PORT" />
 </smtp>
 EOF
     # First run: creates App_Data/JalsaTor.sqlite and App_Data/aspnetdb.sqlite when they are
@@ -111,10 +109,10 @@ start_standin() {
 }
 
 start_smtp() {
-    (exec setsid mono "$SMTP" --port "$MAIL_PORT" --folder "$SITE/App_Data/Posta" \
+    (exec setsid mono "$SMTP" --port "$SMTP_PORT" --mail "$SITE/App_Data/Posta" \
         > "$RUN/smtp.log" 2>&1 < /dev/null) &
     echo $! > "$RUN/smtp.pid"
-    wait_for "the SMTP stand-in" 30 port_open "$MAIL_PORT"
+    wait_for "the SMTP stand-in" 30 port_open "$SMTP_PORT"
 }
 
 start_fastcgi() {
@@ -186,7 +184,7 @@ case "${1:-}" in
         ;;
 esac
 
-for p in "$PORT" "$STANDIN_PORT" "$MAIL_PORT"; do
+for p in "$PORT" "$STANDIN_PORT" "$SMTP_PORT"; do
     if port_open "$p"; then
         log "port $p is already in use"
         exit 1
