@@ -13,7 +13,7 @@ namespace SqlServerStandIn
 {
     static partial class Program
     {
-        static readonly string[] RoleNames = { "administrator", "redaktor", "uzivatel" };
+        static readonly string[] RoleNames = { "administrator", "spravce", "redaktor", "uzivatel" };
 
         static int Init(string site)
         {
