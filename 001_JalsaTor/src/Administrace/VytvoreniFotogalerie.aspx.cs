@@ -368,14 +368,14 @@ namespace JalsaTor.Administrace
                 connection.Open();
                 using (SqlCommand command = new SqlCommand(queryINSERT, connection))
                 {
-                    command.Parameters.Add("@VytvorilID", SqlDbType.Int);
+                    command.Parameters.Add("@VytvorilID", SqlDbType.UniqueIdentifier);
                     command.Parameters.Add("@Vytvoreno", SqlDbType.DateTime);
                     command.Parameters.Add("@Typ", SqlDbType.Bit);
                     command.Parameters.Add("@JmenoGalerie", SqlDbType.NVarChar, 100);
                     command.Parameters.Add("@PripojenyZavodID", SqlDbType.Int);
                     command.Parameters.Add("@Slozka", SqlDbType.NVarChar, 150);
 
-                    command.Parameters["@VytvorilID"].Value = Int32.Parse(Membership.GetUser().ProviderUserKey.ToString());
+                    command.Parameters["@VytvorilID"].Value = Membership.GetUser().ProviderUserKey;
                     command.Parameters["@Vytvoreno"].Value = DateTime.Now;
                     command.Parameters["@Typ"].Value = Typ;
                     command.Parameters["@JmenoGalerie"].Value = JmenoGalerie;
