@@ -75,7 +75,7 @@ namespace JalsaTor.Administrace
         private static bool JeVSlozce(string cesta, string zakladniSlozka)
         {
             string plnaCesta = Path.GetFullPath(cesta);
-            string plnaSlozka = Path.GetFullPath(zakladniSlozka).TrimEnd('\\') + @"\";
+            string plnaSlozka = Path.GetFullPath(zakladniSlozka).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return plnaCesta.StartsWith(plnaSlozka, StringComparison.OrdinalIgnoreCase)
                 || plnaCesta.Equals(plnaSlozka, StringComparison.OrdinalIgnoreCase);
         }
@@ -174,6 +174,7 @@ namespace JalsaTor.Administrace
         /* Vytvoreni miniatury */
         protected void VytvorMiniaturu(string OriginalniSoubor, string NovySoubor, int SirkaMiniatury, int MaximalniVyskaMiniatury, bool ZmensitJenPokudJeSirsi)
         {
+            OriginalniSoubor = OriginalniSoubor.Replace('\\', '/'); NovySoubor = NovySoubor.Replace('\\', '/'); /* System.Drawing na Linuxu nepreklada \ na / */
             System.Drawing.Image originalniImg = System.Drawing.Image.FromFile(OriginalniSoubor);
 
             originalniImg.RotateFlip(RotateFlipType.Rotate180FlipNone);
