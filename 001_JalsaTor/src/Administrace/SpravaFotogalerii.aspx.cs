@@ -33,16 +33,7 @@ namespace JalsaTor.Administrace
 
             if (Directory.Exists(Request.PhysicalApplicationPath + "Galerie\\" + folderName))
             {
-                // Each pass reads the file list again after a deletion; the index i therefore
-                // skips files as the list shrinks. Directory.Delete with recursive=true removes
-                // whatever remains, including "miniatury".
-                for (int i = 0; i <= Directory.GetFiles(Request.PhysicalApplicationPath + "Galerie\\" + folderName).Length - 1; i++)
-                {
-                    File.Delete(Directory.GetFiles(Request.PhysicalApplicationPath + "Galerie\\" + folderName + "\\")[i]);
-                    // Assumes the "miniatury" subfolder holds at least as many files as the main
-                    // folder, or the index goes out of range.
-                    File.Delete(Directory.GetFiles(Request.PhysicalApplicationPath + "Galerie\\" + folderName + "\\miniatury\\")[i]);
-                }
+                // Directory.Delete with recursive=true removes the photos and "miniatury" with them.
                 Directory.Delete(Request.PhysicalApplicationPath + "Galerie\\" + folderName, true);
             }
         }
