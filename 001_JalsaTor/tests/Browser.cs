@@ -34,7 +34,7 @@ namespace JalsaTor.Tests
 
         /// <summary>
         /// Posts the form of <paramref name="page"/> as a browser would after clicking the submit
-        /// button <paramref name="button"/> (a name or the end of one, e.g. "$LoginButton"), with
+        /// or image button <paramref name="button"/> (a name or the end of one, e.g. "$LoginButton"), with
         /// the given fields changed. Field names may also be given by their end ("$UserName").
         /// </summary>
         public WebPage Submit(WebPage page, string button, IDictionary<string, string> changes)
@@ -42,7 +42,17 @@ namespace JalsaTor.Tests
             List<KeyValuePair<string, string>> fields = FormFields(page.Html);
             if (button != null)
             {
-                fields.Add(new KeyValuePair<string, string>(FullName(page.Html, button), ButtonValue(page.Html, button)));
+                string name = FullName(page.Html, button);
+                if (ButtonType(page.Html, name) == "image")
+                {
+                    // An image button sends the point clicked on it instead of a value.
+                    fields.Add(new KeyValuePair<string, string>(name + ".x", "1"));
+                    fields.Add(new KeyValuePair<string, string>(name + ".y", "1"));
+                }
+                else
+                {
+                    fields.Add(new KeyValuePair<string, string>(name, ButtonValue(page.Html, button)));
+                }
             }
             foreach (var change in changes ?? new Dictionary<string, string>())
             {
@@ -187,6 +197,15 @@ namespace JalsaTor.Tests
                 if (n != null && (n == name || n.EndsWith(name, StringComparison.Ordinal))) return Attribute(input.Value, "value") ?? "";
             }
             return "";
+        }
+
+        private static string ButtonType(string html, string fullName)
+        {
+            foreach (Match input in Regex.Matches(html, "<input\\s[^>]*>", RegexOptions.IgnoreCase))
+            {
+                if (Attribute(input.Value, "name") == fullName) return (Attribute(input.Value, "type") ?? "text").ToLowerInvariant();
+            }
+            return null;
         }
 
         private static string Attribute(string tag, string name)
