@@ -75,7 +75,7 @@ namespace JalsaTor.Administrace
         private static bool JeVSlozce(string cesta, string zakladniSlozka)
         {
             string plnaCesta = Path.GetFullPath(cesta);
-            string plnaSlozka = Path.GetFullPath(zakladniSlozka).TrimEnd('\\') + @"\";
+            string plnaSlozka = Path.GetFullPath(zakladniSlozka).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             return plnaCesta.StartsWith(plnaSlozka, StringComparison.OrdinalIgnoreCase)
                 || plnaCesta.Equals(plnaSlozka, StringComparison.OrdinalIgnoreCase);
         }
@@ -174,6 +174,7 @@ namespace JalsaTor.Administrace
         /* Vytvoreni miniatury */
         protected void VytvorMiniaturu(string OriginalniSoubor, string NovySoubor, int SirkaMiniatury, int MaximalniVyskaMiniatury, bool ZmensitJenPokudJeSirsi)
         {
+            OriginalniSoubor = OriginalniSoubor.Replace('\\', '/'); NovySoubor = NovySoubor.Replace('\\', '/'); /* System.Drawing na Linuxu nepreklada \ na / */
             System.Drawing.Image originalniImg = System.Drawing.Image.FromFile(OriginalniSoubor);
 
             originalniImg.RotateFlip(RotateFlipType.Rotate180FlipNone);
@@ -368,14 +369,14 @@ namespace JalsaTor.Administrace
                 connection.Open();
                 using (SqlCommand command = new SqlCommand(queryINSERT, connection))
                 {
-                    command.Parameters.Add("@VytvorilID", SqlDbType.Int);
+                    command.Parameters.Add("@VytvorilID", SqlDbType.UniqueIdentifier);
                     command.Parameters.Add("@Vytvoreno", SqlDbType.DateTime);
                     command.Parameters.Add("@Typ", SqlDbType.Bit);
                     command.Parameters.Add("@JmenoGalerie", SqlDbType.NVarChar, 100);
                     command.Parameters.Add("@PripojenyZavodID", SqlDbType.Int);
                     command.Parameters.Add("@Slozka", SqlDbType.NVarChar, 150);
 
-                    command.Parameters["@VytvorilID"].Value = Int32.Parse(Membership.GetUser().ProviderUserKey.ToString());
+                    command.Parameters["@VytvorilID"].Value = Membership.GetUser().ProviderUserKey;
                     command.Parameters["@Vytvoreno"].Value = DateTime.Now;
                     command.Parameters["@Typ"].Value = Typ;
                     command.Parameters["@JmenoGalerie"].Value = JmenoGalerie;
