@@ -1,4 +1,5 @@
-<%@ Page Title="Přihlášení" Language="C#" MasterPageFile="~/HlavniVcetneMenu.Master" AutoEventWireup="true" CodeBehind="Prihlaseni.aspx.cs" Inherits="JalsaTor.Prihlaseni" %>
+<%@ Page Title="Přihlášení" Language="C#" MasterPageFile="~/HlavniVcetneMenu.Master" AutoEventWireup="true" CodeBehind="Prihlaseni.aspx.cs" Inherits="JalsaTor.Prihlaseni" ValidateRequest="false" %>
+<%-- The passwords that password recovery generates may hold "<x" (Mono), which request validation refuses. --%>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <asp:Login ID="Login1" runat="server" OnLoginError="Login1_LoginError" TitleText="Přihlášení"
         UserNameLabelText="Uživatelské jméno:" PasswordLabelText="Heslo:" RememberMeText="Zapamatovat si mě"

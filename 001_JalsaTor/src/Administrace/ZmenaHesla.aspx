@@ -1,4 +1,5 @@
-<%@ Page Title="Změna hesla" Language="C#" MasterPageFile="~/Administrace/HlavniVcetneAdminMenu.Master" AutoEventWireup="true" CodeBehind="ZmenaHesla.aspx.cs" Inherits="JalsaTor.Administrace.ZmenaHesla" %>
+<%@ Page Title="Změna hesla" Language="C#" MasterPageFile="~/Administrace/HlavniVcetneAdminMenu.Master" AutoEventWireup="true" CodeBehind="ZmenaHesla.aspx.cs" Inherits="JalsaTor.Administrace.ZmenaHesla" ValidateRequest="false" %>
+<%-- The current password may be one that password recovery generated, which may hold "<x" (Mono). --%>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h2><asp:Label ID="lblNadpisStranky" runat="server" Text="Změna hesla" /></h2>
     <asp:ChangePassword ID="ChangePassword1" runat="server" ChangePasswordTitleText=""
