@@ -111,11 +111,13 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void SearchArticles_FindsArticleAndDeletesItWithItsComments()
         {
-            Execute("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare) VALUES (@t, '<p>hledané slovo</p>', 3, 'True', 'False')", 0);
+            Execute("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare) VALUES (@t, '<p>hledané slovo, Šumava</p>', 3, 'True', 'False')", 0);
             int id = (int)Scalar("SELECT ClanekID FROM Clanky WHERE Nadpis = @t");
             Execute("INSERT INTO KomentarKniha (Obsah, KomentarNeboKniha, Reakce, ClanekID) VALUES ('komentář', 'False', 'False', @t)", id);
             Browser browser = Admin();
             WebPage search = browser.Get("Administrace/VyhledaniClanku.aspx");
+            // The search ignores case, that of Czech letters too.
+            StringAssert.Contains(Row(browser.Submit(search, "$Button1", new Dictionary<string, string> { { "$txtVyhledavani", "šumava" } }), tag), ">článek<");
 
             WebPage found = browser.Submit(search, "$Button1", new Dictionary<string, string> { { "$txtVyhledavani", "hledané slovo" } });
             StringAssert.Contains(Row(found, tag), ">článek<");

@@ -5,7 +5,7 @@
 // <data>/X.sqlite. It rewrites only the T-SQL that the site uses and SQLite lacks: TOP (n), GETDATE(),
 // YEAR(), + next to a string literal, 'True'/'False' for bits, ALTER TABLE … NOCHECK/CHECK CONSTRAINT
 // and dbo. prefixes; string parameters "True"/"False", whole numbers and Czech dates are converted as
-// SQL Server converts them implicitly.
+// SQL Server converts them implicitly, and LIKE folds the case of every letter, as the site's collation does.
 //   mono SqlServerStandIn.exe [--port N] [--data DIR]   (or SQLSTANDIN_PORT, SQLSTANDIN_DATA; port 14330)
 //   mono SqlServerStandIn.exe --init SITE_ROOT          creates the databases of the site (Init.cs)
 using System;
@@ -16,6 +16,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Mono.Data.Sqlite;
 
@@ -40,6 +41,7 @@ namespace SqlServerStandIn
             }
             SqliteFunction.RegisterFunction(typeof(GetDate));
             SqliteFunction.RegisterFunction(typeof(Year));
+            SqliteFunction.RegisterFunction(typeof(Like));
             var listener = new TcpListener(IPAddress.Loopback, int.Parse(port));
             listener.Start();
             Console.WriteLine("SQL Server stand-in on 127.0.0.1:" + port + ", databases in " + Path.GetFullPath(DataDir));
@@ -64,6 +66,21 @@ namespace SqlServerStandIn
         {
             string s = args[0] as string;
             return s != null && s.Length >= 4 ? (object)long.Parse(s.Substring(0, 4)) : DBNull.Value;
+        }
+    }
+
+    // "text LIKE pattern" calls like(pattern, text). SQLite's own LIKE folds only ASCII letters; SQL Server's
+    // case-insensitive collation folds them all (š = Š). % stands for any run of characters, _ for one.
+    [SqliteFunction(Name = "like", Arguments = 2, FuncType = FunctionType.Scalar)]
+    class Like : SqliteFunction
+    {
+        public override object Invoke(object[] args)
+        {
+            if (args[0] is DBNull || args[1] is DBNull) return DBNull.Value;
+            string pattern = string.Concat(Convert.ToString(args[0], CultureInfo.InvariantCulture)
+                .Select(c => c == '%' ? ".*" : c == '_' ? "." : Regex.Escape(c.ToString())));
+            return Regex.IsMatch(Convert.ToString(args[1], CultureInfo.InvariantCulture), @"\A" + pattern + @"\z",
+                RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant) ? 1L : 0L;
         }
     }
 
