@@ -99,6 +99,21 @@ namespace JalsaTor.Tests
         }
 
         [TestMethod]
+        public void AddDriver_RefusesEmptyBirthDate()
+        {
+            Browser browser = Admin();
+            WebPage form = browser.Get("Administrace/PridaniEditaceJezdceSpolujezdce.aspx");
+
+            WebPage answer = browser.Submit(form, "$InsertButton", new Dictionary<string, string>
+            {
+                { "$JmenoTextBox", "Jan" }, { "$PrijmeniTextBox", tag }, { "$ddlRole", "0" }, { "$DatumNarozeniTextBox", "" }
+            });
+
+            Assert.AreEqual(HttpStatusCode.OK, answer.Status, answer.Html);
+            Assert.AreEqual(0, Scalar("SELECT COUNT(*) FROM JezdecSpolujezdec WHERE Prijmeni = @id", tag));
+        }
+
+        [TestMethod]
         public void DriverList_ShowsRoleAndDeactivatesDriverUsedByResult()
         {
             int driver = NewPerson(2);

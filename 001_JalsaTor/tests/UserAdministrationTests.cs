@@ -14,13 +14,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void SpravaUzivatelu_PromotesLocksUnlocksAndDeletesUser()
         {
-            string user = "test" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            var registration = new Browser();
-            registration.Submit(registration.Get("Registrace.aspx"), "$StepNextButtonButton", new Dictionary<string, string>
-            {
-                { "$UserName", user }, { "$txtJmeno", "Test" }, { "$txtPrijmeni", "Test" }, { "$Email", user + "@localhost" },
-                { "$Password", Password }, { "$ConfirmPassword", Password }
-            });
+            string user = SignUp();
             var admin = new Browser();
             admin.LogIn(Site.AdminName, Site.AdminPassword);
             WebPage page = admin.Get("Administrace/SpravaUzivatelu.aspx");
@@ -38,6 +32,38 @@ namespace JalsaTor.Tests
             page = admin.Submit(page, Row(page, user) + "$ImageButton1", null);
             StringAssert.DoesNotMatch(page.Html, new Regex(">" + user + "<"));
             Assert.IsFalse(CanLogIn(user), "deleted user logged in");
+        }
+
+        [TestMethod]
+        public void AdminPages_RefuseUzivatelAndOpenArticlesToRedaktor()
+        {
+            string user = SignUp();
+            var browser = new Browser();
+            browser.LogIn(user, Password);
+            WebPage refused = browser.Get("Administrace/SpravaUzivatelu.aspx");
+            Assert.AreEqual(HttpStatusCode.Found, refused.Status, refused.Html);
+            StringAssert.Contains(refused.Location, "Prihlaseni.aspx?ReturnUrl=");
+
+            var admin = new Browser();
+            admin.LogIn(Site.AdminName, Site.AdminPassword);
+            WebPage page = admin.Get("Administrace/SpravaUzivatelu.aspx");
+            page = admin.Submit(page, null, new Dictionary<string, string> { { Row(page, user) + "$rblRole", "redaktor" } });
+
+            Assert.AreEqual(HttpStatusCode.OK, browser.Get("Administrace/MojeClanky.aspx").Status);
+            admin.Submit(page, Row(page, user) + "$ImageButton1", null);
+        }
+
+        /// <summary>Signs a new user up through Registrace.aspx (role uzivatel); returns the name.</summary>
+        private static string SignUp()
+        {
+            string user = "test" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            var registration = new Browser();
+            registration.Submit(registration.Get("Registrace.aspx"), "$StepNextButtonButton", new Dictionary<string, string>
+            {
+                { "$UserName", user }, { "$txtJmeno", "Test" }, { "$txtPrijmeni", "Test" }, { "$Email", user + "@localhost" },
+                { "$Password", Password }, { "$ConfirmPassword", Password }
+            });
+            return user;
         }
 
         /// <summary>The name prefix of the user's grid row, e.g. "$GridView1$ctl03".</summary>

@@ -56,7 +56,9 @@
                 </tr>
                 <tr>
                     <td>Datum narození:</td>
-                    <td><asp:TextBox ID="DatumNarozeniTextBox" runat="server" Text='<%# Bind("DatumNarozeni", "{0:d}") %>' /> (např. 24.3.1985)</td>
+                    <td><asp:TextBox ID="DatumNarozeniTextBox" runat="server" Text='<%# Bind("DatumNarozeni", "{0:d}") %>' />
+                        <asp:RequiredFieldValidator ID="rfvDatumNarozeni" runat="server" ControlToValidate="DatumNarozeniTextBox" Text="*" ErrorMessage="Vyplňte datum narození." ForeColor="Red" />
+                        (např. 24.3.1985)</td>
                 </tr>
                 <tr>
                     <td>Medailonek a fotografie:</td>
@@ -92,7 +94,8 @@
                 </tr>
                 <tr>
                     <td>Datum narození:</td>
-                    <td><asp:TextBox ID="DatumNarozeniTextBox" runat="server" Text='<%# Bind("DatumNarozeni", "{0:d}") %>' /></td>
+                    <td><asp:TextBox ID="DatumNarozeniTextBox" runat="server" Text='<%# Bind("DatumNarozeni", "{0:d}") %>' />
+                        <asp:RequiredFieldValidator ID="rfvDatumNarozeni" runat="server" ControlToValidate="DatumNarozeniTextBox" Text="*" ErrorMessage="Vyplňte datum narození." ForeColor="Red" /></td>
                 </tr>
                 <tr>
                     <td>Medailonek a fotografie:</td>
