@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace Daltevo.Tests
@@ -154,6 +155,24 @@ namespace Daltevo.Tests
             nsd.SpellCheck(d, testHtml);
 
             Assert.AreEqual("wht", actual);
+        }
+
+        [TestMethod]
+        public void NetSpell_SpellCheck_MarksEachRepeatOfAWordAtItsPlace()
+        {
+            Stream d = Helper.GetResourceByName(this.GetType(), "Daltevo.Tests.Resources.en-US.dic");
+            // Twelve times: the marks' numbers grow from one digit to two within this word's matches.
+            string testHtml = "<p>" + string.Join(" and ", Enumerable.Repeat("wht", 12)) + "</p>";
+
+            var nsd = new NetSpellDictionary(string.Empty, "editor1", "editor1");
+            string actual = null;
+            nsd.SpellCheckComplete += (sender, e) => actual = e.Result;
+
+            nsd.SpellCheck(d, testHtml);
+
+            string expected = "<p>" + string.Join(" and ", Enumerable.Range(1, 12).Select(n =>
+                "<b id=\"editor1_" + n + "_misspellword\" class=\"editor1-misspelledword\">wht</b>")) + "</p>";
+            Assert.AreEqual(expected + "$spell$checker$complete$sep$null$spell$checker$complete$sep$1", actual);
         }
 
         [TestMethod]

@@ -227,13 +227,13 @@ namespace Daltevo
                         }
                         else
                         {
-                            newTextLengthDiff += str2.Length - s.Length;
                             prevIndex = match.Index + newTextLengthDiff;
                         }
-                        // to support when replacement is the same as text, it needs to track the index position where replacement occurs. 
-                        // So that the next replacement can start from this index position.
+                        // The matches were found before any mark of this word was inserted: each mark
+                        // inserted so far moved the later ones on by its own length less the word's.
 
                         str = str.Replace(s, str2, prevIndex, s.Length);
+                        newTextLengthDiff += str2.Length - s.Length;
                     }
                     
                 }

@@ -94,6 +94,16 @@ if (!Daltevo.Editor) {
                     if (u) head += '<link rel="stylesheet" type="text/css" href="' + C.encode(u) + '" />';
                 });
             });
+            // The spell checker's marks are styled in the editing area as the page's sheets (the skin's) style them.
+            var mark = '.' + this._c('misspelledword').split(' ').pop(), css = '';
+            Array.prototype.forEach.call(document.styleSheets, function (sheet) {
+                try {
+                    Array.prototype.forEach.call(sheet.cssRules, function (r) {
+                        if (r.selectorText && r.selectorText.indexOf(mark) !== -1) css += r.cssText;
+                    });
+                } catch (e) { }
+            });
+            if (css) head += '<style type="text/css">' + css + '</style>';
             var cls = (this._cssClassIdentifiers || '').split(',').join(' ').trim();
             doc.open();
             doc.write('<!DOCTYPE html><html><head><meta charset="utf-8" />' + head + '</head><body class="' + C.encode(cls) +
