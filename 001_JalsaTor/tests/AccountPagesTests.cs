@@ -10,7 +10,7 @@ namespace JalsaTor.Tests
     [TestClass]
     public class AccountPagesTests
     {
-        private const string Password = "heslo123";
+        internal const string Password = "heslo123";
 
         /// <summary>Runs one statement on the membership store (App_Data/aspnetdb.sqlite) through the stand-in.</summary>
         private static void MembershipSql(string sql, string userName)
@@ -33,7 +33,7 @@ namespace JalsaTor.Tests
         }
 
         /// <summary>Signs a new user up through Registrace.aspx and returns the answer.</summary>
-        private static WebPage SignUp(Browser browser, string userName, string firstName, string lastName)
+        internal static WebPage SignUp(Browser browser, string userName, string firstName, string lastName)
         {
             return browser.Submit(browser.Get("Registrace.aspx"), "$StepNextButtonButton", new Dictionary<string, string>
             {
@@ -42,7 +42,7 @@ namespace JalsaTor.Tests
             });
         }
 
-        private static string NewUserName()
+        internal static string NewUserName()
         {
             return "test" + Guid.NewGuid().ToString("N").Substring(0, 10);
         }

@@ -9,7 +9,7 @@ namespace JalsaTor.Tests
     [TestClass]
     public class UserAdministrationTests
     {
-        private const string Password = "heslo123";
+        private const string Password = AccountPagesTests.Password;
 
         [TestMethod]
         public void SpravaUzivatelu_PromotesLocksUnlocksAndDeletesUser()
@@ -53,16 +53,11 @@ namespace JalsaTor.Tests
             admin.Submit(page, Row(page, user) + "$ImageButton1", null);
         }
 
-        /// <summary>Signs a new user up through Registrace.aspx (role uzivatel); returns the name.</summary>
+        /// <summary>Signs a new user up (role uzivatel); returns the name.</summary>
         private static string SignUp()
         {
-            string user = "test" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            var registration = new Browser();
-            registration.Submit(registration.Get("Registrace.aspx"), "$StepNextButtonButton", new Dictionary<string, string>
-            {
-                { "$UserName", user }, { "$txtJmeno", "Test" }, { "$txtPrijmeni", "Test" }, { "$Email", user + "@localhost" },
-                { "$Password", Password }, { "$ConfirmPassword", Password }
-            });
+            string user = AccountPagesTests.NewUserName();
+            AccountPagesTests.SignUp(new Browser(), user, "Test", "Test");
             return user;
         }
 
