@@ -1865,6 +1865,8 @@ namespace Daltevo
                     ret = GetTemplateData( string.Format( RootSkinFolder, SelectedSkin, "Css.editoricons.css" ) );
                 }
 
+                // The Editor's own sheet (the layout) comes first; the mode's sheet adds the icons.
+                ret = GetTemplateData( string.Format( RootSkinFolder, SelectedSkin, StyleSheetName ) ) + ret;
                 ret = TransformCssImageUrls( ret, useDesigntimeResourceUrl );
             }
             else if ( DesignMode )
