@@ -37,7 +37,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void WriteArticle_WithPicture_WaitsForApprovalAndEditsWithItsText()
         {
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/VytvoreniEditaceClanku.aspx");
             string picture = UploadPicture(browser, form, "test-clanek.png");
             Assert.AreEqual("../GalerieProClanky/test-clanek.png", picture);
@@ -65,7 +65,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void PictureUpload_RefusesFileWithoutImageExtension()
         {
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/VytvoreniEditaceClanku.aspx");
 
             Assert.AreEqual("", UploadPicture(browser, form, "test-clanek.aspx"));
@@ -75,7 +75,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void MyArticles_DeletesArticleWithItsComments()
         {
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/VytvoreniEditaceClanku.aspx");
             browser.Submit(form, "$InsertButton", new Dictionary<string, string>
             {
@@ -97,7 +97,7 @@ namespace JalsaTor.Tests
         public void ApproveArticle_ShowsItOnHomePage()
         {
             Execute("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare, DatumCas) VALUES (@t, 'text', 1, 'False', 'False', '2026-12-13 10:00')", 0);
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage list = browser.Get("Administrace/SchvaleniClanku.aspx");
             string box = Regex.Match(Row(list, tag), "name=\"([^\"]*chckbxSchvalit)\"").Groups[1].Value;
 
@@ -114,7 +114,7 @@ namespace JalsaTor.Tests
             Execute("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare) VALUES (@t, '<p>hledané slovo, Šumava</p>', 3, 'True', 'False')", 0);
             int id = (int)Scalar("SELECT ClanekID FROM Clanky WHERE Nadpis = @t");
             Execute("INSERT INTO KomentarKniha (Obsah, KomentarNeboKniha, Reakce, ClanekID) VALUES ('komentář', 'False', 'False', @t)", id);
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage search = browser.Get("Administrace/VyhledaniClanku.aspx");
             // The search ignores case, that of Czech letters too.
             StringAssert.Contains(Row(browser.Submit(search, "$Button1", new Dictionary<string, string> { { "$txtVyhledavani", "šumava" } }), tag), ">článek<");
@@ -132,7 +132,7 @@ namespace JalsaTor.Tests
         public void StaticPage_EditsOnlyItsText()
         {
             Execute("INSERT INTO Clanky (Nadpis, TextPokracovani, Typ, Schvaleno, Komentare) VALUES (@t, '<p>puvodni verze</p>', 4, 'True', 'False')", 0);
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage list = browser.Get("Administrace/SpravaStatickychStranek.aspx");
             string link = Regex.Match(Row(list, tag), "href=\"(VytvoreniEditaceClanku\\.aspx\\?sid=\\d+)\"").Groups[1].Value;
             WebPage form = browser.Get("Administrace/" + link);
@@ -147,13 +147,6 @@ namespace JalsaTor.Tests
             Assert.AreEqual(HttpStatusCode.Found, saved.Status, saved.Html);
             StringAssert.EndsWith(saved.Location, "/Administrace/SpravaStatickychStranek.aspx");
             StringAssert.Contains((string)Scalar("SELECT TextPokracovani FROM Clanky WHERE Nadpis = @t"), "nová <b>verze</b>");
-        }
-
-        private static Browser Admin()
-        {
-            var browser = new Browser();
-            browser.LogIn(Site.AdminName, Site.AdminPassword);
-            return browser;
         }
 
         /// <summary>

@@ -97,6 +97,14 @@ namespace JalsaTor.Tests
             return Send(url, "multipart/form-data; boundary=" + boundary, body.ToArray());
         }
 
+        /// <summary>A new browser logged in as the account "administrator".</summary>
+        public static Browser Admin()
+        {
+            var browser = new Browser();
+            browser.LogIn(Site.AdminName, Site.AdminPassword);
+            return browser;
+        }
+
         /// <summary>Logs in through Prihlaseni.aspx; fails the test when no session cookie comes back.</summary>
         public void LogIn(string userName, string password)
         {

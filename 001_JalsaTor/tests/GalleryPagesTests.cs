@@ -19,8 +19,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void VytvoreniFotogalerie_FirstUploadMakesGalleryWithPhotoAndThumbnail_RefusesUsedNameAndNonImage()
         {
-            var browser = new Browser();
-            browser.LogIn(Site.AdminName, Site.AdminPassword);
+            var browser = Browser.Admin();
             string id = Guid.NewGuid().ToString("N");
             string name = "Test " + id, folder = Path.Combine(SiteFolder(), "Galerie", "test_" + id);
             try
@@ -65,8 +64,7 @@ namespace JalsaTor.Tests
             Execute("INSERT INTO [Fotografie] ([GalerieID], [JmenoSouboru]) VALUES (@p0, 'a.png')", gallery);
             try
             {
-                var browser = new Browser();
-                browser.LogIn(Site.AdminName, Site.AdminPassword);
+                var browser = Browser.Admin();
                 WebPage page = browser.Get("Administrace/SpravaFotogalerii.aspx");
                 Match delete = Regex.Match(page.Html, Regex.Escape(name) + "</a>.*?__doPostBack\\(&#39;([^&]*lnkbtnSmazat)&#39;", RegexOptions.Singleline);
                 Assert.IsTrue(delete.Success, "No delete link for the gallery:\n" + page.Html);
@@ -89,8 +87,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void PridaniEditaceVidea_AddsVideoThatGaleriePlays()
         {
-            var browser = new Browser();
-            browser.LogIn(Site.AdminName, Site.AdminPassword);
+            var browser = Browser.Admin();
             string name = "Test " + Guid.NewGuid();
             try
             {

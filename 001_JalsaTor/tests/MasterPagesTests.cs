@@ -36,8 +36,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void AdministrationMaster_ShowsNumberOfUnapprovedArticles()
         {
-            var browser = new Browser();
-            browser.LogIn(Site.AdminName, Site.AdminPassword);
+            var browser = Browser.Admin();
             int before = PendingCount(browser.Get("Administrace/NastaveniUzivatele.aspx"));
 
             string title = "Test " + Guid.NewGuid();

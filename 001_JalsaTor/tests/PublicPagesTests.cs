@@ -50,8 +50,7 @@ namespace JalsaTor.Tests
         public void Default_GuestbookReplyAppearsUnderItsPostAndAdministratorDeletesIt()
         {
             string post = Unique("Prispevek"), reply = Unique("Reakce");
-            var browser = new Browser();
-            browser.LogIn(Site.AdminName, Site.AdminPassword);
+            var browser = Browser.Admin();
             try
             {
                 WebPage page = browser.Submit(browser.Get("Default.aspx"), "$InsertButton", new Dictionary<string, string> { { "$txtObsah", post } });
@@ -80,8 +79,7 @@ namespace JalsaTor.Tests
             string open = Unique("Otevreny"), closed = Unique("Zavreny"), comment = Unique("Komentar");
             Sql("INSERT INTO Clanky (Nadpis, Typ, Schvaleno, Komentare) VALUES (@p0, 3, 'True', 'False')", open);
             Sql("INSERT INTO Clanky (Nadpis, Typ, Schvaleno, Komentare) VALUES (@p0, 3, 'True', 'True')", closed);
-            var browser = new Browser();
-            browser.LogIn(Site.AdminName, Site.AdminPassword);
+            var browser = Browser.Admin();
             try
             {
                 object openId = Sql("SELECT ClanekID FROM Clanky WHERE Nadpis = @p0", open);

@@ -40,7 +40,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void AddCar_WithUploadedPhoto_IsShownOnTechnika()
         {
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/PridaniEditaceAuta.aspx");
             string photo = UploadPhoto(browser, form, "test-auto.png");
             Assert.AreEqual("../GalerieProClanky/DatabazeAut/test-auto.png", photo);
@@ -64,7 +64,7 @@ namespace JalsaTor.Tests
         {
             int car = NewCar();
             NewResult(NewRace(-10), NewPerson(0), car);
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage list = browser.Get("Administrace/SpravaAut.aspx");
 
             WebPage after = browser.Submit(list, null, new Dictionary<string, string> { { "__EVENTTARGET", DeleteTarget(list, tag) } });
@@ -77,7 +77,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void AddDriver_WithUploadedPhoto_IsShownOnPosadky()
         {
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/PridaniEditaceJezdceSpolujezdce.aspx");
             string photo = UploadPhoto(browser, form, "test-jezdec.png");
             Assert.AreEqual("../GalerieProClanky/DatabazeJezdcuSpolujezdcu/test-jezdec.png", photo);
@@ -101,7 +101,7 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void AddDriver_RefusesEmptyBirthDate()
         {
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/PridaniEditaceJezdceSpolujezdce.aspx");
 
             WebPage answer = browser.Submit(form, "$InsertButton", new Dictionary<string, string>
@@ -118,7 +118,7 @@ namespace JalsaTor.Tests
         {
             int driver = NewPerson(2);
             NewResult(NewRace(-10), driver, NewCar());
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage list = browser.Get("Administrace/SpravaJezdcuSpolujezdcu.aspx");
             StringAssert.Matches(list.Html, new Regex(tag + "</td>.*?>jezdec i spolujezdec<", RegexOptions.Singleline));
 
@@ -132,7 +132,7 @@ namespace JalsaTor.Tests
         public void RaceCalendar_AddsRaceAndListsResults()
         {
             NewResult(NewRace(-10), NewPerson(0), NewCar());
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage calendar = browser.Get("Administrace/SpravaVysledku.aspx");
             StringAssert.Matches(calendar.Html, new Regex(tag + " Petr</td>.*?>3\\. ve třídě, 5\\. celkově<", RegexOptions.Singleline));
 
@@ -151,7 +151,7 @@ namespace JalsaTor.Tests
         public void ResultForm_RecordsResultAndRefusesSecondForSameRaceAndDriver()
         {
             int race = NewRace(-10), driver = NewPerson(0), car = NewCar();
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             var result = new Dictionary<string, string>
             {
                 { "$ddlZavod", race.ToString() },
@@ -177,7 +177,7 @@ namespace JalsaTor.Tests
             int race = NewRace(-10), car = NewCar(), driver = NewPerson(2), other = NewPerson(2);
             int edited = NewResult(race, driver, car);
             NewResult(race, other, car);
-            Browser browser = Admin();
+            Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/VytvoreniEditaceVysledku.aspx?id=" + edited);
             Assert.IsFalse(form.Html.Contains("(smaz"), "An enabled entry is shown as deleted.");
 
@@ -186,13 +186,6 @@ namespace JalsaTor.Tests
             Assert.AreEqual(HttpStatusCode.OK, answer.Status);
             StringAssert.Contains(answer.Html, "již má z " + tag);
             Assert.AreEqual(driver, Scalar("SELECT JezdecID FROM Vysledek WHERE VysledekID = @id", edited));
-        }
-
-        private static Browser Admin()
-        {
-            var browser = new Browser();
-            browser.LogIn(Site.AdminName, Site.AdminPassword);
-            return browser;
         }
 
         /// <summary>Sends a photo as the editor's image picker does; returns the URL the page answers with.</summary>

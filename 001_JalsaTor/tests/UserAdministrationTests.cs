@@ -15,8 +15,7 @@ namespace JalsaTor.Tests
         public void SpravaUzivatelu_PromotesLocksUnlocksAndDeletesUser()
         {
             string user = SignUp();
-            var admin = new Browser();
-            admin.LogIn(Site.AdminName, Site.AdminPassword);
+            var admin = Browser.Admin();
             WebPage page = admin.Get("Administrace/SpravaUzivatelu.aspx");
 
             page = admin.Submit(page, null, new Dictionary<string, string> { { Row(page, user) + "$rblRole", "redaktor" } });
@@ -44,8 +43,7 @@ namespace JalsaTor.Tests
             Assert.AreEqual(HttpStatusCode.Found, refused.Status, refused.Html);
             StringAssert.Contains(refused.Location, "Prihlaseni.aspx?ReturnUrl=");
 
-            var admin = new Browser();
-            admin.LogIn(Site.AdminName, Site.AdminPassword);
+            var admin = Browser.Admin();
             WebPage page = admin.Get("Administrace/SpravaUzivatelu.aspx");
             page = admin.Submit(page, null, new Dictionary<string, string> { { Row(page, user) + "$rblRole", "redaktor" } });
 
