@@ -35,7 +35,7 @@ namespace JalsaTor.Administrace
             
             GridViewRow gridAdmina = null;
             // Stops at the first row named "administrator"; if no such row is shown, gridAdmina
-            // stays null and the next line throws.
+            // stays null and there is nothing to adjust.
             foreach (GridViewRow gr in GridView1.Rows) // Hledám administrátora v GridView. Nepočítá se s vícero administrátory. 
             {
                 Label lblUzivatel = (Label)gr.Cells[1].FindControl("lblUzivatel");
@@ -44,6 +44,10 @@ namespace JalsaTor.Administrace
                     gridAdmina = gr;
                     break;
                 }             
+            }
+            if (gridAdmina == null)
+            {
+                return;
             }
             RadioButtonList rblRole = (RadioButtonList)GridView1.Rows[gridAdmina.RowIndex].FindControl("rblRole");
             Label lblUzivatel1 = (Label)GridView1.Rows[gridAdmina.RowIndex].FindControl("lblUzivatel");
@@ -134,7 +138,9 @@ namespace JalsaTor.Administrace
             Label lblUzivatel = (Label)grv.FindControl("lblUzivatel");
             // Removes every role first so the user ends up with exactly the one chosen; if adding
             // fails after that, the user has no role at all.
-            Roles.RemoveUserFromRoles(lblUzivatel.Text, Roles.GetRolesForUser(lblUzivatel.Text));
+            string[] stareRole = Roles.GetRolesForUser(lblUzivatel.Text);
+            if (stareRole.Length > 0)
+            { Roles.RemoveUserFromRoles(lblUzivatel.Text, stareRole); }
             Roles.AddUserToRole(lblUzivatel.Text, rb.SelectedValue);
         }
 
