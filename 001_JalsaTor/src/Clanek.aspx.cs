@@ -55,14 +55,14 @@ namespace JalsaTor
             //zjištění, jestli se nejedná o reakci na předchozí příspěvek
             TextBox reakce = (TextBox)LoginView1.FindControl("FormView1").FindControl("txtObsah");
 
-            if (reakce.Text.Contains("[Reakce na: "))
+            if (reakce.Text.StartsWith("[Reakce na: ") && reakce.Text.IndexOf("]") > 0)
             {
                 string reagujNa = reakce.Text.Substring("[Reakce na: ".Length, reakce.Text.IndexOf("]") - ("[Reakce na: ".Length));
 
                 SqlDataSource3.InsertParameters["Reakce"].DefaultValue = true.ToString(); //true - jedná se o reakci
                 SqlDataSource3.InsertParameters["ReakceNaID"].DefaultValue = reagujNa; //id komentáře, na který se reaguje
 
-                int ZacitatOd = "[Reakce na: ".Length + reagujNa.Length + "] ".Length;
+                int ZacitatOd = Math.Min("[Reakce na: ".Length + reagujNa.Length + "] ".Length, reakce.Text.Length);
                 int Delka = reakce.Text.Length - ZacitatOd;
 
                 e.Values["Obsah"] = reakce.Text.Substring(ZacitatOd, Delka);
@@ -73,7 +73,8 @@ namespace JalsaTor
 
         protected void FormView2_DataBound(object sender, EventArgs e)
         {
-            this.Page.Title = Page.Header.Title + DataBinder.Eval(FormView2.DataItem, "Nadpis").ToString();
+            if (FormView2.DataItem != null)
+                this.Page.Title = Page.Header.Title + DataBinder.Eval(FormView2.DataItem, "Nadpis").ToString();
         }
 
         protected void lnkReaguj_PreRender(object sender, EventArgs e)
