@@ -107,13 +107,13 @@ namespace JalsaTor
             TextBox txtObsah = (TextBox)LoginView1.FindControl("FormView1").FindControl("txtObsah");
 
             // Pokud textbox obsahuje v textu tyto legendy
-            if (txtObsah.Text.Contains("[Reakce na: "))
+            if (txtObsah.Text.StartsWith("[Reakce na: ") && txtObsah.Text.IndexOf("]") > 0)
             {
                 // Nastavení potřebných proměnných pro vypočítání ID reakce na a následného výběrování textu, který chce použštěný v textboxu
                 string Reakce = txtObsah.Text.Substring(12, txtObsah.Text.IndexOf("]") - 12);
                 SqlDataSource3.InsertParameters["Reakce"].DefaultValue = bool.TrueString;
                 SqlDataSource3.InsertParameters["ReakceNaID"].DefaultValue = Reakce;
-                int indexTextu = 12 + Reakce.Length + 2;
+                int indexTextu = Math.Min(12 + Reakce.Length + 2, txtObsah.Text.Length);
                 int dalsiIndex = txtObsah.Text.Length - (indexTextu);
                 // Do obsahu se uloží text bez úvodní značky reakce
                 e.Values["Obsah"] = txtObsah.Text.Substring(indexTextu, dalsiIndex);
