@@ -194,7 +194,7 @@ namespace Daltevo
 
 		[DefaultValue(20)]
 		[NotifyParentProperty(true)]
-		[TypeConverter(typeof(WebColorConverter))]
+		[TypeConverter(typeof(Int32Converter))]
 		[RefreshProperties(RefreshProperties.Repaint)]
 		[Description("The shaded shadow's opacity cast when showing the editors dialog window")]
 		[Category("Appearance")]
@@ -441,7 +441,8 @@ namespace Daltevo
 
 			if (this.TargetControl != string.Empty)
 			{
-				controlToRegister = this.TargetControl;
+				Control target = this.NamingContainer != null ? this.NamingContainer.FindControl(this.TargetControl) : null;
+				controlToRegister = target != null ? target.ClientID : this.TargetControl;
 			}
 			else if (_popperImage != null)
 			{
@@ -654,7 +655,7 @@ namespace Daltevo
 			{
 				EnsureChildControls();
 			}
-			else if (this.SM != null && this.SM.SupportsPartialRendering)
+			else if (this.SM != null)
 			{
 				this.SM.RegisterScriptDescriptors(this);
 			}
