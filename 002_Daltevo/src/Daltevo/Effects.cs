@@ -214,7 +214,8 @@ namespace Daltevo
             string targetControlId = null;
             if (!string.IsNullOrEmpty(TargetControl))
             {
-                targetControlId = TargetControl;
+                Control target = NamingContainer != null ? NamingContainer.FindControl(TargetControl) : null;
+                targetControlId = target != null ? target.ClientID : TargetControl;
             }
             descriptor.AddProperty("targetControlId", targetControlId);
         }
@@ -272,7 +273,7 @@ namespace Daltevo
             base.OnPreRender(e);
             EnsureScriptManager();
             if (sm == null) throw new HttpException("A ScriptManager control must exist on the current page.");
-            if (sm != null && sm.SupportsPartialRendering)
+            if (sm != null)
             {
                 sm.RegisterScriptControl<Effects>(this);
                 sm.RegisterScriptDescriptors(this);
