@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text;
 
 namespace Daltevo
@@ -497,11 +498,11 @@ namespace Daltevo
             // write tooltip if there is one
             if (renderAsSpan && !String.IsNullOrEmpty(item.ToolTip))
             {
-                writer.AppendFormat(" title=\"{0}\"", item.ToolTip);
+                writer.AppendFormat(" title=\"{0}\"", WebUtility.HtmlEncode(item.ToolTip));
             }
             writer.Append(">");
 
-            string linkTextForSpanOrAnchor = item.Text;
+            string linkTextForSpanOrAnchor = WebUtility.HtmlEncode(item.Text);
 
             writer.Append("<span");
             writer.Append(">");
@@ -513,7 +514,7 @@ namespace Daltevo
             // Kept out of view but present in the markup. A null Value gives an empty element.
             writer.AppendFormat(" style=\"{0}\"", "display:none");
             writer.Append(">");
-            writer.Append(item.Value);
+            writer.Append(WebUtility.HtmlEncode(item.Value));
             writer.Append("</b>");
             writer.Append("</span>");
         }
