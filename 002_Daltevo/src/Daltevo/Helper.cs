@@ -163,9 +163,9 @@ namespace Daltevo
 
                 using (WebClient client = new WebClient())
                 {
-                    // The WebClient is disposed on return, but the Bitmap keeps reading from the
-                    // stream it opened.
-                    return new Bitmap(client.OpenRead(url));
+                    // The image is downloaded in full, so the Bitmap reads from memory and no
+                    // network stream stays open.
+                    return new Bitmap(new MemoryStream(client.DownloadData(url)));
                 }
             }
             catch (Exception ex)
@@ -198,9 +198,15 @@ namespace Daltevo
 
             if (languages != null && languages.Length > 0)
             {
-                // Only the first Accept-Language entry is used. An unknown culture name throws
-                // here.
-                return new CultureInfo(languages[0]);
+                // Only the first Accept-Language entry is used, without its quality weight. An
+                // unknown culture name falls back to the thread culture.
+                try
+                {
+                    return new CultureInfo(languages[0].Split(';')[0].Trim());
+                }
+                catch (ArgumentException)
+                {
+                }
             }
 
             defaultLanguageKnown = false;
@@ -293,7 +299,7 @@ namespace Daltevo
             {
                 if (kind == UriKind.Relative)
                 {
-                    return new FileStream(url, FileMode.Open, FileAccess.Read);
+                    return new FileStream(server.MapPath(url), FileMode.Open, FileAccess.Read);
                 }
                 else
                 {
@@ -681,10 +687,10 @@ namespace Daltevo
 
                 if (source.Width > width || source.Height > height)
                 {
-                    // Integer division is used. For a 1000x500 source and width 300, 1000/300 is
-                    // 3, giving height 166. A source narrower than width takes the requested
-                    // height.
-                    int _height = source.Width >= width ? int.Parse((source.Height / (source.Width / width)).ToString()) : height;
+                    // The height is scaled by width / source width. For a 1000x500 source and
+                    // width 300, this gives height 150. A source narrower than width takes the
+                    // requested height.
+                    int _height = source.Width >= width ? (int)((long)source.Height * width / source.Width) : height;
 
                     // The result is capped at the requested height. A source shorter than the
                     // target also uses the requested height, so the aspect ratio is not kept then.
