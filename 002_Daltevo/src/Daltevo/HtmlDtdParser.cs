@@ -109,7 +109,7 @@ namespace Daltevo {
                     sgmlReader.InputStream =
                         textReader;
 
-                    sgmlReader.CaseFolding = CaseFolding.ToLower;
+                    sgmlReader.CaseFolding = _caseFolding;
                     sgmlReader.DocType = "html";
                     sgmlReader.FormatHtml = PrettyHtml;
 
