@@ -218,7 +218,7 @@ namespace Daltevo
 
                             // if the element is self closing then we don't need to
                             // look for the closing tag
-                            if (startTag.IndexOf("/>") != -1)
+                            if (startTag.IndexOf("/>") != -1 || IsVoidElement(ParseElementName(startTag)))
                             {
                                 appendToEndElement = false;
                                 selfClosingTag = true;
@@ -695,6 +695,19 @@ namespace Daltevo
             foreach (char c in formattingChars)
             {
                 if (c.CompareTo(match) == 0)
+                    return true;
+            }
+
+            return false;
+        }
+
+        internal static bool IsVoidElement(string elementName)
+        {
+            string[] voidElements = { "area", "base", "br", "col", "embed", "hr", "img", "input", "link", "meta", "param", "source", "track", "wbr" };
+
+            foreach (string element in voidElements)
+            {
+                if (element.Equals(elementName, StringComparison.OrdinalIgnoreCase))
                     return true;
             }
 
