@@ -121,8 +121,8 @@ namespace Daltevo
 
                             this.RenderAttributes();
                             this.startTag += current;
-                            // A self-closing tag clears the end-tag flag, but it is still pushed
-                            // onto the open-element list below.
+                            // A self-closing tag clears the end-tag flag; it and a void element
+                            // such as "<br>" are not pushed onto the open-element list below.
                             if (this.startTag.IndexOf("/>") != -1)
                             {
                                 this.appendToEndElement = false;
@@ -141,7 +141,10 @@ namespace Daltevo
                             // Only the bare name is recorded, e.g. "<a href=x>" is pushed as
                             // "<a>", so later name comparisons ignore attributes.
                             string parent = string.Format("<{0}>", ParseElementName(this.startTag));
-                            this.openElementsHierarchy.Add(parent);
+                            if (this.startTag.IndexOf("/>") == -1 && !HtmlFormatter.IsVoidElement(ParseElementName(this.startTag)))
+                            {
+                                this.openElementsHierarchy.Add(parent);
+                            }
                             renderedTag = true;
                         }
                         else if (this.appendToEndElement)
@@ -183,9 +186,13 @@ namespace Daltevo
                         {
                             this.endTag += current;
                         }
+                        else if (this.appendToStartElement && this.beginAttribute && this.attribute.Trim().Length > 0 && index + 1 < input.Length && input[index + 1] != '>')
+                        {
+                            this.attribute += current;
+                        }
                         else if (this.appendToStartElement)
                         {
-                            // A "/" inside a start tag flushes the kept attributes and is appended
+                            // A "/" elsewhere in a start tag flushes the kept attributes and is appended
                             // after a space, e.g. "<br" becomes "<br /".
                             this.RenderAttributes();
                             this.startTag += string.Format(" {0}", current);
@@ -206,13 +213,12 @@ namespace Daltevo
                             else
                             {
                                 // The first whitespace starts an attribute and each later
-                                // whitespace ends the current one, so attributes are split on
-                                // spaces, not on quotes.
+                                // whitespace outside a double-quoted value ends the current one.
                                 if (!this.beginAttribute && this.CharIsWhiteSpace(c))
                                 {
                                     this.beginAttribute = true;
                                 }
-                                else if (this.beginAttribute && this.CharIsWhiteSpace(c))
+                                else if (this.beginAttribute && this.CharIsWhiteSpace(c) && this.attribute.Split('"').Length % 2 == 1)
                                 {
                                     this.endAttribute = true;
                                 }
@@ -249,6 +255,10 @@ namespace Daltevo
                             {
                                 this.stripContentNode = false;
                             }
+                        }
+                        else
+                        {
+                            this.stripContentNode = false;
                         }
 
                         break;
