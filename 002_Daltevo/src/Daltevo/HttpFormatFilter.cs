@@ -10,8 +10,9 @@ namespace Daltevo
   /// </summary>
   public class HttpFormatFilter : Stream
   {
-    #region Fields (2)
+    #region Fields (3)
 
+    private System.Text.Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
     private HtmlFormatter hf;
     private Stream stream;
 
@@ -124,9 +125,8 @@ namespace Daltevo
 
     public override void Write(byte[] buffer, int offset, int count)
     {
-      // A new decoder is created on each call and keeps no bytes between calls, so every buffer is
-      // decoded on its own.
-      System.Text.Decoder decoder = System.Text.Encoding.UTF8.GetDecoder();
+      // One decoder is kept for the life of the filter, so bytes of a character split across
+      // buffers are carried over to the next call.
 
       // Counts characters, not bytes; for example, a 3-byte UTF-8 character counts as 1.
       int charCount = decoder.GetCharCount(buffer, offset, count);
