@@ -222,8 +222,8 @@ namespace Daltevo
         [DefaultValue(true)]
         public bool ImageUploadEnabled
         {
-            // A missing entry means enabled. The flag only reaches the browser script as
-            // "imageUploadEnabled".
+            // A missing entry means enabled. The flag reaches the browser script as
+            // "imageUploadEnabled", and OnLoad accepts no uploaded file while it is false.
             get { return ViewState["ImageUploadEnabled"] == null || (bool)ViewState["ImageUploadEnabled"]; }
             set { ViewState["ImageUploadEnabled"] = value; }
         }
@@ -1004,7 +1004,7 @@ namespace Daltevo
 
                 if (IsFileUploading)
                 {
-                    if (Context.Request.Files.Count > 0)
+                    if (ImageUploadEnabled && Context.Request.Files.Count > 0)
                     {
                         // The event argument is JSON for FileTransmitInfo. Its Id is used both as
                         // the upload id and as the key into Request.Files.
@@ -1119,10 +1119,8 @@ namespace Daltevo
             {
                 EnsureChildControls();
             }
-            else if (SM != null && SM.SupportsPartialRendering)
+            else if (SM != null)
             {
-                // Descriptors are registered only when partial rendering is supported. Otherwise
-                // the control renders without its client-side object.
                 SM.RegisterScriptDescriptors(this);
                 string scriptDisposer = string.Format("$find('{0}').dispose();", ClientID);
             }
