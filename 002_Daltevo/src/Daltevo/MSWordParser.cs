@@ -50,6 +50,13 @@ namespace Daltevo
             : this(attributes, elements)
         {
             _removeLangAttribute = removeLangAttribute;
+            if (!removeLangAttribute)
+            {
+                AttributesToReplace.Remove("lang");
+                FullElementsToStrip.Remove("span style=\"mso-ansi-language:");
+                FullElementsToStrip.Remove("span style=\"\" lang=");
+                FullElementsToStrip.Remove("span lang=");
+            }
         }
 
         /// <summary>
@@ -952,7 +959,7 @@ namespace Daltevo
             }
             // Cater for simple replacement for now, don't use css parser yet
             int indexOfOpeningTag = styleElement.IndexOf(">") + 1;
-            int indexOfClosingTag = styleElement.IndexOf("</style>");
+            int indexOfClosingTag = styleElement.IndexOf("</style>", StringComparison.OrdinalIgnoreCase);
             string classStyleBlock = styleElement.Substring(indexOfOpeningTag, indexOfClosingTag - indexOfOpeningTag);
             int classSelectorIndex = classStyleBlock.IndexOf('.');
             if (classSelectorIndex == -1)
@@ -1074,7 +1081,10 @@ namespace Daltevo
                         int endIndex = html.IndexOf(second, startIndex);
                         html = html.Remove(startIndex, first.Length);
                         // If this was the one before the if statement, it'll get overwritten later, fine!
-                        html = html.Remove(endIndex - first.Length, second.Length);
+                        if (endIndex != -1)
+                        {
+                            html = html.Remove(endIndex - first.Length, second.Length);
+                        }
 
                         ErrorLog.WriteLine(string.Format("### Found ms-word specific conditional statements for VML alternate content. Removing only the conditional start statement {0}, and ending tag {1} but keeping the contents.This is the replacement for VML provided by ms-word itself.", first, second));
                     }
@@ -1158,7 +1168,7 @@ namespace Daltevo
                         value = kv[1];
                     }
                     // Remove mso prefixed style names.
-                    if (!IsValidCSS(key) || value.IndexOf(msoStyleAttribute) != -1)
+                    if (keyValue.Trim().Length > 0 && (!IsValidCSS(key) || value.IndexOf(msoStyleAttribute) != -1))
                     {
                         string lastCharacter = i == styleProperties.Length - 1 ? string.Empty : ";";
                         htmlElement = htmlElement.Replace(keyValue + lastCharacter, string.Empty);
