@@ -2049,7 +2049,8 @@ namespace Daltevo
 
             if (this.TargetControl != string.Empty)
             {
-                targetControlID = this.TargetControl;
+                Control target = this.NamingContainer != null ? this.NamingContainer.FindControl(this.TargetControl) : null;
+                targetControlID = target != null ? target.ClientID : this.TargetControl;
             }
             else
             {
@@ -2558,7 +2559,7 @@ namespace Daltevo
 
         /// <summary>
         /// A callback renders no markup; its reply is written in OnUnload instead. Descriptors are
-        /// registered only when the ScriptManager supports partial rendering.
+        /// registered whenever a ScriptManager is present.
         /// </summary>
         protected override void Render(HtmlTextWriter writer)
         {
@@ -2573,10 +2574,7 @@ namespace Daltevo
             }
             else if (SM != null)
             {
-                if (this.SM.SupportsPartialRendering)
-                {
-                    this.SM.RegisterScriptDescriptors(this);
-                }
+                this.SM.RegisterScriptDescriptors(this);
             }
 
             base.Render(writer);
