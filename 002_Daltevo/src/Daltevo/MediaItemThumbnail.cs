@@ -174,12 +174,12 @@ namespace Daltevo
         }
 
         /// <summary>
-        /// Throws if no property has been read or set, since the StateBag is created only on first
-        /// access.
+        /// Marks the state as dirty, creating the StateBag first if no property has been read or
+        /// set.
         /// </summary>
         internal void SetDirty()
         {
-            viewStateValue.SetDirty(true);
+            ViewState.SetDirty(true);
         }
 
         #endregion
