@@ -106,7 +106,7 @@ namespace Daltevo
             }
         }
 
-        [DefaultValue(false)]
+        [DefaultValue(true)]
         [DataMember(Name = "scaleContent")]
         public bool ScaleContent
         {
@@ -176,7 +176,7 @@ namespace Daltevo
             }
         }
 
-        [DefaultValue(typeof(TransitionName), "circleTransition")]
+        [DefaultValue(typeof(TransitionName), "fifthTransition")]
         [DataMember(Name = "transition")]
         public TransitionName Transition
         {
