@@ -808,8 +808,8 @@ namespace Daltevo
             }
             else
             {
-                //Partial rendering?
-                if (SM != null && SM.SupportsPartialRendering)
+                //Register script descriptors
+                if (SM != null)
                 {
                     SM.RegisterScriptDescriptors(this);
                 }
