@@ -361,12 +361,12 @@ namespace Daltevo
             builder.Append(@"\u3131-\u318e");
             builder.Append(@"\u31a0-\u31b7");
             builder.Append(@"\u31f0-\u31ff");
-            builder.Append(@"\u3400");
+            builder.Append(@"\u3400-");
             builder.Append(@"\u4db5");
-            builder.Append(@"\u4e00");
+            builder.Append(@"\u4e00-");
             builder.Append(@"\u9fa5");
             builder.Append(@"\ua000-\ua48c");
-            builder.Append(@"\uac00");
+            builder.Append(@"\uac00-");
             builder.Append(@"\ud7a3");
             builder.Append(@"\ufb1d\ufb1f-\ufb28");
             builder.Append(@"\ufb2a-\ufb36");
