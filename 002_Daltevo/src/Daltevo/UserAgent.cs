@@ -175,7 +175,10 @@ namespace Daltevo
             string stringVersion = "0";
             if (location == VersionLocation.MiddleSlash)
             {
-                stringVersion = userAgent.Substring(userAgent.IndexOf(browserName) + browserName.Length, (userAgent.IndexOf(' ', userAgent.IndexOf(browserName) + browserName.Length) - (userAgent.IndexOf(browserName) + browserName.Length)));
+                int versionStart = userAgent.IndexOf(browserName) + browserName.Length;
+                int versionEnd = userAgent.IndexOf(' ', versionStart);
+                if (versionEnd == -1) versionEnd = userAgent.Length;
+                stringVersion = userAgent.Substring(versionStart, versionEnd - versionStart);
             }
             else if (location == VersionLocation.MiddleSpaceAndColon)
             {
