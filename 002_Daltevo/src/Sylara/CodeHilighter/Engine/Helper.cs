@@ -63,7 +63,7 @@ namespace Sylara.CodeHilighter.Engine
             }
             int length = text.Length;
             int position = 0;
-            string str = text;
+            string str = string.Empty;
             while (position < length)
             {
                 // Looks for the next non-breaking space (U+00A0) at or after position. Those
@@ -71,14 +71,14 @@ namespace Sylara.CodeHilighter.Engine
                 int index = text.IndexOf('\x00a0', position);
                 if (index < 0)
                 {
-                    str = HttpUtility.HtmlEncode((position == 0) ? text : text.Substring(position, length - position));
+                    str += HttpUtility.HtmlEncode((position == 0) ? text : text.Substring(position, length - position));
                     position = length;
                 }
                 else
                 {
                     if (index > position)
                     {
-                        str = HttpUtility.HtmlEncode(text.Substring(position, index - position));
+                        str += HttpUtility.HtmlEncode(text.Substring(position, index - position));
                     }
                     // Each non-breaking space adds its own entity, so two in a row give
                     // "&nbsp;&nbsp;".
