@@ -273,7 +273,7 @@ namespace Daltevo.Tests
 
             Assert.IsTrue(
                 parser.Parse(input.ToCharArray()).Equals(
-                    @"<input type=""text"" value=""hi />",
+                    @"<input type=""text"" value=""hi man"" />",
                     StringComparison.OrdinalIgnoreCase));
 
         }
