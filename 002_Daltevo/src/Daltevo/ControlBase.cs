@@ -1132,9 +1132,7 @@ namespace Daltevo
 
             EnsureScriptManager();
 
-            // Script registration is skipped when partial rendering is off, though CSS is still
-            // registered.
-            if (SM != null && SM.SupportsPartialRendering)
+            if (SM != null)
             {
                 // Register our main script so that it gets rendered.
                 SM.RegisterScriptControl(this);

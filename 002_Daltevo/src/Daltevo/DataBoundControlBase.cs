@@ -548,7 +548,7 @@ namespace Daltevo {
             }
             else {
                 this.EnsureScriptManager();
-                if ((this.SM != null) && this.SM.SupportsPartialRendering) {
+                if (this.SM != null) {
                     this.SM.RegisterScriptControl<DataBoundControlBase>(this);
                     this.SM.RegisterScriptDescriptors(this);
                 }

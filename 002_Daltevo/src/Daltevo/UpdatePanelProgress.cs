@@ -1068,7 +1068,7 @@ namespace Daltevo
                     return;
 
                 // render control support for partial rendering
-                if (SM != null && SM.SupportsPartialRendering)
+                if (SM != null)
                 {
                     // Register the control with the ScriptManager on Runtime
                     this.SM.RegisterScriptDescriptors(this);
