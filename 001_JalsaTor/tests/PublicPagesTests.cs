@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
+using System.Net;
 using System.Text.RegularExpressions;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
@@ -66,10 +67,15 @@ namespace JalsaTor.Tests
 
                 Assert.IsFalse(page.Html.Contains(reply), "The deleted reply is still shown");
                 StringAssert.Contains(page.Html, post);
+
+                // A reply that is only the marker is taken, with no text.
+                page = browser.Submit(page, "$InsertButton", new Dictionary<string, string> { { "$txtObsah", "[Reakce na: " + postId + "]" } });
+                Assert.AreEqual(HttpStatusCode.OK, page.Status);
+                Assert.IsNotNull(Sql("SELECT PrispevekID FROM KomentarKniha WHERE Reakce = 'True' AND ReakceNaID = @p0", postId), "The reply was not stored");
             }
             finally
             {
-                Sql("DELETE FROM KomentarKniha WHERE Obsah = @p0 OR Obsah = @p1", post, reply);
+                Sql("DELETE FROM KomentarKniha WHERE Obsah = @p0 OR Obsah = @p1 OR ReakceNaID IN (SELECT PrispevekID FROM KomentarKniha WHERE Obsah = @p0)", post, reply);
             }
         }
 
@@ -91,6 +97,8 @@ namespace JalsaTor.Tests
                 string html = browser.Get("Clanek.aspx?id=" + Sql("SELECT ClanekID FROM Clanky WHERE Nadpis = @p0", closed)).Html;
                 StringAssert.Contains(html, "Komentáře k tomuto článku jsou zakázány.");
                 Assert.IsFalse(html.Contains("$txtObsah"), "A closed article offers the comment form");
+
+                Assert.AreEqual(HttpStatusCode.OK, browser.Get("Clanek.aspx?id=0").Status, "An article that does not exist breaks the page");
             }
             finally
             {

@@ -343,5 +343,26 @@ namespace Daltevo.Tests
                     StringComparison.OrdinalIgnoreCase));
 
         }
+
+        [TestMethod]
+        public void ParseKeepsTextAfterLineBreaksAndStrippedElementsAndSlashesInUrls()
+        {
+            var paragraph = new ElementPair();
+            paragraph.StartTag = "<p>";
+            paragraph.EndTag = "</p>";
+            var link = new ElementPair();
+            link.StartTag = "<a>";
+            link.EndTag = "</a>";
+            link.Attributes.Add("href");
+            var tags = new List<ElementPair> { paragraph, link };
+
+            // A line break, with or without its slash, leaves the paragraph open for the text and
+            // the end tag that follow it.
+            Assert.AreEqual("<p>ab</p><p>c</p>", new HtmlStripper(tags, StripMode.PreserveInclusion).Parse("<p>a<br>b</p><p>c</p>".ToCharArray()));
+            Assert.AreEqual("<p>ab</p>", new HtmlStripper(tags, StripMode.PreserveInclusion).Parse("<p>a<br />b</p>".ToCharArray()));
+            Assert.AreEqual("<a href=\"http://example.com/a/b\">link</a>", new HtmlStripper(tags, StripMode.PreserveInclusion).Parse("<a href=\"http://example.com/a/b\">link</a>".ToCharArray()));
+            // The content of a stripped element goes, the text after it stays.
+            Assert.AreEqual("<p>x</p> kept", new HtmlStripper(tags, StripMode.TagAndContent).Parse("<p>x</p><div>gone</div> kept".ToCharArray()));
+        }
     }
 }

@@ -485,6 +485,16 @@ namespace Daltevo.Tests
                 System.StringComparison.OrdinalIgnoreCase));
         }
 
+        [TestMethod]
+        public void ParseFormatClosesParentOfLineBreakWithoutSlash()
+        {
+            var htmlFormatter = new HtmlFormatter(" ", true);
+            string formatted = htmlFormatter.Parse("<div><p>a<br></p>x y</div>".ToCharArray());
+            // "<br>" opens nothing, so "</p>" closes the paragraph and the text after it keeps
+            // its space.
+            Assert.AreEqual("\n<div>\n <p>a\n  <br>\n </p>x y\n</div>", formatted);
+        }
+
         #endregion
 
         #endregion

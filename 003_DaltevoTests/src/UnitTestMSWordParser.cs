@@ -342,5 +342,18 @@ namespace Daltevo.Tests
             string expected = "<img src=\"Images/test.gif\" style=\"width:492px;\">";
             Assert.AreEqual(actual, expected);
         }
+
+        [TestMethod]
+        public void Cleanup_TrailingSpaceInStyleUpperCaseStyleEndAndUnclosedVmlCondition()
+        {
+            MSWordParser parser = new MSWordParser();
+
+            // A blank property after the last semicolon leaves the tag name and its attribute apart.
+            Assert.AreEqual("<p style=\"color:red; \">x</p>", parser.Cleanup("<p style=\"color:red; \">x</p>"));
+            // The style block is found by its end tag in any case, and a !vml condition with no
+            // endif loses only its marker.
+            Assert.AreEqual("<p class=MsoX>a</p>", parser.Cleanup("<STYLE>.MsoX{color:red}</STYLE><p class=MsoX>a</p>"));
+            Assert.AreEqual("<p>a</p><img src=\"a.png\">", parser.Cleanup("<p>a</p><![if !vml]><img src=\"a.png\">"));
+        }
     }
 }
