@@ -162,8 +162,8 @@ namespace Daltevo
                 if ( HttpContext.Current != null && HttpContext.Current.Request != null )
                 {
                     string key = "iscallback$Daltevo";
-                    string r = HttpContext.Current.Request.Form[ key ];
-                    if ( !string.IsNullOrEmpty( r ) )
+                    string value = HttpContext.Current.Request.Form[ key ];
+                    if ( !string.IsNullOrEmpty( value ) )
                         return true;
                 }
 
@@ -179,8 +179,8 @@ namespace Daltevo
                 if ( HttpContext.Current != null && HttpContext.Current.Request != null )
                 {
                     string key = "iscallback$htmlview$Daltevo";
-                    string r = HttpContext.Current.Request.Form[ key ];
-                    if ( !string.IsNullOrEmpty( r ) )
+                    string value = HttpContext.Current.Request.Form[ key ];
+                    if ( !string.IsNullOrEmpty( value ) )
                         return true;
                 }
                 return false;
@@ -195,8 +195,8 @@ namespace Daltevo
                 if ( HttpContext.Current != null && HttpContext.Current.Request != null )
                 {
                     string key = "iscallback$save$Daltevo";
-                    string r = HttpContext.Current.Request.Form[ key ];
-                    if ( !string.IsNullOrEmpty( r ) )
+                    string value = HttpContext.Current.Request.Form[ key ];
+                    if ( !string.IsNullOrEmpty( value ) )
                         return true;
                 }
                 return false;
@@ -2026,36 +2026,36 @@ namespace Daltevo
         /// </summary>
         internal List<CallbackHandler> GetAsyncEvents()
         {
-            List<CallbackHandler> o = new List<CallbackHandler>();
-            o.Add( new CallbackHandler( "inserttable", "TableDesignerRequest", TableDesignerLoadingMessage ) );
-            o.Add( new CallbackHandler( "cellsdesigner", "CellsDesignerRequest", CellsDesignerLoadingMessage ) );
-            o.Add( new CallbackHandler( "createlink", "HyperlinkRequest", HyperlinkDesignerLoadingMessage ) );
-            o.Add( new CallbackHandler( "codehilighter", "CodeHighlighterRequest", CodeHilighterLoadingMessage ) );
-            o.Add( new CallbackHandler( "wordcleanup", "WordPasteCleanupRequest", WordPasteCleanupLoadingMessage ) );
-            o.Add( new CallbackHandler( "htmlview", "ValidationRequest", HtmlValidationMessage ) );
-            o.Add( new CallbackHandler( "spell", "SpellCheckerRequest", SpellCheckerLoadingMessage ) );
-            o.Add( new CallbackHandler( "selecteddictionary", "SelectedDictionary", SpellCheckingMessage ) );
-            o.Add( new CallbackHandler( "wordsuggestion", "WordSuggestionRequest", WordSuggestionLoadingMessage ) );
-            o.Add( new CallbackHandler( "codehilighting", "CodeHighlighting", CodeHighlightingMessage ) );
-            o.Add( new CallbackHandler( "wordpastingcleanup", "WordPastingCleanup", WordPastingCleanupMessage ) );
-            o.Add( new CallbackHandler( "csslist", "CssClassNamesListRequest", CssStyleMessage ) );
-            o.Add( new CallbackHandler( "htmlviewhilight", "HtmlViewHighlightRequest", HtmlViewHilightMessage ) );
-            o.Add( new CallbackHandler( "designview", "DesignViewValidationRequest", HtmlValidationMessage ) );
+            List<CallbackHandler> handlers = new List<CallbackHandler>();
+            handlers.Add( new CallbackHandler( "inserttable", "TableDesignerRequest", TableDesignerLoadingMessage ) );
+            handlers.Add( new CallbackHandler( "cellsdesigner", "CellsDesignerRequest", CellsDesignerLoadingMessage ) );
+            handlers.Add( new CallbackHandler( "createlink", "HyperlinkRequest", HyperlinkDesignerLoadingMessage ) );
+            handlers.Add( new CallbackHandler( "codehilighter", "CodeHighlighterRequest", CodeHilighterLoadingMessage ) );
+            handlers.Add( new CallbackHandler( "wordcleanup", "WordPasteCleanupRequest", WordPasteCleanupLoadingMessage ) );
+            handlers.Add( new CallbackHandler( "htmlview", "ValidationRequest", HtmlValidationMessage ) );
+            handlers.Add( new CallbackHandler( "spell", "SpellCheckerRequest", SpellCheckerLoadingMessage ) );
+            handlers.Add( new CallbackHandler( "selecteddictionary", "SelectedDictionary", SpellCheckingMessage ) );
+            handlers.Add( new CallbackHandler( "wordsuggestion", "WordSuggestionRequest", WordSuggestionLoadingMessage ) );
+            handlers.Add( new CallbackHandler( "codehilighting", "CodeHighlighting", CodeHighlightingMessage ) );
+            handlers.Add( new CallbackHandler( "wordpastingcleanup", "WordPastingCleanup", WordPastingCleanupMessage ) );
+            handlers.Add( new CallbackHandler( "csslist", "CssClassNamesListRequest", CssStyleMessage ) );
+            handlers.Add( new CallbackHandler( "htmlviewhilight", "HtmlViewHighlightRequest", HtmlViewHilightMessage ) );
+            handlers.Add( new CallbackHandler( "designview", "DesignViewValidationRequest", HtmlValidationMessage ) );
             // The save callback is registered only when RegisterAsyncPostBackSaveTrigger is on.
             // Otherwise saving goes through a normal postback.
             if ( RegisterAsyncPostBackSaveTrigger )
-                o.Add( new CallbackHandler( "save", "Save", RichTextSavingMessage ) );
+                handlers.Add( new CallbackHandler( "save", "Save", RichTextSavingMessage ) );
 
-            o.Add( new CallbackHandler( "multifileuploader", "MultiFileUploaderRequest", MultiFileUploaderLoading ) );
-            o.Add( new CallbackHandler( "filebrowser", "FileBrowserRequest", FileBrowserLoadingMessage ) );
-            o.Add( new CallbackHandler( "fileupload", "FileUploadRequest", FileUploadingMessage ) );
-            return o;
+            handlers.Add( new CallbackHandler( "multifileuploader", "MultiFileUploaderRequest", MultiFileUploaderLoading ) );
+            handlers.Add( new CallbackHandler( "filebrowser", "FileBrowserRequest", FileBrowserLoadingMessage ) );
+            handlers.Add( new CallbackHandler( "fileupload", "FileUploadRequest", FileUploadingMessage ) );
+            return handlers;
         }
 
         internal virtual void OnCellsDesignerRequest( EventArgs e )
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "CellDesigner.html" );
-            _webResponseData = GetTemplateData( a );
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "CellDesigner.html" );
+            _webResponseData = GetTemplateData( templatePath );
         }
 
         internal virtual void OnClassNameListRequest( EventArgs e )
@@ -2065,8 +2065,8 @@ namespace Daltevo
 
         internal virtual void OnCodeHighlighterRequest( EventArgs e )
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "CodeHilighter.html" );
-            _webResponseData = GetTemplateData( a );
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "CodeHilighter.html" );
+            _webResponseData = GetTemplateData( templatePath );
         }
 
         /// <summary>
@@ -2080,27 +2080,27 @@ namespace Daltevo
             if ( CodeHilightText != string.Empty )
             {
                 // Text to be highlighted, line numbering, language, highlight title 
-                string[] d = CodeHilightText.Split( new string[] { "$code$hilighter$sep$" }, StringSplitOptions.None );
-                string t = d[ 0 ];
-                bool b = bool.Parse( d[ 1 ] );
-                string c = d[ 2 ];
-                bool f = bool.Parse( d[ 3 ] );
-                string h = string.Empty;
+                string[] parts = CodeHilightText.Split( new string[] { "$code$hilighter$sep$" }, StringSplitOptions.None );
+                string sourceText = parts[ 0 ];
+                bool lineNumbers = bool.Parse( parts[ 1 ] );
+                string language = parts[ 2 ];
+                bool showTitle = bool.Parse( parts[ 3 ] );
+                string heading = string.Empty;
 
-                SyntaxHighlighter s = new SyntaxHighlighter( c, new Sylara.CodeHilighter.Engine.SyntaxHighlighting.HtmlParser(), b, t );
-                _webResponseData = s.GetParsedSourceCode( EnableSyntaxHighlighterInlineCss );
+                SyntaxHighlighter highlighter = new SyntaxHighlighter( language, new Sylara.CodeHilighter.Engine.SyntaxHighlighting.HtmlParser(), lineNumbers, sourceText );
+                _webResponseData = highlighter.GetParsedSourceCode( EnableSyntaxHighlighterInlineCss );
 
                 // The heading shows the language name, HTML-encoded because it comes from the
                 // client.
-                if ( f )
-                    h = string.Format( "<h2>{0}</h2>", HttpUtility.HtmlEncode( c ) );
+                if ( showTitle )
+                    heading = string.Format( "<h2>{0}</h2>", HttpUtility.HtmlEncode( language ) );
 
-                string r = @"<div class=""syntaxhighlighter"">
+                string format = @"<div class=""syntaxhighlighter"">
             {0}
             {1}
             <br style=""clear:both"" />
               </div>";
-                _webResponseData = string.Format( r, h, _webResponseData );
+                _webResponseData = string.Format( format, heading, _webResponseData );
             }
         }
 
@@ -2118,8 +2118,8 @@ namespace Daltevo
 
         internal virtual void OnFileUploadRequest( EventArgs e )
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "FileUpload.html" );
-            _webResponseData = GetTemplateData( a ).Replace( "controlID", ClassName );
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "FileUpload.html" );
+            _webResponseData = GetTemplateData( templatePath ).Replace( "controlID", ClassName );
         }
 
         /// <summary>
@@ -2138,8 +2138,8 @@ namespace Daltevo
 
         internal virtual void OnHyperlinkRequest( EventArgs e )
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "Hyperlink.html" );
-            _webResponseData = GetTemplateData( a );
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "Hyperlink.html" );
+            _webResponseData = GetTemplateData( templatePath );
         }
 
         internal virtual void OnMultiFilesUploaded( UploadedMultiFileEventArgs e )
@@ -2152,8 +2152,8 @@ namespace Daltevo
 
         internal virtual void OnMultiFileUploaderRequest( EventArgs e )
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "MultiFileUploader.html" );
-            _webResponseData = GetTemplateData( a ).Replace( "controlID", ClassName );
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "MultiFileUploader.html" );
+            _webResponseData = GetTemplateData( templatePath ).Replace( "controlID", ClassName );
         }
 
         /// <summary>
@@ -2162,18 +2162,18 @@ namespace Daltevo
         /// </summary>
         internal virtual void OnSpellCheckerRequest( EventArgs e )
         {
-            List<string> l = new List<string>();
-            foreach ( DictionaryItem d in Dictionaries )
+            List<string> pairs = new List<string>();
+            foreach ( DictionaryItem dictionary in Dictionaries )
             {
-                l.Add( string.Format( "{0}:{1}", d.Text, d.Value ) );
+                pairs.Add( string.Format( "{0}:{1}", dictionary.Text, dictionary.Value ) );
             }
-            _webResponseData = string.Join( ";", l.ToArray() );
+            _webResponseData = string.Join( ";", pairs.ToArray() );
         }
 
         internal virtual void OnTableDesignerRequest( EventArgs e )
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "TableDesigner.html" );
-            _webResponseData = GetTemplateData( a );
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "TableDesigner.html" );
+            _webResponseData = GetTemplateData( templatePath );
         }
 
         /// <summary>
@@ -2183,24 +2183,24 @@ namespace Daltevo
         /// </summary>
         internal virtual void OnValidationRequest( EventArgs e )
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "ErrorsLoggedMessage.html" );
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "ErrorsLoggedMessage.html" );
             Pair p = FixMarkup( ValidationMarkup, false );
             if ( ElementsAllowed.Count > 0 )
                 p.First = StripUnallowedHtml( p.First.ToString() );
 
             string err = p.Second != null ? p.Second.ToString() : string.Empty;
-            string l = string.Empty;
+            string notification = string.Empty;
 
             if ( err != string.Empty && ErrorLogNotification )
-                l = GetTemplateData( a );
+                notification = GetTemplateData( templatePath );
 
-            _webResponseData = string.Format( "{0}$Html$ErrorLog$Sep${1}$Html$ErrorLog$Sep${2}", p.First.ToString(), err, l );
+            _webResponseData = string.Format( "{0}$Html$ErrorLog$Sep${1}$Html$ErrorLog$Sep${2}", p.First.ToString(), err, notification );
         }
 
         internal virtual void OnWordPasteCleanupRequest( EventArgs e )
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "WordCleanup.html" );
-            _webResponseData = GetTemplateData( a );
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "WordCleanup.html" );
+            _webResponseData = GetTemplateData( templatePath );
         }
 
         /// <summary>
@@ -2225,17 +2225,17 @@ namespace Daltevo
         {
             if ( !string.IsNullOrEmpty( WordForSuggestion ) )
             {
-                string[] d = WordForSuggestion.Split( new string[] { "$word$suggestion$sep$" }, StringSplitOptions.RemoveEmptyEntries );
-                _webResponseData = string.Join( ";", GetSpellingSuggetions( d[ 0 ] ).ToArray() );
-                _webResponseData = _webResponseData + "$word$suggestion$sep$" + d[ 1 ];
+                string[] parts = WordForSuggestion.Split( new string[] { "$word$suggestion$sep$" }, StringSplitOptions.RemoveEmptyEntries );
+                _webResponseData = string.Join( ";", GetSpellingSuggetions( parts[ 0 ] ).ToArray() );
+                _webResponseData = _webResponseData + "$word$suggestion$sep$" + parts[ 1 ];
             }
         }
 
         internal virtual void RegisterAsyncEvents( ref ScriptControlDescriptor descriptor )
         {
-            List<CallbackHandler> c = GetAsyncEvents();
-            string h = ToJsonString<List<CallbackHandler>>( c );
-            descriptor.AddScriptProperty( "callbacks", h );
+            List<CallbackHandler> handlers = GetAsyncEvents();
+            string json = ToJsonString<List<CallbackHandler>>( handlers );
+            descriptor.AddScriptProperty( "callbacks", json );
         }
 
         internal virtual void SetAutoPromptMultiFileUploadDescriptor( ref ScriptControlDescriptor descriptor )
@@ -4133,13 +4133,13 @@ namespace Daltevo
         /// </summary>
         void SpellCheck()
         {
-            string a = string.Format( RootTemplateSkinFolder, SelectedSkin, "SpellCheckerCompleteMessage.html" );
-            string r = string.Empty;
+            string templatePath = string.Format( RootTemplateSkinFolder, SelectedSkin, "SpellCheckerCompleteMessage.html" );
+            string completeMessage = string.Empty;
 
             if ( DisplaySpellingCompleteMessage )
-                r = GetTemplateData( a );
+                completeMessage = GetTemplateData( templatePath );
 
-            NetSpellDictionary nsd = new NetSpellDictionary( r, ClientID, ClassName );
+            NetSpellDictionary nsd = new NetSpellDictionary( completeMessage, ClientID, ClassName );
             nsd.IgnoredWords = IgnoredWords;
             nsd.SpellCheckComplete += new SpellCheckCompleteEventHandler( nsd_SpellCheckComplete );
             nsd.SpellCheck( GetDictionaryFile(), Text );
