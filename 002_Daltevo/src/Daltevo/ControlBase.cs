@@ -869,31 +869,31 @@ namespace Daltevo
             DataSet ds = null;
             // The resource-name lookup result is discarded for custom skins; it is only used on
             // the built-in branch.
-            string mnrn = Helper.GetManifestResourceName(templateName, _manifestResourceNamesCache) ?? string.Empty;
+            string manifestResourcePath = Helper.GetManifestResourceName(templateName, _manifestResourceNamesCache) ?? string.Empty;
 
             if (IsCustomSkin)
             {
                 if (DesignMode && Host != null)
                 {
-                    mnrn = Helper.MapPath(Host, templateName, PathType.Physical);
+                    manifestResourcePath = Helper.MapPath(Host, templateName, PathType.Physical);
                 }
                 else
                 {
                     // Custom skins are read from disk, so templateName must be a path MapPath
                     // accepts. ReadXml throws if the file is missing.
-                    mnrn = Context.Server.MapPath(templateName);
+                    manifestResourcePath = Context.Server.MapPath(templateName);
                 }
 
                 ds = new DataSet();
-                ds.ReadXml(mnrn);
+                ds.ReadXml(manifestResourcePath);
             }
-            else if (!string.IsNullOrEmpty(mnrn))
+            else if (!string.IsNullOrEmpty(manifestResourcePath))
             {
                 ds = new DataSet();
 
                 // GetManifestResourceStream returns null when the name is not in this assembly,
                 // and ReadXml would then fail.
-                using (System.IO.Stream resStream = GetType().Assembly.GetManifestResourceStream(mnrn))
+                using (System.IO.Stream resStream = GetType().Assembly.GetManifestResourceStream(manifestResourcePath))
                 {
                     ds.ReadXml(resStream);
                 }
@@ -1199,15 +1199,15 @@ namespace Daltevo
             {
                 foreach (DataRow row in ds.Tables[0].Rows)
                 {
-                    string mnrn = Helper.GetStringProperty("resource", row);
-                    string physicalPath = mnrn;
+                    string resource = Helper.GetStringProperty("resource", row);
+                    string physicalPath = resource;
 
                     if (IsCustomSkin)
                     {
                         // For a custom skin, only the lookup path is converted to a physical path;
-                        // the original text in mnrn is still the value that gets replaced in the
+                        // the original text in resource is still the value that gets replaced in the
                         // CSS.
-                        physicalPath = Helper.ConvertToPhysicalPath(mnrn);
+                        physicalPath = Helper.ConvertToPhysicalPath(resource);
                     }
 
                     string image =
@@ -1217,7 +1217,7 @@ namespace Daltevo
                     // every occurrence of that exact string is swapped for the resolved image URL.
                     // Rows are applied in table order, and a later row can match text inserted by
                     // an earlier one.
-                    css = css.Replace(mnrn, image);
+                    css = css.Replace(resource, image);
                 }
             }
 
@@ -1287,15 +1287,15 @@ namespace Daltevo
         {
             // Custom skins use folder separators and built-in skins use dots, because the former
             // map to files and the latter to manifest resource names.
-            string sh = string.Format(RootSkinFolder, SelectedSkin,
+            string sharedCssPath = string.Format(RootSkinFolder, SelectedSkin,
                 IsCustomSkin ? @"Css/shared.css" : @"Css.shared.css");
 
             if (IsCustomSkin)
             {
-                sh = Helper.GetPhysicalPathByResourceNamespace(sh, this);
+                sharedCssPath = Helper.GetPhysicalPathByResourceNamespace(sharedCssPath, this);
             }
 
-            string result = GetTemplateData(sh);
+            string result = GetTemplateData(sharedCssPath);
             // These sheets are always transformed with design-time resource URLs, unlike
             // GetCssStyle, where the caller chooses.
             result = TransformCssImageUrls(result, true);
