@@ -13,11 +13,8 @@ namespace Daltevo
     /// </summary>
     [DataContract]
     [SuppressMessage("Microsoft.Naming", "CA1724:TypeNamesShouldNotMatchNamespaces", Justification = "Do not need help on this!")]
-    public class Blind : BaseEffect, IStateManager 
+    public class Blind : ViewStateEffect 
     {
-        private bool isTrackingViewStateValue;
-        private StateBag viewStateValue;
-
         /// <summary>
         /// Duration
         /// </summary>
@@ -137,72 +134,6 @@ namespace Daltevo
         {
             get { return (bool)(ViewState["UseCssBox"] ?? false); }
             set { ViewState["UseCssBox"] = value; }
-        }
-
-        private StateBag ViewState 
-        {
-            get 
-            {
-                if (viewStateValue == null) 
-                {
-                    viewStateValue = new StateBag( false );
-                    if (isTrackingViewStateValue) 
-                    {
-                        ((IStateManager)viewStateValue).TrackViewState();
-                    }
-                }
-                return viewStateValue;
-            }
-        }
-
-        bool IStateManager.IsTrackingViewState 
-        {
-            get { return isTrackingViewStateValue; }
-        }
-
-        void IStateManager.LoadViewState( object savedState ) 
-        {
-            LoadViewState( savedState );
-        }
-
-        object IStateManager.SaveViewState() 
-        {
-            return SaveViewState();
-        }
-
-        void IStateManager.TrackViewState() 
-        {
-            isTrackingViewStateValue = true;
-            if (viewStateValue != null) 
-            {
-                ((IStateManager)viewStateValue).TrackViewState();
-            }
-        }
-
-        /// <summary>
-        /// Set the viewstate dirty variable to the desired value
-        /// </summary>
-        public override void SetDirty() 
-        {
-            if (viewStateValue != null) 
-            {
-                viewStateValue.SetDirty( true );
-            }
-        }
-
-        internal void LoadViewState( object savedState ) 
-        {
-            // Expects the one-slot array from SaveViewState; a null savedState throws here.
-            object[] myState = (object[])savedState;
-            ((IStateManager)ViewState).LoadViewState( myState[0] );
-        }
-
-        internal object SaveViewState() 
-        {
-            // The layout must stay in step with LoadViewState, which reads only slot 0.
-            return new object[] { 
-				(viewStateValue != null) ? ((IStateManager)viewStateValue).SaveViewState() : null, 
-			};
         }
     }
 }

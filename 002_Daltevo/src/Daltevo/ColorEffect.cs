@@ -8,15 +8,8 @@ namespace Daltevo
     /// Provides support for transitioning between two color values.    
     /// </summary>
     [DataContract]
-    public class ColorEffect : BaseEffect, IStateManager
+    public class ColorEffect : ViewStateEffect
     {        
-        /// <summary>
-        /// Tracking can be switched on before the state bag exists. This flag lets the bag start
-        /// tracking as soon as it is created.
-        /// </summary>
-        private bool isTrackingViewStateValue;
-        private StateBag viewStateValue;
-
         #region Properties
        
         /// <summary>
@@ -141,84 +134,5 @@ namespace Daltevo
 
         #endregion
 
-        #region View State
-
-        /// <summary>
-        /// Gets the state bag holding the effect's settings.
-        /// </summary>
-        private StateBag ViewState
-        {
-            get
-            {
-                // The bag is created on first access. Tracking is carried over if TrackViewState
-                // already ran.
-                if (viewStateValue == null)
-                {
-                    viewStateValue = new StateBag(false);
-
-                    if (isTrackingViewStateValue)
-                    {
-                        ((IStateManager)viewStateValue).TrackViewState();
-                    }
-                }
-
-                return viewStateValue;
-            }
-        }
-
-        bool IStateManager.IsTrackingViewState
-        {
-            get { return isTrackingViewStateValue; }
-        }
-
-        void IStateManager.LoadViewState(object savedState)
-        {
-            LoadViewState(savedState);
-        }
-
-        object IStateManager.SaveViewState()
-        {
-            return SaveViewState();
-        }
-
-        /// <summary>
-        /// Tracking is recorded even with no bag yet, so a bag created later still picks it up.
-        /// </summary>
-        void IStateManager.TrackViewState()
-        {
-            isTrackingViewStateValue = true;
-
-            if (viewStateValue != null)
-            {
-                ((IStateManager)viewStateValue).TrackViewState();
-            }
-        }
-
-        /// <summary>
-        /// Marks the whole state bag as dirty.
-        /// </summary>
-        public override void SetDirty()
-        {
-            if (viewStateValue != null)
-            {
-                viewStateValue.SetDirty(true);
-            }
-        }
-
-        internal void LoadViewState(object savedState)
-        {
-            // Expects the one-element array written by SaveViewState. A null state throws.
-            object[] state = (object[])savedState;
-
-            ((IStateManager)ViewState).LoadViewState(state[0]);
-        }
-
-        internal object SaveViewState()
-        {
-            // Element 0 stays null when no setting was ever touched.
-            return new object[] { viewStateValue != null ? ((IStateManager)viewStateValue).SaveViewState() : null };
-        }
-
-        #endregion
     }
 }

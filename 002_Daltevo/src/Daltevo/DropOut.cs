@@ -14,79 +14,12 @@ namespace Daltevo {
     /// its state; its property values are kept in View State.
     /// </summary>
     [DataContract]
-    public class DropOut : BaseEffect, IStateManager {
+    public class DropOut : ViewStateEffect {
 
         // Constructor.
 
         public DropOut() {
         }
-
-        #region Object and Data Management
-        private bool isTrackingViewStateValue;
-        private StateBag viewStateValue;
-        #endregion
-        #region Implementation of IStateManager
-        /// <summary>
-        /// The bag is created on first use. StateBag(false) makes keys case-sensitive. If tracking
-        /// began before the bag existed, it starts here, so later changes count as dirty.
-        /// </summary>
-        private StateBag ViewState {
-            get {
-                if (viewStateValue == null) {
-                    viewStateValue = new StateBag(false);
-                    if (isTrackingViewStateValue) {
-                        ((IStateManager)viewStateValue).TrackViewState();
-                    }
-                }
-                return viewStateValue;
-            }
-        }
-
-        bool IStateManager.IsTrackingViewState {
-            get {
-                return isTrackingViewStateValue;
-            }
-        }
-
-        void IStateManager.LoadViewState(object savedState) {
-            LoadViewState(savedState);
-        }
-
-        object IStateManager.SaveViewState() {
-            return SaveViewState();
-        }
-
-        void IStateManager.TrackViewState() {
-            // The flag is set even when no bag exists yet, so that lazy creation can pick it up.
-            isTrackingViewStateValue = true;
-            if (viewStateValue != null) {
-                ((IStateManager)viewStateValue).TrackViewState();
-            }
-        }
-        #endregion
-
-        public override void SetDirty() {
-            // SetDirty(true) marks every entry, so the next save emits all values. With no bag
-            // there is nothing to save.
-            if (this.viewStateValue != null) {
-                ((StateBag)this.viewStateValue).SetDirty(true);
-            }
-        }
-
-        internal void LoadViewState(object savedState) {
-            // This expects the one-element array produced by SaveViewState. A null savedState
-            // throws.
-            Object[] state = (Object[])savedState;
-            ((IStateManager)ViewState).LoadViewState(state[0]);
-        }
-
-        internal object SaveViewState() {
-            Object[] state = new Object[1];
-            // The slot stays null when no property was ever set or read.
-            state[0] = viewStateValue != null ? ((IStateManager)viewStateValue).SaveViewState() : null;
-            return (state);
-        }
-
 
 
         /// <summary>

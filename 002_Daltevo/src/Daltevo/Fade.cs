@@ -7,17 +7,13 @@ using System.Runtime.Serialization;
 
 namespace Daltevo {
     [DataContract]
-    public class Fade : BaseEffect, IStateManager {
+    public class Fade : ViewStateEffect {
         /// <summary>
         /// Each property reads from a lazily created state bag, so nothing needs initialising here.
         /// </summary>
         public Fade() : base () {
             
         }
-
-        private bool isTrackingViewStateValue;
-        private StateBag viewStateValue;
-
         
         [DataMemberAttribute(Name = "duration")]
         [DefaultValue(1000)]
@@ -152,63 +148,5 @@ namespace Daltevo {
             }
         }
 
-
-        bool IStateManager.IsTrackingViewState {
-            get { return isTrackingViewStateValue; }
-        }
-
-        /// <summary>
-        /// StateBag(false) keeps keys case-sensitive. A bag created after TrackViewState begins
-        /// tracking straight away, so later changes are still recorded.
-        /// </summary>
-        private StateBag ViewState {
-            get {
-                if (viewStateValue == null) {
-                    viewStateValue = new StateBag(false);
-                    if (isTrackingViewStateValue) ((IStateManager)viewStateValue).TrackViewState();
-                }
-                return viewStateValue;
-            }
-        }
-
-
-        void IStateManager.LoadViewState(object savedState) {
-            LoadViewState(savedState);
-        }
-
-        /// <summary>
-        /// Unlike CssClassName, this always returns the wrapped array and has no defaults shortcut.
-        /// </summary>
-        object IStateManager.SaveViewState() {
-            return SaveViewState();
-        }
-
-        void IStateManager.TrackViewState() {
-            isTrackingViewStateValue = true;
-            if (viewStateValue != null)
-                ((IStateManager)viewStateValue).TrackViewState();
-        }
-        
-        /// <summary>
-        /// This will make all valid state variables dirty meaning that during postback it will 
-        /// record all data and load it into the viewstate
-        /// </summary>
-        public override void SetDirty() {
-            // Marks every stored value dirty so that all of them are saved, including those set
-            // before tracking. Does nothing when no property has been touched.
-            if (viewStateValue != null) viewStateValue.SetDirty(true);
-        }
-
-        /// <summary>
-        /// Expects the one-element array produced by SaveViewState below.
-        /// </summary>
-        internal void LoadViewState(object savedState) {
-            object[] state = (object[])savedState;
-            ((IStateManager)ViewState).LoadViewState(state[0]);
-        }
-
-        internal object SaveViewState() {
-            return new object[] { (viewStateValue != null) ? ((IStateManager)viewStateValue).SaveViewState() : null };
-        }
     }
 }

@@ -12,21 +12,8 @@ namespace Daltevo
   /// Provide an API for the Grow effect. This class represents the properties of a grow effect.
   /// </summary>
   [DataContract]
-  public class Grow : BaseEffect, IStateManager
+  public class Grow : ViewStateEffect
   {
-    #region Fields (6)
-
-    /// <summary>
-    /// Set by TrackViewState; a StateBag created after that point starts tracking at once.
-    /// </summary>
-    private bool isTrackingViewStateValue;
-    /// <summary>
-    /// Created lazily by ViewState, so a Grow whose properties were never set saves a null entry.
-    /// </summary>
-    private StateBag viewStateValue;
-
-    #endregion Fields
-
     #region Constructors (1)
 
     /// <summary>
@@ -187,101 +174,7 @@ namespace Daltevo
       set { ViewState["UseCssBox"] = value; }
     }
 
-    bool IStateManager.IsTrackingViewState
-    {
-      get { return isTrackingViewStateValue; }
-    }
-
-    // IStateManager.IsTrackingViewState
-
-    private StateBag ViewState
-    {
-      get
-      {
-        if (viewStateValue == null)
-        {
-          // With false, keys are case-sensitive, so "Duration" and "duration" are different
-          // entries.
-          viewStateValue = new StateBag(false);
-          // Catches up with tracking that began before the bag existed; otherwise later changes
-          // would not be marked dirty and would be lost on postback.
-          if (isTrackingViewStateValue)
-          {
-            ((IStateManager)viewStateValue).TrackViewState();
-          }
-        }
-        return viewStateValue;
-      }
-    }
-
-    // ViewState
-
     #endregion Properties
-
-    #region IStateManager methods (5)
-
-    void IStateManager.LoadViewState(object savedState)
-    {
-      LoadViewState(savedState);
-    }
-
-    object IStateManager.SaveViewState()
-    {
-      return SaveViewState();
-    }
-
-    void IStateManager.TrackViewState()
-    {
-      isTrackingViewStateValue = true;
-
-      // If no bag exists yet, the ViewState getter applies tracking when it creates one.
-      if (viewStateValue != null)
-      {
-        ((IStateManager)viewStateValue).TrackViewState();
-      }
-    }
-
-    #endregion IStateManager methods
-
-    #region Methods (3)
-
-    /// <summary>
-    /// Set the ViewState to dirty so the SaveState method is called
-    /// </summary>
-    public override void SetDirty()
-    {
-      // With no bag there are no stored values to mark, and the getters return defaults.
-      if (viewStateValue != null)
-      {
-        viewStateValue.SetDirty(true);
-      }
-    }
-
-    // SetDirty()
-
-    internal void LoadViewState(object savedState)
-    {
-      // Expects the one-element array from SaveViewState; element 0 holds the bag's state and may
-      // be null.
-      object[] myStates = (object[])savedState;
-
-      ((IStateManager)ViewState).LoadViewState(myStates[0]);
-    }
-
-    // LoadViewState(object)
-
-    internal object SaveViewState()
-    {
-      // Always one element, which LoadViewState reads at index 0.
-      return new object[]
-      {
-        viewStateValue != null ? ((IStateManager)viewStateValue).SaveViewState() : null
-      };
-    }
-
-    // SaveViewState()
-
-    #endregion Methods
 
   } // Grow
 }

@@ -9,19 +9,8 @@ namespace Daltevo
     /// Represents an effect that moves an element from one position to another when fired.
     /// </summary>
     [DataContract]
-    public class Move : BaseEffect, IStateManager
+    public class Move : ViewStateEffect
     {
-        /// <summary>
-        /// Tracking can be switched on before the state bag exists. This flag lets the bag start
-        /// tracking as soon as it is created.
-        /// </summary>
-        private bool isTrackingViewStateValue;
-        /// <summary>
-        /// Created lazily by the ViewState property. It stays null until a setting is first read or
-        /// written.
-        /// </summary>
-        private StateBag viewStateValue;
-
         #region Properties
 
         /// <summary>
@@ -167,91 +156,5 @@ namespace Daltevo
         #endregion
         #endregion
 
-        #region View State
-
-        /// <summary>
-        /// Gets the state bag holding the effect's settings.
-        /// </summary>
-        private StateBag ViewState
-        {
-            // The bag is created on first access, so settings read before any write still get the
-            // getters' defaults.
-            get
-            {
-                if (viewStateValue == null)
-                {
-                    // The StateBag is case-sensitive, so "Duration" and "duration" would be
-                    // separate keys.
-                    viewStateValue = new StateBag(false);
-
-                    // If TrackViewState ran before the bag existed, tracking starts now. Without
-                    // this, values set after tracking began would not be saved.
-                    if (isTrackingViewStateValue)
-                    {
-                        ((IStateManager)viewStateValue).TrackViewState();
-                    }
-                }
-
-                return viewStateValue;
-            }
-        }
-
-        bool IStateManager.IsTrackingViewState
-        {
-            get { return isTrackingViewStateValue; }
-        }
-
-        void IStateManager.LoadViewState(object savedState)
-        {
-            LoadViewState(savedState);
-        }
-
-        object IStateManager.SaveViewState()
-        {
-            return SaveViewState();
-        }
-
-        /// <summary>
-        /// Tracking is recorded even with no bag yet, so a bag created later still picks it up.
-        /// </summary>
-        void IStateManager.TrackViewState()
-        {
-            isTrackingViewStateValue = true;
-
-            if (viewStateValue != null)
-            {
-                ((IStateManager)viewStateValue).TrackViewState();
-            }
-        }
-
-        /// <summary>
-        /// Marks the whole state bag as dirty.
-        /// </summary>
-        public override void SetDirty()
-        {
-            // With no bag there is nothing to mark, so the call does nothing.
-            if (viewStateValue != null)
-            {
-                viewStateValue.SetDirty(true);
-            }
-        }
-
-        internal void LoadViewState(object savedState)
-        {
-            // The saved state is a one-element array, the shape SaveViewState produces. A null or
-            // differently shaped state throws here.
-            object[] state = (object[])savedState;
-
-            ((IStateManager)ViewState).LoadViewState(state[0]);
-        }
-
-        internal object SaveViewState()
-        {
-            // Element 0 is null when no setting was ever touched. That null is passed back to the
-            // bag on load.
-            return new object[] { viewStateValue != null ? ((IStateManager)viewStateValue).SaveViewState() : null };
-        }
-
-        #endregion
     }
 }

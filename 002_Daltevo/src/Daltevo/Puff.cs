@@ -5,10 +5,7 @@ namespace Daltevo {
     using System.Web.UI;
 
     [DataContract]
-    public class Puff : BaseEffect, IStateManager {
-        private bool isTrackingViewStateValue;
-        private StateBag viewStateValue;
-
+    public class Puff : ViewStateEffect {
         public Puff() {
         }
 
@@ -57,57 +54,6 @@ namespace Daltevo {
             set {
                 ViewState["Toggle"] = value;
             }
-        }
-
-        bool IStateManager.IsTrackingViewState {
-            get {
-                return this.isTrackingViewStateValue;
-            }
-        }
-
-        private StateBag ViewState {
-            get {
-                if (this.viewStateValue == null) {
-                    // The bag is created on first use and picks up tracking if it has already
-                    // started.
-                    this.viewStateValue = new StateBag(false);
-                    if (this.isTrackingViewStateValue) {
-                        ((IStateManager)this.viewStateValue).TrackViewState();
-                    }
-                }
-                return this.viewStateValue;
-            }
-        }
-
-        void IStateManager.LoadViewState(object savedState) {
-            this.LoadViewState(savedState);
-        }
-
-        object IStateManager.SaveViewState() {
-            return this.SaveViewState();
-        }
-
-        void IStateManager.TrackViewState() {
-            this.isTrackingViewStateValue = true;
-            if (this.viewStateValue != null) {
-                ((IStateManager)this.viewStateValue).TrackViewState();
-            }
-        }
-
-        public override void SetDirty() {
-            if (this.viewStateValue != null) {
-                this.viewStateValue.SetDirty(true);
-            }
-        }
-
-        internal void LoadViewState(object savedState) {
-            // Expects the one-element array produced by SaveViewState.
-            object[] objArray = (object[])savedState;
-            ((IStateManager)this.ViewState).LoadViewState(objArray[0]);
-        }
-
-        internal object SaveViewState() {
-            return new object[] { (this.viewStateValue != null) ? ((IStateManager)this.viewStateValue).SaveViewState() : null };
         }
     }
 }

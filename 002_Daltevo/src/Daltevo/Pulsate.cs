@@ -7,14 +7,11 @@ using System.Runtime.Serialization;
 namespace Daltevo
 {
     /// <summary>
-    /// Uses its own StateBag, separate from the base effect, for every stored property.
+    /// Keeps every stored property in the StateBag of its base, ViewStateEffect.
     /// </summary>
     [DataContract]
-    public class Pulsate : BaseEffect, IStateManager
+    public class Pulsate : ViewStateEffect
     {
-        private bool isTrackingViewStateValue;
-        private StateBag viewStateValue;
-
         public Pulsate() : base() { }
 
         [DataMember(Name="duration")]
@@ -126,86 +123,6 @@ namespace Daltevo
             {
                 ViewState["Transition"] = value;
             }
-        }
-
-        bool IStateManager.IsTrackingViewState
-        {
-            get
-            {
-                return this.isTrackingViewStateValue;
-            }
-        }
-
-        private StateBag ViewState
-        {
-            get
-            {
-                if (viewStateValue == null)
-                {
-                    viewStateValue = new StateBag(false);
-
-                    if (isTrackingViewStateValue)
-                    {
-                        ((IStateManager)viewStateValue).TrackViewState();
-                    }
-                }
-
-                return viewStateValue;
-            }
-        }
-
-        void IStateManager.LoadViewState(object savedState)
-        {
-            this.LoadViewState(savedState);
-        }
-
-        object IStateManager.SaveViewState()
-        {
-            return this.SaveViewState();
-        }
-
-        void IStateManager.TrackViewState()
-        {
-            this.isTrackingViewStateValue = true;
-
-            if (this.viewStateValue != null)
-            {
-                ((IStateManager)this.viewStateValue).TrackViewState();
-            }
-        }
-
-        /// <summary>
-        /// Does nothing when no state exists yet, unlike a direct call on a null bag.
-        /// </summary>
-        public override void SetDirty()
-        {
-            if (viewStateValue != null)
-            {
-                viewStateValue.SetDirty(true);
-            }
-        }
-
-        /// <summary>
-        /// Unlike the thumbnail version there is no null check, so null saved state throws here.
-        /// </summary>
-        internal void LoadViewState(object savedState)
-        {
-            object[] state = (object[])savedState;
-
-            ((IStateManager)ViewState).LoadViewState(state[0]);
-        }
-
-        /// <summary>
-        /// Always returns a one-element array, with null in it when no property was ever touched.
-        /// </summary>
-        internal object SaveViewState()
-        {
-            object[] state = new object[1];
-
-            state[0] = (this.viewStateValue != null) ?
-                        ((IStateManager)this.viewStateValue).SaveViewState() : null;
-
-            return state;
         }
     }
 }

@@ -6,15 +6,12 @@ using System.Runtime.Serialization;
 namespace Daltevo
 {
     /// <summary>
-    /// Effect whose settings live in a private StateBag rather than in fields, so they round-trip
+    /// Effect whose settings live in ViewStateEffect's StateBag rather than in fields, so they round-trip
     /// through view state. DataMember names are the keys used when serialized.
     /// </summary>
     [DataContract]
-    public class Size : BaseEffect, IStateManager
+    public class Size : ViewStateEffect
     {
-        private bool isTrackingViewStateValue;
-        private StateBag viewStateValue;
-
         #region Properties
         [DefaultValue(1000)]
         [DataMember(Name = "druation")]
@@ -196,76 +193,5 @@ namespace Daltevo
         { }
         #endregion
 
-
-        bool IStateManager.IsTrackingViewState
-        {
-            get { return this.isTrackingViewStateValue; }
-        }
-        /// <summary>
-        /// Created on first access. If tracking is already on, the new bag starts tracking at once,
-        /// so the changes that follow are saved.
-        /// </summary>
-        private StateBag ViewState
-        {
-            get
-            {
-                if (this.viewStateValue == null)
-                {
-                    // false means case-sensitive keys, so the property names used as keys must
-                    // match exactly.
-                    this.viewStateValue = new StateBag(false);
-                    if (this.isTrackingViewStateValue)
-                    {
-                        ((IStateManager)this.viewStateValue).TrackViewState();
-                    }
-                }
-                return this.viewStateValue;
-            }
-        }
-        void IStateManager.LoadViewState(object savedState)
-        {
-            this.LoadViewState(savedState);
-        }
-        object IStateManager.SaveViewState()
-        {
-            return this.SaveViewState();
-        }
-
-        void IStateManager.TrackViewState()
-        {
-            // The flag is kept here as well, so a bag created later also starts tracking.
-            this.isTrackingViewStateValue = true;
-            if (this.viewStateValue != null)
-            {
-                ((IStateManager)this.viewStateValue).TrackViewState();
-            }
-        }
-        /// <summary>
-        /// Expects the one-element array produced by SaveViewState, never null.
-        /// </summary>
-        internal void LoadViewState(object savedState)
-        {
-            object[] states = (object[])savedState;
-            ((IStateManager)ViewState).LoadViewState(states[0]);
-        }
-        internal object SaveViewState()
-        {
-            object[] states = new object[1];
-            // The slot stays null when no property was ever touched, so an unused effect saves
-            // almost nothing.
-            states[0] = (this.viewStateValue != null) ? ((IStateManager)this.viewStateValue).SaveViewState() : null;
-            return states;
-
-        }
-
-        public override void SetDirty()
-        {
-            if (this.viewStateValue != null)
-            {
-                // Marks every stored entry dirty, so values set before tracking began are saved
-                // too. It does nothing when no property has been set.
-                this.viewStateValue.SetDirty(true);
-            }
-        }
     }
 }

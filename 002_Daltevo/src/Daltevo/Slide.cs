@@ -12,11 +12,8 @@ namespace Daltevo
 {
 	#region Slide
 
-	public class Slide : BaseEffect, IStateManager
+	public class Slide : ViewStateEffect
 	{
-		private bool isTrackingViewStateValue = false;
-		private StateBag viewStateValue;
-
 
 		public Slide()
 		{ }
@@ -176,79 +173,6 @@ namespace Daltevo
 			{
 				ViewState["Transition"] = value;
 			}
-		}
-
-		bool IStateManager.IsTrackingViewState
-		{
-			get
-			{
-				return this.isTrackingViewStateValue;
-			}
-		}
-
-		/// <summary>
-		/// The bag is created on first use. If tracking has already started, the new bag tracks at
-		/// once so that later assignments are marked dirty and saved.
-		/// </summary>
-		private StateBag ViewState
-		{
-			get
-			{
-				if (this.viewStateValue == null)
-				{
-					this.viewStateValue = new StateBag(false);
-					if (isTrackingViewStateValue == true)
-					{
-						((IStateManager)viewStateValue).TrackViewState();
-					}
-				}
-				return this.viewStateValue;
-			}
-		}
-
-		// IStateManager Interface
-		void IStateManager.LoadViewState(object savedState)
-		{
-			this.LoadViewState(savedState);
-		}
-
-		object IStateManager.SaveViewState()
-		{
-			return this.SaveViewState();
-		}
-
-		void IStateManager.TrackViewState()
-		{
-			// The flag is set even when no bag exists yet, so the lazy getter can start tracking
-			// when it creates the bag.
-			this.isTrackingViewStateValue = true;
-			if (this.viewStateValue != null)
-			{
-				((IStateManager)this.viewStateValue).TrackViewState();
-			}
-		}
-
-		/// <summary>
-		/// With no bag, no property has been set, so there is nothing to mark.
-		/// </summary>
-		public override void SetDirty()
-		{
-			if (viewStateValue != null)
-				this.viewStateValue.SetDirty(true);
-		}
-
-		internal void LoadViewState(Object savedState)
-		{
-			// Expects the one-element array built by SaveViewState; a null state throws on the
-			// index.
-			Object[] myState = (Object[])savedState;
-			((IStateManager)ViewState).LoadViewState(myState[0]);
-		}
-
-		internal Object SaveViewState()
-		{
-			// Always returns a one-element array, with a null element when nothing was ever set.
-			return new Object[] { this.viewStateValue == null ? null : ((IStateManager)this.viewStateValue).SaveViewState() };
 		}
 	}
 	#endregion //Slide

@@ -6,10 +6,7 @@ namespace Daltevo {
     using System.Web.UI.WebControls;
 
     [DataContract]
-    public class Squish : BaseEffect, IStateManager {
-        private bool isTrackingViewStateValue;
-        private StateBag viewStateValue;
-
+    public class Squish : ViewStateEffect {
         public Squish() {
         }
 
@@ -124,62 +121,6 @@ namespace Daltevo {
             set {
                 ViewState["UseCssBox"] = value;
             }
-        }
-
-        bool IStateManager.IsTrackingViewState {
-            get {
-                return this.isTrackingViewStateValue;
-            }
-        }
-
-        private StateBag ViewState {
-            get {
-                if (this.viewStateValue == null) {
-                    // The bag is created lazily; if tracking started first, it must begin tracking
-                    // now or later changes would not be saved.
-                    this.viewStateValue = new StateBag(false);
-                    if (this.isTrackingViewStateValue) {
-                        ((IStateManager)this.viewStateValue).TrackViewState();
-                    }
-                }
-                return this.viewStateValue;
-            }
-        }
-
-        void IStateManager.LoadViewState(object savedState) {
-            this.LoadViewState(savedState);
-        }
-
-        object IStateManager.SaveViewState() {
-            return this.SaveViewState();
-        }
-
-        void IStateManager.TrackViewState() {
-            // The flag is set even before the bag exists, so a bag created later still starts
-            // tracking.
-            this.isTrackingViewStateValue = true;
-            if (this.viewStateValue != null) {
-                ((IStateManager)this.viewStateValue).TrackViewState();
-            }
-        }
-
-        public override void SetDirty() {
-            // With no bag there is no state to mark.
-            if (this.viewStateValue != null) {
-                this.viewStateValue.SetDirty(true);
-            }
-        }
-
-        internal void LoadViewState(object savedState) {
-            // The state is an array with one element holding the bag's own state, as SaveViewState
-            // returns.
-            object[] objArray = (object[])savedState;
-            ((IStateManager)this.ViewState).LoadViewState(objArray[0]);
-        }
-
-        internal object SaveViewState() {
-            // With no bag yet, a null is saved, which LoadViewState passes to the bag unchanged.
-            return new object[] { (this.viewStateValue != null) ? ((IStateManager)this.viewStateValue).SaveViewState() : null };
         }
     }
 }

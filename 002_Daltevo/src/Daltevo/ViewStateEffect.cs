@@ -4,8 +4,9 @@ namespace Daltevo {
     using System.Web.UI;
 
     /// <summary>
-    /// An effect with only the base properties (Finish, RunMode, Setup), kept in view state. Fold,
-    /// Highlight and Shake are such effects and differ only in their Name.
+    /// An effect whose properties are kept in view state. Fold, Highlight and Shake have only the
+    /// base properties (Finish, RunMode, Setup) and differ only in their Name; the other effects
+    /// add their own properties to the same ViewState.
     /// </summary>
     [DataContract]
     public abstract class ViewStateEffect : BaseEffect, IStateManager {
@@ -47,7 +48,7 @@ namespace Daltevo {
             }
         }
 
-        private StateBag ViewState {
+        protected StateBag ViewState {
             get {
                 if (this.viewStateValue == null) {
                     // The bag is created on first use and picks up tracking if it has already
