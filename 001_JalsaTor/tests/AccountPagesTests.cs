@@ -44,7 +44,7 @@ namespace JalsaTor.Tests
 
         internal static string NewUserName()
         {
-            return "test" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            return Site.Unique("test");
         }
 
         [TestMethod]

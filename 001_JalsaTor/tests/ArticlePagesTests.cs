@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Net;
 using System.Text.RegularExpressions;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -15,23 +14,19 @@ namespace JalsaTor.Tests
     [TestClass]
     public class ArticlePagesTests
     {
-        /// <summary>A 2×2 PNG.</summary>
-        private static readonly byte[] Picture = Convert.FromBase64String(
-            "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4IScHRAwQCgAfJgQRoo8irwAAAABJRU5ErkJggg==");
-
         private string tag;
 
         [TestInitialize]
         public void CreateTag()
         {
-            tag = "T" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            tag = Site.Unique("T");
         }
 
         [TestCleanup]
         public void DeleteTaggedRows()
         {
-            Execute("DELETE FROM KomentarKniha WHERE ClanekID IN (SELECT ClanekID FROM Clanky WHERE Nadpis LIKE @t + '%')", 0);
-            Execute("DELETE FROM Clanky WHERE Nadpis LIKE @t + '%'", 0);
+            Site.Sql("DELETE FROM KomentarKniha WHERE ClanekID IN (SELECT ClanekID FROM Clanky WHERE Nadpis LIKE @p0 + '%')", tag);
+            Site.Sql("DELETE FROM Clanky WHERE Nadpis LIKE @p0 + '%'", tag);
         }
 
         [TestMethod]
@@ -39,7 +34,7 @@ namespace JalsaTor.Tests
         {
             Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/VytvoreniEditaceClanku.aspx");
-            string picture = UploadPicture(browser, form, "test-clanek.png");
+            string picture = browser.UploadPicture(form, "edtrTextZacatek", "test-clanek.png");
             Assert.AreEqual("../GalerieProClanky/test-clanek.png", picture);
             string text = "<p>Úvod <b>tučně</b> <img src=\"" + picture + "\" /></p>";
 
@@ -52,14 +47,14 @@ namespace JalsaTor.Tests
             });
 
             Assert.AreEqual(HttpStatusCode.Found, saved.Status, saved.Html);
-            Assert.AreEqual(false, Scalar("SELECT Schvaleno FROM Clanky WHERE Nadpis = @t"));
-            int id = (int)Scalar("SELECT ClanekID FROM Clanky WHERE Nadpis = @t");
+            Assert.AreEqual(false, Site.Sql("SELECT Schvaleno FROM Clanky WHERE Nadpis = @p0", tag));
+            int id = (int)Site.Sql("SELECT ClanekID FROM Clanky WHERE Nadpis = @p0", tag);
             // Editing: the editor gets the stored text, and the update keeps it.
             WebPage edit = browser.Get("Administrace/VytvoreniEditaceClanku.aspx?id=" + id);
             StringAssert.Contains(edit.Html, "&lt;b&gt;tučně&lt;/b&gt;");
             WebPage updated = browser.Submit(edit, "$InsertButton", new Dictionary<string, string> { { "$NadpisTextBox", tag + " upraveno" } });
             Assert.AreEqual(HttpStatusCode.Found, updated.Status, updated.Html);
-            StringAssert.Contains((string)Scalar("SELECT TextZacatek FROM Clanky WHERE Nadpis = @t + ' upraveno'"), "<b>tučně</b>");
+            StringAssert.Contains((string)Site.Sql("SELECT TextZacatek FROM Clanky WHERE Nadpis = @p0 + ' upraveno'", tag), "<b>tučně</b>");
         }
 
         [TestMethod]
@@ -68,7 +63,7 @@ namespace JalsaTor.Tests
             Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/VytvoreniEditaceClanku.aspx");
 
-            Assert.AreEqual("", UploadPicture(browser, form, "test-clanek.aspx"));
+            Assert.AreEqual("", browser.UploadPicture(form, "edtrTextZacatek", "test-clanek.aspx"));
             Assert.AreEqual(HttpStatusCode.NotFound, browser.Get("GalerieProClanky/test-clanek.aspx").Status);
         }
 
@@ -81,22 +76,22 @@ namespace JalsaTor.Tests
             {
                 { "$NadpisTextBox", tag }, { "$DropDownList1", "1" }, { "$txtDatumCas", "13.12.2026 10:00" }
             });
-            int id = (int)Scalar("SELECT ClanekID FROM Clanky WHERE Nadpis = @t");
-            Execute("INSERT INTO KomentarKniha (Obsah, KomentarNeboKniha, Reakce, ClanekID) VALUES ('komentář', 'False', 'False', @t)", id);
+            int id = (int)Site.Sql("SELECT ClanekID FROM Clanky WHERE Nadpis = @p0", tag);
+            Site.Sql("INSERT INTO KomentarKniha (Obsah, KomentarNeboKniha, Reakce, ClanekID) VALUES ('komentář', 'False', 'False', @p0)", id);
             WebPage list = browser.Get("Administrace/MojeClanky.aspx");
             StringAssert.Matches(list.Html, new Regex(tag + "(?:(?!</tr>).)*>novinka<", RegexOptions.Singleline));
 
             WebPage after = browser.Submit(list, null, new Dictionary<string, string> { { "__EVENTTARGET", DeleteTarget(list, tag) } });
 
             Assert.AreEqual(HttpStatusCode.OK, after.Status, after.Html);
-            Assert.AreEqual(0, Scalar("SELECT COUNT(*) FROM Clanky WHERE Nadpis = @t"));
-            Assert.AreEqual(0, Count("SELECT COUNT(*) FROM KomentarKniha WHERE ClanekID = @t", id));
+            Assert.AreEqual(0, Site.Sql("SELECT COUNT(*) FROM Clanky WHERE Nadpis = @p0", tag));
+            Assert.AreEqual(0, Site.Sql("SELECT COUNT(*) FROM KomentarKniha WHERE ClanekID = @p0", id));
         }
 
         [TestMethod]
         public void ApproveArticle_ShowsItOnHomePage()
         {
-            Execute("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare, DatumCas) VALUES (@t, 'text', 1, 'False', 'False', '2026-12-13 10:00')", 0);
+            Site.Sql("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare, DatumCas) VALUES (@p0, 'text', 1, 'False', 'False', '2026-12-13 10:00')", tag);
             Browser browser = Browser.Admin();
             WebPage list = browser.Get("Administrace/SchvaleniClanku.aspx");
             string box = Regex.Match(Row(list, tag), "name=\"([^\"]*chckbxSchvalit)\"").Groups[1].Value;
@@ -111,9 +106,9 @@ namespace JalsaTor.Tests
         [TestMethod]
         public void SearchArticles_FindsArticleAndDeletesItWithItsComments()
         {
-            Execute("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare) VALUES (@t, '<p>hledané slovo, Šumava</p>', 3, 'True', 'False')", 0);
-            int id = (int)Scalar("SELECT ClanekID FROM Clanky WHERE Nadpis = @t");
-            Execute("INSERT INTO KomentarKniha (Obsah, KomentarNeboKniha, Reakce, ClanekID) VALUES ('komentář', 'False', 'False', @t)", id);
+            Site.Sql("INSERT INTO Clanky (Nadpis, TextZacatek, Typ, Schvaleno, Komentare) VALUES (@p0, '<p>hledané slovo, Šumava</p>', 3, 'True', 'False')", tag);
+            int id = (int)Site.Sql("SELECT ClanekID FROM Clanky WHERE Nadpis = @p0", tag);
+            Site.Sql("INSERT INTO KomentarKniha (Obsah, KomentarNeboKniha, Reakce, ClanekID) VALUES ('komentář', 'False', 'False', @p0)", id);
             Browser browser = Browser.Admin();
             WebPage search = browser.Get("Administrace/VyhledaniClanku.aspx");
             // The search ignores case, that of Czech letters too.
@@ -124,14 +119,14 @@ namespace JalsaTor.Tests
             WebPage after = browser.Submit(found, null, new Dictionary<string, string> { { "__EVENTTARGET", DeleteTarget(found, tag) } });
 
             Assert.AreEqual(HttpStatusCode.OK, after.Status, after.Html);
-            Assert.AreEqual(0, Scalar("SELECT COUNT(*) FROM Clanky WHERE Nadpis = @t"));
-            Assert.AreEqual(0, Count("SELECT COUNT(*) FROM KomentarKniha WHERE ClanekID = @t", id));
+            Assert.AreEqual(0, Site.Sql("SELECT COUNT(*) FROM Clanky WHERE Nadpis = @p0", tag));
+            Assert.AreEqual(0, Site.Sql("SELECT COUNT(*) FROM KomentarKniha WHERE ClanekID = @p0", id));
         }
 
         [TestMethod]
         public void StaticPage_EditsOnlyItsText()
         {
-            Execute("INSERT INTO Clanky (Nadpis, TextPokracovani, Typ, Schvaleno, Komentare) VALUES (@t, '<p>puvodni verze</p>', 4, 'True', 'False')", 0);
+            Site.Sql("INSERT INTO Clanky (Nadpis, TextPokracovani, Typ, Schvaleno, Komentare) VALUES (@p0, '<p>puvodni verze</p>', 4, 'True', 'False')", tag);
             Browser browser = Browser.Admin();
             WebPage list = browser.Get("Administrace/SpravaStatickychStranek.aspx");
             string link = Regex.Match(Row(list, tag), "href=\"(VytvoreniEditaceClanku\\.aspx\\?sid=\\d+)\"").Groups[1].Value;
@@ -146,23 +141,7 @@ namespace JalsaTor.Tests
 
             Assert.AreEqual(HttpStatusCode.Found, saved.Status, saved.Html);
             StringAssert.EndsWith(saved.Location, "/Administrace/SpravaStatickychStranek.aspx");
-            StringAssert.Contains((string)Scalar("SELECT TextPokracovani FROM Clanky WHERE Nadpis = @t"), "nová <b>verze</b>");
-        }
-
-        /// <summary>
-        /// Sends a picture as the first editor's image picker does; its script names the file's
-        /// form field in __EVENTARGUMENT. Returns the address the page answers, or "".
-        /// </summary>
-        private static string UploadPicture(Browser browser, WebPage form, string fileName)
-        {
-            string picker = Regex.Match(form.Html, "id=\"([^\"]*_edtrTextZacatek)\"").Groups[1].Value + "_imagepicker";
-            WebPage answer = browser.Upload(form, "__EVENTARGUMENT", fileName, "image/png", Picture, new Dictionary<string, string>
-            {
-                { "__EVENTTARGET", picker + "_fileupload" },
-                { "__EVENTARGUMENT", "{\"clientSidePath\":\"" + fileName + "\",\"id\":\"__EVENTARGUMENT\"}" }
-            });
-            Assert.AreEqual(HttpStatusCode.OK, answer.Status, answer.Html);
-            return Regex.Match(answer.Html, "\"messageFromServer\":\"([^\"]*)\"").Groups[1].Value.Replace("\\/", "/");
+            StringAssert.Contains((string)Site.Sql("SELECT TextPokracovani FROM Clanky WHERE Nadpis = @p0", tag), "nová <b>verze</b>");
         }
 
         private static string Row(WebPage page, string text)
@@ -175,37 +154,6 @@ namespace JalsaTor.Tests
         private static string DeleteTarget(WebPage page, string text)
         {
             return Regex.Match(Row(page, text), "__doPostBack\\(&#39;([^&]*lnkSmazat)&#39;").Groups[1].Value;
-        }
-
-        private object Scalar(string sql)
-        {
-            using (SqlConnection db = Site.OpenDatabase())
-            {
-                var command = new SqlCommand(sql, db);
-                command.Parameters.AddWithValue("@t", tag);
-                return command.ExecuteScalar();
-            }
-        }
-
-        private int Count(string sql, int id)
-        {
-            using (SqlConnection db = Site.OpenDatabase())
-            {
-                var command = new SqlCommand(sql, db);
-                command.Parameters.AddWithValue("@t", id);
-                return (int)command.ExecuteScalar();
-            }
-        }
-
-        /// <summary>Runs SQL with @t = the tag, or = <paramref name="id"/> when it is not 0.</summary>
-        private void Execute(string sql, int id)
-        {
-            using (SqlConnection db = Site.OpenDatabase())
-            {
-                var command = new SqlCommand(sql, db);
-                command.Parameters.AddWithValue("@t", id == 0 ? (object)tag : id);
-                command.ExecuteNonQuery();
-            }
         }
     }
 }

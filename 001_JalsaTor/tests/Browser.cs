@@ -97,6 +97,27 @@ namespace JalsaTor.Tests
             return Send(url, "multipart/form-data; boundary=" + boundary, body.ToArray());
         }
 
+        /// <summary>A 2×2 PNG.</summary>
+        public static readonly byte[] Picture = Convert.FromBase64String(
+            "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4IScHRAwQCgAfJgQRoo8irwAAAABJRU5ErkJggg==");
+
+        /// <summary>
+        /// Sends <see cref="Picture"/> as the image picker of the editor whose id ends with
+        /// <paramref name="editor"/> does; its script names the file's form field in __EVENTARGUMENT.
+        /// Returns the address the page answers, or "".
+        /// </summary>
+        public string UploadPicture(WebPage form, string editor, string fileName)
+        {
+            string picker = Regex.Match(form.Html, "id=\"([^\"]*_" + editor + ")\"").Groups[1].Value + "_imagepicker";
+            WebPage answer = Upload(form, "__EVENTARGUMENT", fileName, "image/png", Picture, new Dictionary<string, string>
+            {
+                { "__EVENTTARGET", picker + "_fileupload" },
+                { "__EVENTARGUMENT", "{\"clientSidePath\":\"" + fileName + "\",\"id\":\"__EVENTARGUMENT\"}" }
+            });
+            Assert.AreEqual(HttpStatusCode.OK, answer.Status, answer.Html);
+            return Regex.Match(answer.Html, "\"messageFromServer\":\"([^\"]*)\"").Groups[1].Value.Replace("\\/", "/");
+        }
+
         /// <summary>A new browser logged in as the account "administrator".</summary>
         public static Browser Admin()
         {

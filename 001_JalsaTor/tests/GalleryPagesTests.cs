@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -12,10 +11,6 @@ namespace JalsaTor.Tests
     [TestClass]
     public class GalleryPagesTests
     {
-        // A 1×1 PNG.
-        private static readonly byte[] Png = Convert.FromBase64String(
-            "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
-
         [TestMethod]
         public void VytvoreniFotogalerie_FirstUploadMakesGalleryWithPhotoAndThumbnail_RefusesUsedNameAndNonImage()
         {
@@ -25,7 +20,7 @@ namespace JalsaTor.Tests
             try
             {
                 WebPage page = browser.Get("Administrace/VytvoreniFotogalerie.aspx");
-                browser.Upload(page, "$AsyncFileUpload1", "a.png", "image/png", Png,
+                browser.Upload(page, "$AsyncFileUpload1", "a.png", "image/png", Browser.Picture,
                     new Dictionary<string, string> { { "$txtNazevFotogalerie", name } });
 
                 Assert.AreEqual(1, Scalar("SELECT COUNT(*) FROM [Galerie] WHERE [JmenoGalerie] = @p0", name));
@@ -34,7 +29,7 @@ namespace JalsaTor.Tests
                 Assert.IsTrue(File.Exists(Path.Combine(folder, "miniatury", "a.png")), "thumbnail");
 
                 // A new gallery under the same name, and a file that is no image, are refused.
-                browser.Upload(page, "$AsyncFileUpload1", "b.png", "image/png", Png,
+                browser.Upload(page, "$AsyncFileUpload1", "b.png", "image/png", Browser.Picture,
                     new Dictionary<string, string> { { "$txtNazevFotogalerie", name } });
                 browser.Upload(page, "$AsyncFileUpload1", "c.txt", "text/plain", Encoding.ASCII.GetBytes("text"),
                     new Dictionary<string, string> { { "$hfAlbumVytvoreno", "1" }, { "$hfNazevAlba", name }, { "$hfNazevNeboZavod", "Nazev" } });
@@ -43,7 +38,7 @@ namespace JalsaTor.Tests
             }
             finally
             {
-                Execute("DELETE FROM [Fotografie] WHERE [GalerieID] IN (SELECT [GalerieID] FROM [Galerie] WHERE [JmenoGalerie] = @p0); DELETE FROM [Galerie] WHERE [JmenoGalerie] = @p0", name);
+                Site.Sql("DELETE FROM [Fotografie] WHERE [GalerieID] IN (SELECT [GalerieID] FROM [Galerie] WHERE [JmenoGalerie] = @p0); DELETE FROM [Galerie] WHERE [JmenoGalerie] = @p0", name);
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
         }
@@ -57,11 +52,11 @@ namespace JalsaTor.Tests
             Directory.CreateDirectory(Path.Combine(folder, "miniatury"));
             foreach (string file in new[] { "a.png", "b.png", "c.png", "miniatury/a.png", "miniatury/b.png" })
             {
-                File.WriteAllBytes(Path.Combine(folder, file), Png);
+                File.WriteAllBytes(Path.Combine(folder, file), Browser.Picture);
             }
-            Execute("INSERT INTO [Galerie] ([Vytvoreno], [Typ], [JmenoGalerie], [Slozka]) VALUES (GETDATE(), 'False', @p0, @p1)", name, id);
+            Site.Sql("INSERT INTO [Galerie] ([Vytvoreno], [Typ], [JmenoGalerie], [Slozka]) VALUES (GETDATE(), 'False', @p0, @p1)", name, id);
             int gallery = Scalar("SELECT [GalerieID] FROM [Galerie] WHERE [JmenoGalerie] = @p0", name);
-            Execute("INSERT INTO [Fotografie] ([GalerieID], [JmenoSouboru]) VALUES (@p0, 'a.png')", gallery);
+            Site.Sql("INSERT INTO [Fotografie] ([GalerieID], [JmenoSouboru]) VALUES (@p0, 'a.png')", gallery);
             try
             {
                 var browser = Browser.Admin();
@@ -79,7 +74,7 @@ namespace JalsaTor.Tests
             }
             finally
             {
-                Execute("DELETE FROM [Fotografie] WHERE [GalerieID] = @p0; DELETE FROM [Galerie] WHERE [GalerieID] = @p0", gallery);
+                Site.Sql("DELETE FROM [Fotografie] WHERE [GalerieID] = @p0; DELETE FROM [Galerie] WHERE [GalerieID] = @p0", gallery);
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
         }
@@ -105,7 +100,7 @@ namespace JalsaTor.Tests
             }
             finally
             {
-                Execute("DELETE FROM [Galerie] WHERE [JmenoGalerie] = @p0", name);
+                Site.Sql("DELETE FROM [Galerie] WHERE [JmenoGalerie] = @p0", name);
             }
         }
 
@@ -123,25 +118,7 @@ namespace JalsaTor.Tests
         /// <summary>The first value of the first row (0 when none); @p0, @p1… are the values.</summary>
         private static int Scalar(string sql, params object[] values)
         {
-            using (SqlConnection db = Site.OpenDatabase())
-            {
-                return Convert.ToInt32(Command(db, sql, values).ExecuteScalar());
-            }
-        }
-
-        private static void Execute(string sql, params object[] values)
-        {
-            using (SqlConnection db = Site.OpenDatabase())
-            {
-                Command(db, sql, values).ExecuteNonQuery();
-            }
-        }
-
-        private static SqlCommand Command(SqlConnection db, string sql, object[] values)
-        {
-            var command = new SqlCommand(sql, db);
-            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
-            return command;
+            return Convert.ToInt32(Site.Sql(sql, values));
         }
     }
 }

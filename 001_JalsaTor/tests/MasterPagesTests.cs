@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlClient;
 using System.Net;
 using System.Text.RegularExpressions;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -40,26 +39,14 @@ namespace JalsaTor.Tests
             int before = PendingCount(browser.Get("Administrace/NastaveniUzivatele.aspx"));
 
             string title = "Test " + Guid.NewGuid();
-            using (SqlConnection db = Site.OpenDatabase())
-            {
-                var insert = new SqlCommand("INSERT INTO [Clanky] ([Nadpis], [Typ], [Schvaleno], [Komentare]) VALUES (@Nadpis, 1, @Schvaleno, @Komentare)", db);
-                insert.Parameters.AddWithValue("@Nadpis", title);
-                insert.Parameters.AddWithValue("@Schvaleno", false);
-                insert.Parameters.AddWithValue("@Komentare", false);
-                insert.ExecuteNonQuery();
-            }
+            Site.Sql("INSERT INTO [Clanky] ([Nadpis], [Typ], [Schvaleno], [Komentare]) VALUES (@p0, 1, @p1, @p2)", title, false, false);
             try
             {
                 Assert.AreEqual(before + 1, PendingCount(browser.Get("Administrace/NastaveniUzivatele.aspx")));
             }
             finally
             {
-                using (SqlConnection db = Site.OpenDatabase())
-                {
-                    var delete = new SqlCommand("DELETE FROM [Clanky] WHERE [Nadpis] = @Nadpis", db);
-                    delete.Parameters.AddWithValue("@Nadpis", title);
-                    delete.ExecuteNonQuery();
-                }
+                Site.Sql("DELETE FROM [Clanky] WHERE [Nadpis] = @p0", title);
             }
         }
 

@@ -39,6 +39,23 @@ namespace JalsaTor.Tests
             return connection;
         }
 
+        /// <summary>The prefix followed by ten random hex digits, for names no other run uses.</summary>
+        public static string Unique(string prefix)
+        {
+            return prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
+        }
+
+        /// <summary>Runs one statement on the site's database with values @p0, @p1, … and returns ExecuteScalar.</summary>
+        public static object Sql(string sql, params object[] values)
+        {
+            using (SqlConnection db = OpenDatabase())
+            {
+                var command = new SqlCommand(sql, db);
+                for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i] ?? DBNull.Value);
+                return command.ExecuteScalar();
+            }
+        }
+
         [AssemblyInitialize]
         public static void Start(TestContext context)
         {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SqlClient;
 using System.Net;
 using System.Text.RegularExpressions;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
@@ -14,27 +13,24 @@ namespace JalsaTor.Tests
     [TestClass]
     public class TeamAndResultsPagesTests
     {
-        /// <summary>A 2×2 PNG.</summary>
-        private static readonly byte[] Photo = Convert.FromBase64String(
-            "iVBORw0KGgoAAAANSUhEUgAAAAIAAAACCAIAAAD91JpzAAAAEElEQVR4nGM4IScHRAwQCgAfJgQRoo8irwAAAABJRU5ErkJggg==");
-
         private string tag;
 
         [TestInitialize]
         public void CreateTag()
         {
-            tag = "T" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            tag = Site.Unique("T");
         }
 
         [TestCleanup]
         public void DeleteTaggedRows()
         {
-            Execute("DELETE FROM Vysledek WHERE ZavodID IN (SELECT ZavodID FROM Zavod WHERE Nazev LIKE @t)" +
-                " OR JezdecID IN (SELECT JezdecSpolujezdecID FROM JezdecSpolujezdec WHERE Prijmeni LIKE @t)" +
-                " OR AutoID IN (SELECT AutoID FROM Auto WHERE Model LIKE @t)");
-            Execute("DELETE FROM Zavod WHERE Nazev LIKE @t");
-            Execute("DELETE FROM JezdecSpolujezdec WHERE Prijmeni LIKE @t");
-            Execute("DELETE FROM Auto WHERE Model LIKE @t");
+            string pattern = "%" + tag + "%";
+            Site.Sql("DELETE FROM Vysledek WHERE ZavodID IN (SELECT ZavodID FROM Zavod WHERE Nazev LIKE @p0)" +
+                " OR JezdecID IN (SELECT JezdecSpolujezdecID FROM JezdecSpolujezdec WHERE Prijmeni LIKE @p0)" +
+                " OR AutoID IN (SELECT AutoID FROM Auto WHERE Model LIKE @p0)", pattern);
+            Site.Sql("DELETE FROM Zavod WHERE Nazev LIKE @p0", pattern);
+            Site.Sql("DELETE FROM JezdecSpolujezdec WHERE Prijmeni LIKE @p0", pattern);
+            Site.Sql("DELETE FROM Auto WHERE Model LIKE @p0", pattern);
         }
 
         [TestMethod]
@@ -42,7 +38,7 @@ namespace JalsaTor.Tests
         {
             Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/PridaniEditaceAuta.aspx");
-            string photo = UploadPhoto(browser, form, "test-auto.png");
+            string photo = browser.UploadPicture(form, "edtrInfo", "test-auto.png");
             Assert.AreEqual("../GalerieProClanky/DatabazeAut/test-auto.png", photo);
 
             WebPage saved = browser.Submit(form, "$InsertButton", new Dictionary<string, string>
@@ -71,7 +67,7 @@ namespace JalsaTor.Tests
 
             Assert.AreEqual(HttpStatusCode.OK, after.Status, after.Html);
             Assert.IsFalse(after.Html.Contains(tag), "The deactivated car is still listed.");
-            Assert.AreEqual(false, Scalar("SELECT Enabled FROM Auto WHERE AutoID = @id", car));
+            Assert.AreEqual(false, Site.Sql("SELECT Enabled FROM Auto WHERE AutoID = @p0", car));
         }
 
         [TestMethod]
@@ -79,7 +75,7 @@ namespace JalsaTor.Tests
         {
             Browser browser = Browser.Admin();
             WebPage form = browser.Get("Administrace/PridaniEditaceJezdceSpolujezdce.aspx");
-            string photo = UploadPhoto(browser, form, "test-jezdec.png");
+            string photo = browser.UploadPicture(form, "edtrInfo", "test-jezdec.png");
             Assert.AreEqual("../GalerieProClanky/DatabazeJezdcuSpolujezdcu/test-jezdec.png", photo);
 
             WebPage saved = browser.Submit(form, "$InsertButton", new Dictionary<string, string>
@@ -95,7 +91,7 @@ namespace JalsaTor.Tests
             WebPage posadky = browser.Get("Posadky.aspx");
             StringAssert.Contains(posadky.Html, "Jan " + tag);
             StringAssert.Contains(posadky.Html, "GalerieProClanky/DatabazeJezdcuSpolujezdcu/test-jezdec.png");
-            Assert.AreEqual(new DateTime(1985, 3, 24), Scalar("SELECT DatumNarozeni FROM JezdecSpolujezdec WHERE Prijmeni = @id", tag));
+            Assert.AreEqual(new DateTime(1985, 3, 24), Site.Sql("SELECT DatumNarozeni FROM JezdecSpolujezdec WHERE Prijmeni = @p0", tag));
         }
 
         [TestMethod]
@@ -110,7 +106,7 @@ namespace JalsaTor.Tests
             });
 
             Assert.AreEqual(HttpStatusCode.OK, answer.Status, answer.Html);
-            Assert.AreEqual(0, Scalar("SELECT COUNT(*) FROM JezdecSpolujezdec WHERE Prijmeni = @id", tag));
+            Assert.AreEqual(0, Site.Sql("SELECT COUNT(*) FROM JezdecSpolujezdec WHERE Prijmeni = @p0", tag));
         }
 
         [TestMethod]
@@ -125,7 +121,7 @@ namespace JalsaTor.Tests
             WebPage after = browser.Submit(list, null, new Dictionary<string, string> { { "__EVENTTARGET", DeleteTarget(list, tag) } });
 
             Assert.IsFalse(after.Html.Contains(tag), "The deactivated driver is still listed.");
-            Assert.AreEqual(false, Scalar("SELECT Enabled FROM JezdecSpolujezdec WHERE JezdecSpolujezdecID = @id", driver));
+            Assert.AreEqual(false, Site.Sql("SELECT Enabled FROM JezdecSpolujezdec WHERE JezdecSpolujezdecID = @p0", driver));
         }
 
         [TestMethod]
@@ -167,7 +163,7 @@ namespace JalsaTor.Tests
             Assert.AreEqual(HttpStatusCode.Found, first.Status, first.Html);
             Assert.AreEqual(HttpStatusCode.OK, second.Status);
             StringAssert.Contains(second.Html, "již má z " + tag);
-            Assert.AreEqual(1, Scalar("SELECT COUNT(*) FROM Vysledek WHERE ZavodID = @id", race));
+            Assert.AreEqual(1, Site.Sql("SELECT COUNT(*) FROM Vysledek WHERE ZavodID = @p0", race));
         }
 
         [TestMethod]
@@ -185,19 +181,7 @@ namespace JalsaTor.Tests
 
             Assert.AreEqual(HttpStatusCode.OK, answer.Status);
             StringAssert.Contains(answer.Html, "již má z " + tag);
-            Assert.AreEqual(driver, Scalar("SELECT JezdecID FROM Vysledek WHERE VysledekID = @id", edited));
-        }
-
-        /// <summary>Sends a photo as the editor's image picker does; returns the URL the page answers with.</summary>
-        private static string UploadPhoto(Browser browser, WebPage form, string fileName)
-        {
-            string picker = Regex.Match(form.Html, "id=\"([^\"]*_edtrInfo)\"").Groups[1].Value + "_imagepicker";
-            WebPage answer = browser.Upload(form, "__EVENTARGUMENT", fileName, "image/png", Photo, new Dictionary<string, string>
-            {
-                { "__EVENTTARGET", picker + "_fileupload" },
-                { "__EVENTARGUMENT", "{\"clientSidePath\":\"" + fileName + "\",\"id\":\"__EVENTARGUMENT\"}" }
-            });
-            return Regex.Match(answer.Html, "\"messageFromServer\":\"([^\"]*)\"").Groups[1].Value.Replace("\\/", "/");
+            Assert.AreEqual(driver, Site.Sql("SELECT JezdecID FROM Vysledek WHERE VysledekID = @p0", edited));
         }
 
         /// <summary>The postback target of the delete link in the row that shows <paramref name="text"/>.</summary>
@@ -210,49 +194,27 @@ namespace JalsaTor.Tests
 
         private int NewCar()
         {
-            Execute("INSERT INTO Auto (Znacka, Model, Info, Enabled) VALUES ('Ford', @t, '', 'True')");
-            return (int)Scalar("SELECT MAX(AutoID) FROM Auto WHERE Model = @id", tag);
+            Site.Sql("INSERT INTO Auto (Znacka, Model, Info, Enabled) VALUES ('Ford', @p0, '', 'True')", tag);
+            return (int)Site.Sql("SELECT MAX(AutoID) FROM Auto WHERE Model = @p0", tag);
         }
 
         private int NewPerson(int role)
         {
-            Execute("INSERT INTO JezdecSpolujezdec (Jmeno, Prijmeni, Role, DatumNarozeni, Info, Enabled) VALUES ('Petr', @t, " + role + ", @d, '', 'True')");
-            return (int)Scalar("SELECT MAX(JezdecSpolujezdecID) FROM JezdecSpolujezdec WHERE Prijmeni = @id", tag);
+            Site.Sql("INSERT INTO JezdecSpolujezdec (Jmeno, Prijmeni, Role, DatumNarozeni, Info, Enabled) VALUES ('Petr', @p0, " + role + ", @p1, '', 'True')", tag, new DateTime(1980, 1, 1));
+            return (int)Site.Sql("SELECT MAX(JezdecSpolujezdecID) FROM JezdecSpolujezdec WHERE Prijmeni = @p0", tag);
         }
 
         private int NewRace(int days)
         {
-            Execute("INSERT INTO Zavod (Nazev, DatumOd, DatumDo, Typ, Enabled) VALUES (@t, @d, @d, 1, 'True')", DateTime.Today.AddDays(days));
-            return (int)Scalar("SELECT MAX(ZavodID) FROM Zavod WHERE Nazev = @id", tag);
+            Site.Sql("INSERT INTO Zavod (Nazev, DatumOd, DatumDo, Typ, Enabled) VALUES (@p0, @p1, @p1, 1, 'True')", tag, DateTime.Today.AddDays(days));
+            return (int)Site.Sql("SELECT MAX(ZavodID) FROM Zavod WHERE Nazev = @p0", tag);
         }
 
         private int NewResult(int race, int driver, int car)
         {
-            Execute("INSERT INTO Vysledek (ZavodID, JezdecID, SpolujezdecID, AutoID, Dokonceno, UmisteniTrida, UmisteniCelkove) VALUES (" +
+            Site.Sql("INSERT INTO Vysledek (ZavodID, JezdecID, SpolujezdecID, AutoID, Dokonceno, UmisteniTrida, UmisteniCelkove) VALUES (" +
                 race + ", " + driver + ", " + driver + ", " + car + ", 'True', 3, 5)");
-            return (int)Scalar("SELECT MAX(VysledekID) FROM Vysledek WHERE ZavodID = @id", race);
-        }
-
-        /// <summary>Runs SQL with @t = the test's tag (LIKE pattern for deletes) and @d = a date.</summary>
-        private void Execute(string sql, DateTime? date = null)
-        {
-            using (SqlConnection db = Site.OpenDatabase())
-            {
-                var command = new SqlCommand(sql, db);
-                if (sql.Contains("@t")) command.Parameters.AddWithValue("@t", sql.StartsWith("DELETE") ? "%" + tag + "%" : tag);
-                if (sql.Contains("@d")) command.Parameters.AddWithValue("@d", date ?? new DateTime(1980, 1, 1));
-                command.ExecuteNonQuery();
-            }
-        }
-
-        private static object Scalar(string sql, object id)
-        {
-            using (SqlConnection db = Site.OpenDatabase())
-            {
-                var command = new SqlCommand(sql, db);
-                command.Parameters.AddWithValue("@id", id);
-                return command.ExecuteScalar();
-            }
+            return (int)Site.Sql("SELECT MAX(VysledekID) FROM Vysledek WHERE ZavodID = @p0", race);
         }
     }
 }
