@@ -29,17 +29,6 @@ namespace Daltevo
         }
 
         /// <summary>
-        /// Finish
-        /// </summary>
-        [DefaultValue(null)]
-        [Browsable(false)]
-        public override string Finish 
-        {
-            get { return (string)(ViewState["Finish"] ?? null); }
-            set { ViewState["Finish"] = value; }
-        }
-
-        /// <summary>
         /// FPS
         /// </summary>
         [DefaultValue(60)]
@@ -79,17 +68,6 @@ namespace Daltevo
         {
             get { return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault); }
             set { ViewState["RunMode"] = value; }
-        }
-
-        /// <summary>
-        /// Setup
-        /// </summary>
-        [DefaultValue(null)]
-        [Browsable(false)]
-        public override string Setup 
-        {
-            get { return (string)(ViewState["Setup"] ?? null); }
-            set { ViewState["Setup"] = value; }
         }
 
         /// <summary>

@@ -22,37 +22,6 @@ namespace Daltevo
             internal set { }
         }
 
-        /// <summary>
-        /// Determines how the effect will integrate with other effects that have been launched to execute on the same element.
-        /// </summary>
-        public override EffectRunMode RunMode
-        {
-            get { return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault); }
-            set { ViewState["RunMode"] = value; }
-        }
-
-        /// <summary>
-        /// Client script run when the effect is set up.
-        /// </summary>
-        [DefaultValue(null)]
-        [Browsable(false)]
-        public override string Setup
-        {
-            get { return (string)ViewState["Setup"] ?? null; }
-            set { ViewState["Setup"] = value; }
-        }
-
-        /// <summary>
-        /// Client script run when the effect has finished.
-        /// </summary>
-        [DefaultValue(null)]
-        [Browsable(false)]
-        public override string Finish
-        {
-            get { return (string)ViewState["Finish"] ?? null; }
-            set { ViewState["Finish"] = value; }
-        }
-
         #region Color Configuration
 
         /// <summary>

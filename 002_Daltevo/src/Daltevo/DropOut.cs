@@ -21,49 +21,6 @@ namespace Daltevo {
         public DropOut() {
         }
 
-
-        /// <summary>
-        /// Use to set or to get Setup property of the effect in a View State.
-        /// </summary>
-        [Browsable(false)]
-        [DefaultValue(null)]
-        public override String Setup {
-            get {
-                return (String)(ViewState["Setup"] == null ? null : ViewState["Setup"]);
-            }
-            set {
-                ViewState["Setup"] = value;
-            }
-        }
-
-        /// <summary>
-        /// Use to set or to get Finish property of the effect in a View State.
-        /// </summary>
-        [Browsable(false)]
-        [DefaultValue(null)]
-        public override String Finish {
-            get {
-                return (String)(ViewState["Finish"] == null ? null : ViewState["Finish"]);
-            }
-            set {
-                ViewState["Finish"] = value;
-            }
-        }
-
-
-        /// <summary>
-        /// Use to set or to get the running mode property of the effect's View State.
-        /// </summary>
-        public override EffectRunMode RunMode {
-            get {
-                // An unset RunMode reads as UseDefault.
-                return (EffectRunMode)(ViewState["RunMode"] == null ? EffectRunMode.UseDefault : ViewState["RunMode"]);
-            }
-            set {
-                ViewState["RunMode"] = value;
-            }
-        }
-
         /// <summary>
         /// Gets the name of the effect, which is always DropOut.
         /// </summary>

@@ -30,18 +30,6 @@ namespace Daltevo {
         }
 
 
-        [DefaultValue(null)]
-        [Browsable(false)]
-        public override string Finish {
-            get {
-                return (string)(ViewState["Finish"] ?? null);
-            }
-            set {
-                ViewState["Finish"] = value;
-            }
-        }
-
-
 
 
         [DefaultValue(60)]
@@ -84,30 +72,6 @@ namespace Daltevo {
             }
         }
 
-
-
-        public override EffectRunMode RunMode {
-            get {
-                // With nothing stored, this reports EffectRunMode.UseDefault.
-                return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault);
-            }
-            set {
-                ViewState["RunMode"] = value;
-            }
-
-        }
-
-
-        [DefaultValue(null)]
-        [Browsable(false)]
-        public override string Setup {
-            get {
-                return (string)(ViewState["Setup"] ?? null);
-            }
-            set {
-                ViewState["Setup"] = value;
-            }
-        }
 
 
 

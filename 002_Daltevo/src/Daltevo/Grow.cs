@@ -44,18 +44,6 @@ namespace Daltevo
     // Duration
 
     /// <summary>
-    /// Function that is called after the effect has completed.
-    /// </summary>
-    [DefaultValue(null), Browsable(false)]
-    public override string Finish
-    {
-      get { return (string)(ViewState["Finish"] ?? null); }
-      set { ViewState["Finish"] = value; }
-    }
-
-    // Finish
-
-    /// <summary>
     /// The frame rate per second.
     /// </summary>
     [DataMember(Name = "fps"), DefaultValue(60)]
@@ -104,29 +92,6 @@ namespace Daltevo
     }
 
     // Name
-
-    /// <summary>
-    /// The run mode of the effect in regards to perspective and CSS. Run mode can be any member of the RunMode enumeration. UseDefault means the Effect will use a SharedRunMode. Default value is RunMode.UseDefault.
-    /// </summary>
-    public override EffectRunMode RunMode
-    {
-      get { return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault); }
-      set { ViewState["RunMode"] = value; }
-    }
-
-    // RunMode
-
-    /// <summary>
-    /// Client function used to set up the effect.
-    /// </summary>
-    [DefaultValue(null), Browsable(false)]
-    public override string Setup
-    {
-      get { return (string)(ViewState["Setup"] ?? null); }
-      set { ViewState["Setup"] = value; }
-    }
-
-    // Setup
 
     /// <summary>
     /// The value to which the grown object will grow.

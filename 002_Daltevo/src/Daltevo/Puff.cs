@@ -9,40 +9,11 @@ namespace Daltevo {
         public Puff() {
         }
 
-        [Browsable(false), DefaultValue((string)null)]
-        public override string Finish {
-            get {
-                return (string)(ViewState["Finish"] ?? null);
-            }
-            set {
-                ViewState["Finish"] = value;
-            }
-        }
-
         public override string Name {
             get {
                 return "Puff"; 
             }
             internal set {
-            }
-        }
-
-        public override EffectRunMode RunMode {
-            get {
-                return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault);
-            }
-            set {
-                ViewState["RunMode"] = value;
-            }
-        }
-
-        [Browsable(false), DefaultValue((string)null)]
-        public override string Setup {
-            get {
-                return (string)(ViewState["Setup"] ?? null);
-            }
-            set {
-                ViewState["Setup"] = value;
             }
         }
 

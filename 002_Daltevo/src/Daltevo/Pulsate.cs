@@ -30,20 +30,6 @@ namespace Daltevo
             }
         }
 
-        [Browsable(false)]
-        [DefaultValue(null)]
-        public override string Finish
-        {
-            get
-            {
-                return (string)ViewState["Finish"];
-            }
-            set
-            {
-                ViewState["Finish"] = value;
-            }
-        }
-
         [DataMember(Name="from")]
         [DefaultValue(typeof(Unit), "100%")]
         public Unit From
@@ -66,33 +52,6 @@ namespace Daltevo
         {
             get { return "Pulsate"; }
             internal set { }
-        }
-
-        public override EffectRunMode RunMode
-        {
-            get
-            {
-                object val = ViewState["RunMode"];
-                return (val == null ? EffectRunMode.UseDefault : (EffectRunMode)val);
-            }
-            set
-            {
-                ViewState["RunMode"] = value;
-            }
-        }
-
-        [DefaultValue(null)]
-        [Browsable(false)]
-        public override string Setup
-        {
-            get
-            {
-                return (string)ViewState["Setup"];
-            }
-            set
-            {
-                ViewState["Setup"] = value;
-            }
         }
 
         [DataMember(Name="to")]

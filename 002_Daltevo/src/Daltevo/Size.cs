@@ -28,19 +28,6 @@ namespace Daltevo
                 ViewState["Duration"] = value;
             }
         }
-        [Browsable(false)]
-        [DefaultValue(null)]
-        public override string Finish
-        {
-            get
-            {
-                return (string)((ViewState["Finish"] == null) ? null : ViewState["Finish"]);
-            }
-            set
-            {
-                ViewState["Finish"] = value;
-            }
-        }
 
         [DataMember(Name = "fps")]
         [DefaultValue(60)]
@@ -90,18 +77,6 @@ namespace Daltevo
             get { return "Size"; }
             internal set { }
         }
-        public override EffectRunMode RunMode
-        {
-            get
-            {
-                // An unset RunMode reads as UseDefault.
-                return (EffectRunMode)((ViewState["RunMode"] == null) ? EffectRunMode.UseDefault : ViewState["RunMode"]);
-            }
-            set
-            {
-                ViewState["RunMode"] = value;
-            }
-        }
 
         [DefaultValue(true)]
         [DataMember(Name = "scaleContent")]
@@ -114,20 +89,6 @@ namespace Daltevo
             set
             {
                 ViewState["ScaleContent"] = value;
-            }
-        }
-
-        [Browsable(false)]
-        [DefaultValue(null)]
-        public override string Setup
-        {
-            get
-            {
-                return (string)((ViewState["Setup"] == null) ? null : ViewState["Setup"]);
-            }
-            set
-            {
-                ViewState["Setup"] = value;
             }
         }
 

@@ -35,21 +35,6 @@ namespace Daltevo
 			}
 		}
 
-		[DefaultValue(null)]
-		[Browsable(false)]
-		public override string Finish
-		{
-			get
-			{
-				return ViewState["Finish"] == null ? null : (string)ViewState["Finish"];
-			}
-
-			set
-			{
-				ViewState["Finish"] = value;
-			}
-		}
-
 		[DefaultValue(60)]
 		[DataMember(Name = "fps")]
 		public int FPS
@@ -105,32 +90,6 @@ namespace Daltevo
 			internal set
 			{
 				;
-			}
-		}
-
-		public override EffectRunMode RunMode
-		{
-			get
-			{
-				return ViewState["RunMode"] == null ? EffectRunMode.UseDefault : (EffectRunMode)ViewState["RunMode"];
-			}
-			set
-			{
-				ViewState["RunMode"] = value;
-			}
-		}
-
-		[DefaultValue(null)]
-		[Browsable(false)]
-		public override string Setup {
-			get
-			{
-				return ViewState["Setup"] == null ? null : (string)ViewState["Setup"];
-			}
-
-			set
-			{
-				ViewState["Setup"] = value;
 			}
 		}
 

@@ -23,16 +23,6 @@ namespace Daltevo {
             }
         }
 
-        [Browsable(false), DefaultValue((string)null)]
-        public override string Finish {
-            get {
-                return (string)(ViewState["Finish"] ?? null);
-            }
-            set {
-                ViewState["Finish"] = value;
-            }
-        }
-
         [DataMember(Name="fps"), DefaultValue(60)]
         public int FPS {
             get {
@@ -61,25 +51,6 @@ namespace Daltevo {
                 return "Squish"; 
             }
             internal set {
-            }
-        }
-
-        public override EffectRunMode RunMode {
-            get {
-                return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault);
-            }
-            set {
-                ViewState["RunMode"] = value;
-            }
-        }
-
-        [Browsable(false), DefaultValue((string)null)]
-        public override string Setup {
-            get {
-                return (string)(ViewState["Setup"] ?? null);
-            }
-            set {
-                ViewState["Setup"] = value;
             }
         }
 

@@ -13,6 +13,9 @@ namespace Daltevo {
         private bool isTrackingViewStateValue;
         private StateBag viewStateValue;
 
+        /// <summary>
+        /// Client script run when the effect has finished.
+        /// </summary>
         [Browsable(false), DefaultValue((string)null)]
         public override string Finish {
             get {
@@ -23,6 +26,10 @@ namespace Daltevo {
             }
         }
 
+        /// <summary>
+        /// How the effect integrates with other effects launched on the same element; UseDefault
+        /// means the effect uses a SharedRunMode.
+        /// </summary>
         public override EffectRunMode RunMode {
             get {
                 return (EffectRunMode)(ViewState["RunMode"] ?? EffectRunMode.UseDefault);
@@ -32,6 +39,9 @@ namespace Daltevo {
             }
         }
 
+        /// <summary>
+        /// Client script run when the effect is set up.
+        /// </summary>
         [Browsable(false), DefaultValue((string)null)]
         public override string Setup {
             get {
