@@ -441,8 +441,7 @@ namespace Daltevo
 
 			if (this.TargetControl != string.Empty)
 			{
-				Control target = this.NamingContainer != null ? this.NamingContainer.FindControl(this.TargetControl) : null;
-				controlToRegister = target != null ? target.ClientID : this.TargetControl;
+				controlToRegister = Helper.GetTargetClientId(this, this.TargetControl);
 			}
 			else if (_popperImage != null)
 			{

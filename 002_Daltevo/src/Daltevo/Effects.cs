@@ -214,8 +214,7 @@ namespace Daltevo
             string targetControlId = null;
             if (!string.IsNullOrEmpty(TargetControl))
             {
-                Control target = NamingContainer != null ? NamingContainer.FindControl(TargetControl) : null;
-                targetControlId = target != null ? target.ClientID : TargetControl;
+                targetControlId = Helper.GetTargetClientId(this, TargetControl);
             }
             descriptor.AddProperty("targetControlId", targetControlId);
         }

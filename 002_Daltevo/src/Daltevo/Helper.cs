@@ -577,6 +577,17 @@ namespace Daltevo
         }
 
         /// <summary>
+        /// The ClientID of the server control named <paramref name="id"/> in the naming container
+        /// of <paramref name="owner"/>, or <paramref name="id"/> itself when there is none (a plain
+        /// HTML element).
+        /// </summary>
+        public static string GetTargetClientId(Control owner, string id)
+        {
+            Control target = owner.NamingContainer != null ? owner.NamingContainer.FindControl(id) : null;
+            return target != null ? target.ClientID : id;
+        }
+
+        /// <summary>
         /// Registers the external style sheet reference.
         /// </summary>
         /// <param name="p">The page to register the links.</param>

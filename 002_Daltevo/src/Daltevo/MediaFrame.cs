@@ -2049,8 +2049,7 @@ namespace Daltevo
 
             if (this.TargetControl != string.Empty)
             {
-                Control target = this.NamingContainer != null ? this.NamingContainer.FindControl(this.TargetControl) : null;
-                targetControlID = target != null ? target.ClientID : this.TargetControl;
+                targetControlID = Helper.GetTargetClientId(this, this.TargetControl);
             }
             else
             {
