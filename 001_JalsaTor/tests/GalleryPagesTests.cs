@@ -16,10 +16,13 @@ namespace JalsaTor.Tests
         {
             var browser = Browser.Admin();
             string id = Guid.NewGuid().ToString("N");
-            string name = "Test " + id, folder = Path.Combine(SiteFolder(), "Galerie", "test_" + id);
+            string name = "Test " + id, folder = Path.Combine(SiteFolder(), "Galerie", "test_" + id), driver = Site.Unique("Ridic");
+            Site.Sql("INSERT INTO JezdecSpolujezdec (Jmeno, Prijmeni, Role, DatumNarozeni, Enabled) VALUES ('Jan', @p0, 2, @p1, 'True')", driver, new DateTime(1980, 1, 1));
             try
             {
                 WebPage page = browser.Get("Administrace/VytvoreniFotogalerie.aspx");
+                // A postback keeps the driver once in each of the two lists.
+                Assert.AreEqual(2, Regex.Matches(browser.Submit(page, null, null).Html, driver).Count);
                 browser.Upload(page, "$AsyncFileUpload1", "a.png", "image/png", Browser.Picture,
                     new Dictionary<string, string> { { "$txtNazevFotogalerie", name } });
 
@@ -39,6 +42,7 @@ namespace JalsaTor.Tests
             finally
             {
                 Site.Sql("DELETE FROM [Fotografie] WHERE [GalerieID] IN (SELECT [GalerieID] FROM [Galerie] WHERE [JmenoGalerie] = @p0); DELETE FROM [Galerie] WHERE [JmenoGalerie] = @p0", name);
+                Site.Sql("DELETE FROM JezdecSpolujezdec WHERE Prijmeni = @p0", driver);
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             }
         }

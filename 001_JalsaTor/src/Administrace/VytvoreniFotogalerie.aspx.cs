@@ -46,7 +46,7 @@ namespace JalsaTor.Administrace
             chkbxPriraditKRally.Attributes.Add("onclick", "ZakazPovol()");
             chkbxPriraditJezdce.Attributes.Add("onclick", "ZakazPovolJezdecSpolujezdec('ctl00_ctl00_ContentPlaceHolder1_ContentPlaceHolder1_ddlJezdec')");
             chkbxPriraditSpolujezdce.Attributes.Add("onclick", "ZakazPovolJezdecSpolujezdec('ctl00_ctl00_ContentPlaceHolder1_ContentPlaceHolder1_ddlSpolujezdec')");
-            VyplnPrirazeni();
+            if (!IsPostBack) VyplnPrirazeni(); /* pri postbacku vraci polozky view state */
             hfSeznamVsechGalerii.Value = " " + VypisVsechnyGalerie();
 
             /* na urovni stranky odkud bylo kliknuto na odkaz upravit v seznamu fotogalerie */
