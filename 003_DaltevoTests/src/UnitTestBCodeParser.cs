@@ -364,5 +364,18 @@ namespace Daltevo.Tests
             // The content of a stripped element goes, the text after it stays.
             Assert.AreEqual("<p>x</p> kept", new HtmlStripper(tags, StripMode.TagAndContent).Parse("<p>x</p><div>gone</div> kept".ToCharArray()));
         }
+
+        [TestMethod]
+        public void ParseDropsAllowedAttributeHoldingScriptAddress()
+        {
+            var link = new ElementPair();
+            link.StartTag = "<a>";
+            link.EndTag = "</a>";
+            link.Attributes.Add("href");
+            link.Attributes.Add("title");
+            var parser = new HtmlStripper(new List<ElementPair> { link }, StripMode.PreserveInclusion);
+
+            Assert.AreEqual("<a title=\"t\">x</a><a>y</a>", parser.Parse("<a href=\"javascript:alert(1)\" title=\"t\">x</a><a href=\" JaVa&#x53;cript:alert(1)\">y</a>".ToCharArray()));
+        }
     }
 }

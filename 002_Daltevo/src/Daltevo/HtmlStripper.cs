@@ -278,12 +278,12 @@ namespace Daltevo
 
         private void AppendAttribute(AttributePosition position)
         {
-            // Only attributes whose names are allowed for the current start tag are kept; every
-            // finished attribute clears the buffer.
+            // Only attributes whose names are allowed for the current start tag, and whose values
+            // are no script address, are kept; every finished attribute clears the buffer.
             if (this.endAttribute)
             {
                 string attributeName = this.ParseAttributeName(this.attribute);
-                if (this.IsAllowedAttribute(this.startTag, attributeName))
+                if (this.IsAllowedAttribute(this.startTag, attributeName) && !IsScriptAddress(this.attribute))
                 {
                     this.attributes.Add(this.attribute.Trim());
                 }
@@ -299,6 +299,23 @@ namespace Daltevo
 
                 this.endAttribute = false;
             }
+        }
+
+        /// <summary>
+        /// True when the attribute's value is a javascript: or vbscript: address, also when written
+        /// with character references, quotes or whitespace, which a browser reads past.
+        /// </summary>
+        private static bool IsScriptAddress(string attribute)
+        {
+            int equals = attribute.IndexOf('=');
+            if (equals == -1)
+            {
+                return false;
+            }
+
+            string value = System.Net.WebUtility.HtmlDecode(attribute.Substring(equals + 1));
+            value = new string(value.Where(ch => ch > ' ' && ch != '"' && ch != '\'').ToArray());
+            return value.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase) || value.StartsWith("vbscript:", StringComparison.OrdinalIgnoreCase);
         }
 
         private bool CharIsWhiteSpace(char c)
