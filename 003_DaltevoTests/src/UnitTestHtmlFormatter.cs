@@ -495,6 +495,15 @@ namespace Daltevo.Tests
             Assert.AreEqual("\n<div>\n <p>a\n  <br>\n </p>x y\n</div>", formatted);
         }
 
+        [TestMethod]
+        public void ParseFormatKeepsScriptOfFragmentInPlace()
+        {
+            var htmlFormatter = new HtmlFormatter(" ", true);
+            string formatted = htmlFormatter.Parse("<div><script type=\"text/javascript\">var a = 1;</script></div>".ToCharArray());
+            // A fragment has no body whose end would write the gathered scripts out.
+            Assert.AreEqual("\n<div>\n <script type=\"text/javascript\">var a = 1;</script>\n</div>", formatted);
+        }
+
         #endregion
 
         #endregion

@@ -559,11 +559,12 @@ namespace Daltevo
         /// <summary>
         /// Returns true when the tag was taken by script concatenation and must not be written in
         /// place. End tags pass the same check but never contain "src=", so a closing
-        /// &lt;/script&gt; only turns on gathering.
+        /// &lt;/script&gt; only turns on gathering. Only scripts inside an html or body element
+        /// are taken, since only its &lt;/body&gt; writes them out; a fragment keeps its scripts.
         /// </summary>
         private bool AppendScriptBlock(string tag)
         {
-            if (!this.ConcatScriptBlocks)
+            if (!this.ConcatScriptBlocks || !openElementsHierarchy.Exists(e => e.Equals("<html>", StringComparison.OrdinalIgnoreCase) || e.Equals("<body>", StringComparison.OrdinalIgnoreCase)))
                 return false;
 
             if (IsScriptIncludeOrBlock(tag))
