@@ -176,6 +176,21 @@ namespace Daltevo.Tests
         }
 
         [TestMethod]
+        public void NetSpell_SpellCheck_SecondTextReportsOnlyItsOwnWords()
+        {
+            var nsd = new NetSpellDictionary(string.Empty, "editor1", "editor1");
+            nsd.HtmlEnableResults = false;
+            string actual = null;
+            nsd.SpellCheckComplete += (sender, e) => actual = e.Result;
+
+            // Each call is handed its own stream, since the check closes the one it reads.
+            nsd.SpellCheck(Helper.GetResourceByName(this.GetType(), "Daltevo.Tests.Resources.en-US.dic"), "<p>wht</p>");
+            nsd.SpellCheck(Helper.GetResourceByName(this.GetType(), "Daltevo.Tests.Resources.en-US.dic"), "<p>yur</p>");
+
+            Assert.AreEqual("yur", actual);
+        }
+
+        [TestMethod]
         public void NetSpell_EditorDictionary_SuggestsFromShippedWords()
         {
             // "en-US" is the Value of the default item in Dictionary.defaults.xml; the Editor finds

@@ -129,6 +129,7 @@ namespace Daltevo
         public void SpellCheck(string path, Stream dictionary, string suggestionWord, string text)
         {
             this._text = text;
+            this.SpellCheckReplacementList.Clear();
             Stream dictionary1 = dictionary;
             if (!string.IsNullOrEmpty(path))
             {
