@@ -21,6 +21,7 @@ namespace Daltevo.Tests
             var effects = new Effects();
             effects.EffectsList.Add(new Fade { Transition = TransitionName.sinusoidalTransition });
             effects.EffectsList.Add(new Shake());
+            effects.EffectsList.Add(new Size { Duration = 500 });
 
             ScriptComponentDescriptor descriptor = new Descriptor();
             effects.SetEffectsDescriptor(ref descriptor);
@@ -29,7 +30,9 @@ namespace Daltevo.Tests
             StringAssert.Contains(script, "{\"effectsList\":[{");
             StringAssert.Contains(script, "\"effect\":\"Fade\",\"finish\":null,\"runMode\":0,\"setup\":null,\"duration\":1000,");
             StringAssert.Contains(script, "\"transition\":\"sinusoidalTransition\"}");
-            StringAssert.Contains(script, "\"effect\":\"Shake\",\"finish\":null,\"runMode\":0,\"setup\":null}]}");
+            StringAssert.Contains(script, "\"effect\":\"Shake\",\"finish\":null,\"runMode\":0,\"setup\":null},{");
+            // Size's duration goes under the same key as the others', which the client script reads.
+            StringAssert.Contains(script, "\"effect\":\"Size\",\"finish\":null,\"runMode\":0,\"setup\":null,\"duration\":500,");
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Daltevo
     {
         #region Properties
         [DefaultValue(1000)]
-        [DataMember(Name = "druation")]
+        [DataMember(Name = "duration")]
         public double Duration
         {
             get

@@ -205,7 +205,7 @@ if (!SpryEffectsWrapper.Engine) (function () {
         if (el.style.display === 'none' && name !== 'Fold') el.style.display = '';
         var fx = maker(el, o);
         if (typeof window[o.setup] === 'function') window[o.setup](el, o);
-        return E.animate(o.duration != null ? o.duration : o.druation, o.transition || fx.transition, function (v) {
+        return E.animate(o.duration, o.transition || fx.transition, function (v) {
             fx.step(reverse ? 1 - v : v);
             if (cb.onStep) cb.onStep(v);
         }, function () {
