@@ -90,6 +90,10 @@ namespace Daltevo.Tests
             string css = Encoding.UTF8.GetString(body);
             StringAssert.Contains(css, ".editor-designarea");
             StringAssert.Contains(css, "url(daltevo.axd?d=Resources.Skins.Classic.Images.Editor.toolBar-divider.gif&t=");
+
+            // A custom skin named without its folder keeps the embedded skin.
+            css = Encoding.UTF8.GetString(host.Request(Packed("d=css&t=123&ctl=0&s=0&cs=Mine&im=0&dir=0&cc=ed1 editor&tbm=0&fcss=False&cssfile=Auto")));
+            StringAssert.Contains(css, ".editor-designarea");
         }
 
         [TestMethod]

@@ -580,9 +580,9 @@ namespace Daltevo
         {
             get
             {
-                // An empty or "None" custom skin falls back to the enum name of Skin, which is why
-                // "None" is treated as the unset sentinel throughout.
-                return !(string.IsNullOrEmpty(CustomSkin)) && !(CustomSkin.Equals("None")) ? 
+                // An empty or "None" custom skin, or one without its folder, falls back to the enum
+                // name of Skin, which is why "None" is treated as the unset sentinel throughout.
+                return !(string.IsNullOrEmpty(CustomSkinFolder)) && !(string.IsNullOrEmpty(CustomSkin)) && !(CustomSkin.Equals("None")) ? 
                     CustomSkin : Skin.ToString();
             }
         }

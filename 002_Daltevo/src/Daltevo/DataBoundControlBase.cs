@@ -166,9 +166,9 @@ namespace Daltevo {
         [Browsable(false)]
         public virtual string SelectedSkin {
             get {
-                // A custom skin name takes precedence over the Skin enum; otherwise the enum name,
-                // such as "Classic", is used.
-                if ((!string.IsNullOrEmpty(this.CustomSkin) && !this.CustomSkin.Equals("None")) && !this.CustomSkin.Equals(string.Empty)) {
+                // A custom skin name with its folder takes precedence over the Skin enum; otherwise
+                // the enum name, such as "Classic", is used.
+                if ((!string.IsNullOrEmpty(this.CustomSkinFolder) && !string.IsNullOrEmpty(this.CustomSkin) && !this.CustomSkin.Equals("None")) && !this.CustomSkin.Equals(string.Empty)) {
                     return this.CustomSkin;
                 }
                 return this.Skin.ToString();
