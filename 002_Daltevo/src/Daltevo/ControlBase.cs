@@ -582,7 +582,7 @@ namespace Daltevo
             {
                 // An empty or "None" custom skin, or one without its folder, falls back to the enum
                 // name of Skin, which is why "None" is treated as the unset sentinel throughout.
-                return !(string.IsNullOrEmpty(CustomSkinFolder)) && !(string.IsNullOrEmpty(CustomSkin)) && !(CustomSkin.Equals("None")) ? 
+                return IsCustomSkin && !(string.IsNullOrEmpty(CustomSkin)) ? 
                     CustomSkin : Skin.ToString();
             }
         }

@@ -168,7 +168,7 @@ namespace Daltevo {
             get {
                 // A custom skin name with its folder takes precedence over the Skin enum; otherwise
                 // the enum name, such as "Classic", is used.
-                if ((!string.IsNullOrEmpty(this.CustomSkinFolder) && !string.IsNullOrEmpty(this.CustomSkin) && !this.CustomSkin.Equals("None")) && !this.CustomSkin.Equals(string.Empty)) {
+                if (this.IsCustomSkin && !string.IsNullOrEmpty(this.CustomSkin)) {
                     return this.CustomSkin;
                 }
                 return this.Skin.ToString();

@@ -564,10 +564,10 @@ namespace Daltevo
         /// </summary>
         private bool AppendScriptBlock(string tag)
         {
-            if (!this.ConcatScriptBlocks || !openElementsHierarchy.Exists(e => e.Equals("<html>", StringComparison.OrdinalIgnoreCase) || e.Equals("<body>", StringComparison.OrdinalIgnoreCase)))
+            if (!this.ConcatScriptBlocks)
                 return false;
 
-            if (IsScriptIncludeOrBlock(tag))
+            if (IsScriptIncludeOrBlock(tag) && openElementsHierarchy.Exists(e => e.Equals("<html>", StringComparison.OrdinalIgnoreCase) || e.Equals("<body>", StringComparison.OrdinalIgnoreCase)))
             {
                 if (!this.AllowFormatScriptBlock(tag))
                 {
